@@ -1,0 +1,22 @@
+using UnityEngine;
+using XLua;
+
+public class AndroidUnityTools : MonoBehaviour
+{
+	private void Awake()
+	{
+		// Polls every 10 seconds after a 1-second delay. UpdateUI is found by name, so renaming it
+		// stops the polling.
+		InvokeRepeating("UpdateUI", 1f, 10f);
+	}
+
+	private void UpdateUI()
+	{
+		AndroidJavaObject androidJavaObject = new AndroidJavaObject((string)"com.tencent.tmgp.obrotia.AndroidUnityTools");
+		int num = androidJavaObject.CallStatic<int>("BatteryLevel", new object[0]);
+		LogUtil.debug(num);
+		int num2 = androidJavaObject.CallStatic<int>("GetWIFISignalStrength", new object[0]);
+		LogUtil.debug(num2);
+		androidJavaObject.CallStatic((string)"copyTextToClipboard", (object)"123123123123123");
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using XLua;
+
+/// <summary>
+/// Each click asks the Lua SoundManager to play "tap". RequireComponent makes sure the Button
+/// exists.
+/// </summary>
+[RequireComponent(typeof(Button))]
+public class BtnClickSound : MonoBehaviour
+{
+	private void Awake()
+	{
+		Button component = GetComponent<Button>();
+		if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+		{
+			component.onClick.AddListener(onPlayBtnSounds);
+		}
+	}
+
+	private void onPlayBtnSounds()
+	{
+		LuaManager.Instance.CallFunction("SoundManager.PlayComSound", "tap");
+	}
+}

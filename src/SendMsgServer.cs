@@ -1,0 +1,7 @@
+public class SendMsgServer
+{
+	public SendMsgServer ()
+	{
+
+	}
+}
