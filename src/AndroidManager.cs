@@ -18,6 +18,7 @@ public class AndroidManager : MonoBehaviour
 
 	private void Awake()
 	{
+		androidObject = new AndroidJavaObject("com.tencent.tmgp.obrotia.AndroidUnityTools");
 	}
 
 	/// <summary>

@@ -67,7 +67,7 @@ public class Clocker
 		}
 	}
 
-	public Clocker(string keyword, float second, UnityAction endCallback, bool isLoop, UnityAction<ulong> loopCallback, ulong totalLoopCount, float loopTime)
+	public Clocker(string keyword, float second, UnityAction endCallback, bool isLoop = false, UnityAction<ulong> loopCallback = null, ulong totalLoopCount = 0, float loopTime = 0)
 	{
 		_IsLoop = isLoop;
 		_TotalLoopCount = totalLoopCount;

@@ -32,11 +32,11 @@ public class EDestroy : MonoBehaviour
     {
         yield return new WaitForSeconds(destroyTime);
         // With no pool, the object is only deactivated and not destroyed.
-        if (ObjectPool.Instance)
+        if (_ObjectPool.Main)
         {
-            if (ObjectPool.Instance.Contains(gameObject.name))
+            if (_ObjectPool.Main.Contains(gameObject.name))
             {
-                ObjectPool.Instance.RecycleObj(gameObject);//回收对象
+                _ObjectPool.Main.RetrunObject(gameObject);//回收对象
             }
             else
             {

@@ -18,6 +18,12 @@ public class EffectInfo
         set;
     }
 
+    public Vector3 _pos
+    {
+        get;
+        set;
+    }
+
     public bool _isLoop
     {
         get;

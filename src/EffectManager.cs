@@ -23,6 +23,12 @@ public class EffectManager
     //播放特效
     public static void PlayParticleEffect(string resPath, GameObject parent, bool isLoop = false, System.Action callBack = null)
     {
+        PlayParticleEffect(resPath, parent, Vector3.zero, isLoop, callBack);
+    }
+
+    //特效播放--注意子对象挂载
+    public static void PlayParticleEffect(string resPath, GameObject parent, Vector3 pos, bool isLoop = false, System.Action callBack = null)
+    {
         string itemName = resPath.ToString().ToLower();
         ResourceInfo resourceInfo = ResourceManager.getInfoById(itemName);
         if (resourceInfo != null)
@@ -31,6 +37,7 @@ public class EffectManager
             effectInfo._path = resPath;
             effectInfo._parent = parent.transform;
             effectInfo._isLoop = isLoop;
+            effectInfo._pos = pos;
             effectInfo._callBack = callBack;
             // Requests queue on the resource info, and the load handler consumes them from the
             // front.
@@ -42,11 +49,6 @@ public class EffectManager
         {
             LogUtil.debug("资源为空!!");
         }
-    }
-
-    //特效播放--注意子对象挂载
-    public static void PlayParticleEffect(string resPath, GameObject parent, Vector3 pos, bool isLoop = false, System.Action callBack = null)
-    {
     }
     //开启所有粒子特效--启动播放
     public static void PlayEffect(Transform parent)
@@ -116,7 +118,7 @@ public class EffectManager
                     GameObject gameOb = GameObject.Instantiate(gameObject, effectInfo._parent) as GameObject;
 
                     gameOb.transform.localScale = Vector3.one;
-                    gameOb.transform.localPosition = Vector3.zero;
+                    gameOb.transform.localPosition = effectInfo._pos;
 
                     ParticleAutoDestroy autoDestroy = gameOb.AddComponent<ParticleAutoDestroy>();
                     autoDestroy.isLoop = effectInfo._isLoop;

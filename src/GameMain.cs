@@ -42,7 +42,7 @@ public class GameMain : MonoBehaviour {
         gameObject.AddComponent<SocketEventHandle>();
         gameObject.AddComponent<HttpEventHandle>();
         gameObject.AddComponent<TimeClock>();
-        gameObject.AddComponent<ObjectPool>();
+        gameObject.AddComponent<_ObjectPool>();
         gameObject.AddComponent<SoundManager>();
         gameObject.AddComponent<TopOnManager>();
 

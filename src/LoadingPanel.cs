@@ -28,6 +28,7 @@ public class LoadingPanel : MonoBehaviour
 
     void OnEnable()
     {
+        StartUpdateData();
     }
 
     private float loopTime = 0;

@@ -96,10 +96,9 @@ public class LoginPanel : MonoBehaviour
         // \p{Cs} matches lone UTF-16 surrogate halves, so emoji and other characters outside the
         // BMP are stripped before the name reaches Lua.
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"\p{Cs}", "");
-        // Braces, double quotes and colons are removed as well, so "a{b}:c" becomes "ab}c"; a
-        // closing brace is kept.
+        // Braces, double quotes and colons are removed as well, so "a{b}:c" becomes "abc".
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"{", "");
-        nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"{", "");
+        nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"}", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"""", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @":", "");
        
@@ -122,7 +121,7 @@ public class LoginPanel : MonoBehaviour
         string nickName = (string)data["nickname"];
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"\p{Cs}", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"{", "");
-        nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"{", "");
+        nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"}", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"""", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @":", "");
 
@@ -144,7 +143,7 @@ public class LoginPanel : MonoBehaviour
         string nickName = (string)data["userName"];
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"\p{Cs}", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"{", "");
-        nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"{", "");
+        nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"}", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"""", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @":", "");
         string headIcon = (string)data["userIcon"];  
@@ -165,7 +164,7 @@ public class LoginPanel : MonoBehaviour
         string nickName = (string)data["nickname"];
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"\p{Cs}", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"{", "");
-        nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"{", "");
+        nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"}", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @"""", "");
         nickName = System.Text.RegularExpressions.Regex.Replace(nickName, @":", "");
         string headIcon = (string)data["icon"];  

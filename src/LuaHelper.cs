@@ -14,6 +14,7 @@ using DG.Tweening;
 /// <summary>
 /// Lua API接口
 /// </summary>
+[LuaCallCSharp]
 public class LuaHelper
 {
     public LuaHelper()
@@ -144,6 +145,7 @@ public class LuaHelper
     private static Action rx;
     public static void AddEnumUIType(string uiName)
     {
+        Singleton<UIManager>.Instance.AddEnumUIType(uiName);
     }
 
 

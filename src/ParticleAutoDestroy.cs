@@ -18,15 +18,14 @@ public class ParticleAutoDestroy : MonoBehaviour
     {
         bool isStop = true;
         int num = 0;
-        // The result depends only on the last loop pass: stopped when stopped count equals Length
-        // minus 1.
+        // Stopped once every system has stopped.
         for (int i = 0; i < particleSystems.Length; i++)
         {
             if (particleSystems[i].isStopped == true)
             {
                 num += 1;
             }
-            if (num == particleSystems.Length - 1)
+            if (num == particleSystems.Length)
             {
                 isStop = true;
             }

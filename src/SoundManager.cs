@@ -376,9 +376,8 @@ public class SoundManager : MonoBehaviour
         set
         {
             MusicOnOff(value);
-            // bool.ToString yields "True", not "true", so the getter above reads a value written
-            // here as unmuted.
-            PlayerPrefs.SetString("MusicMute", value.ToString());
+            // Stored lower case ("true"/"false"), the form the getter above reads.
+            PlayerPrefs.SetString("MusicMute", value.ToString().ToLower());
         }
     }
 
@@ -403,8 +402,7 @@ public class SoundManager : MonoBehaviour
         set
         {
             SoundOnOff(value);
-            // Same casing mismatch as music: the saved "True" reads back as false.
-            PlayerPrefs.SetString("SoundMute", value.ToString());
+            PlayerPrefs.SetString("SoundMute", value.ToString().ToLower());
         }
     }
 

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class DisplayUtil
+{
+    /// <summary>
+    /// The first child named name, inactive ones included; isDeep searches all descendants depth first,
+    /// otherwise only the direct children. Null when there is none.
+    /// </summary>
+    public static GameObject GetChild(GameObject parent, string name, bool isDeep)
+    {
+        Transform t = parent.transform;
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Transform child = t.GetChild(i);
+            if (child.name == name)
+            {
+                return child.gameObject;
+            }
+            if (isDeep)
+            {
+                GameObject found = GetChild(child.gameObject, name, true);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// The component T on the descendant named name, or null.
+    /// </summary>
+    public static T GetChildComponent<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject child = GetChild(parent, name, true);
+        return child != null ? child.GetComponent<T>() : null;
+    }
+}

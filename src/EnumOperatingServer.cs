@@ -1,0 +1,8 @@
+/// <summary>
+/// 目标运营服务器
+/// </summary>
+public enum EnumOperatingServer
+{
+    NetEase,
+    Other,
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class ResourceUtil
+{
+    /// <summary>
+    /// StreamingAssets as a URL WWW can read: Android's path is already one (jar:file://...), elsewhere file:// is added.
+    /// </summary>
+    public static string GetStreamingAssetsPath()
+    {
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            return Application.streamingAssetsPath;
+        }
+        return "file://" + Application.streamingAssetsPath;
+    }
+
+    public static string GetWWWStreamingAssetsPath()
+    {
+        return GetStreamingAssetsPath() + "/";
+    }
+
+    /// <summary>
+    /// The folder LoadingPanel.CheckUpdateHotData writes the updated files into, as a URL ending in "/".
+    /// </summary>
+    public static string GetLocalPath2()
+    {
+        if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            return "file://" + Application.persistentDataPath + "/";
+        }
+        return "file://" + Application.streamingAssetsPath + "/";
+    }
+}

@@ -1,0 +1,382 @@
+// Stand-in for xLua's ObjectTranslator: moves values between C# and Lua (C# objects travel as userdata).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using KeraLua;
+using XLua.LuaDLL;
+
+namespace XLua
+{
+    public class ObjectTranslatorPool
+    {
+        public static ObjectTranslatorPool Instance { get; } = new ObjectTranslatorPool();
+
+        private readonly Dictionary<IntPtr, ObjectTranslator> translators = new Dictionary<IntPtr, ObjectTranslator>();
+
+        internal void Add(IntPtr L, ObjectTranslator translator)
+        {
+            translators[L] = translator;
+        }
+
+        // A coroutine's state finds the translator of its main state.
+        public ObjectTranslator Find(IntPtr L)
+        {
+            ObjectTranslator translator;
+            if (translators.TryGetValue(L, out translator))
+                return translator;
+            return translators[KeraLua.Lua.FromIntPtr(L).MainThread.Handle];
+        }
+    }
+
+    public class ObjectTranslator
+    {
+        // Every C# function handed to Lua stays referenced here; Lua holds only its number.
+        private static readonly List<lua_CSFunction> funcs = new List<lua_CSFunction>();
+        private static readonly Dictionary<lua_CSFunction, int> funcIds = new Dictionary<lua_CSFunction, int>();
+        private static readonly KeraLua.LuaFunction trampoline = Trampoline;
+        private static readonly lua_CSFunction gcFunc = Collect;
+        // Returned first by a C# function that failed; the Lua wrapper then raises the message after it.
+        private static readonly IntPtr errorMark = new IntPtr(1);
+
+        private const string HelperChunk = @"
+local MARK = ...
+local h = {}
+local function check(...)
+    if (...) == MARK then error((select(2, ...)), 0) end
+    return ...
+end
+function h.wrap(f) return function(...) return check(f(...)) end end
+function h.objindex(methods, getters)
+    return function(o, k)
+        local m = methods[k]
+        if m ~= nil then return m end
+        local g = getters[k]
+        if g ~= nil then return g(o) end
+    end
+end
+function h.objnewindex(setters)
+    return function(o, k, v)
+        local s = setters[k]
+        if s == nil then error('cannot set ' .. tostring(k) .. ': no such field', 2) end
+        s(o, v)
+    end
+end
+function h.clsindex(getters)
+    return function(t, k)
+        local g = getters[k]
+        if g ~= nil then return g() end
+    end
+end
+function h.clsnewindex(setters)
+    return function(t, k, v)
+        local s = setters[k]
+        if s ~= nil then s(v) else rawset(t, k, v) end
+    end
+end
+local cs = {}
+CS = cs
+function h.setcls(path, cls)
+    local t = cs
+    for part, dot in path:gmatch('([^%.]+)(%.?)') do
+        if dot == '' then t[part] = cls else t[part] = t[part] or {}; t = t[part] end
+    end
+end
+function h.get(t, k) return t[k] end
+function h.set(t, k, v) t[k] = v end
+function h.errorfunc(e)
+    if type(e) == 'string' then return debug.traceback(e, 2) end
+    return e
+end
+function h.addsearcher(f) table.insert(package.searchers, 2, f) end
+return h";
+
+        private readonly LuaEnv luaEnv;
+        private readonly int helpersRef;
+        private readonly int cacheRef;
+        private readonly Dictionary<Type, int> metaRefs = new Dictionary<Type, int>();
+        private readonly List<object> objects = new List<object>();
+        private readonly List<int> userdataCounts = new List<int>();
+        private readonly Stack<int> freeIds = new Stack<int>();
+        private readonly Dictionary<object, int> objectIds = new Dictionary<object, int>(ReferenceEqualityComparer.Instance);
+
+        internal ObjectTranslator(LuaEnv env, IntPtr L)
+        {
+            luaEnv = env;
+            KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
+            s.LoadString(HelperChunk, "xlua");
+            s.PushLightUserData(errorMark);
+            s.Call(1, 1);
+            helpersRef = s.Ref(LuaRegistry.Index);
+            // userdata by object id, weak, so one object is one userdata while Lua holds it
+            s.NewTable();
+            s.NewTable();
+            s.PushString("__mode");
+            s.PushString("v");
+            s.RawSet(-3);
+            s.SetMetaTable(-2);
+            cacheRef = s.Ref(LuaRegistry.Index);
+        }
+
+        internal void PushHelper(IntPtr L, string name)
+        {
+            KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
+            s.RawGetInteger(LuaRegistry.Index, helpersRef);
+            s.PushString(name);
+            s.RawGet(-2);
+            s.Remove(-2);
+        }
+
+        // Pushes a Lua function that calls the C# function and raises its luaL_error/exception in Lua.
+        internal void PushFunction(IntPtr L, lua_CSFunction func)
+        {
+            int id;
+            if (!funcIds.TryGetValue(func, out id))
+            {
+                id = funcs.Count;
+                funcs.Add(func);
+                funcIds[func] = id;
+            }
+            KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
+            PushHelper(L, "wrap");
+            s.PushInteger(id);
+            s.PushCClosure(trampoline, 1);
+            s.Call(1, 1);
+        }
+
+        private static int Trampoline(IntPtr L)
+        {
+            KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
+            string error;
+            try
+            {
+                LuaDLL.Lua.pendingError = null;
+                int n = funcs[(int)s.ToInteger(KeraLua.Lua.UpValueIndex(1))](L);
+                if (LuaDLL.Lua.pendingError == null)
+                    return n;
+                error = LuaDLL.Lua.pendingError;
+            }
+            catch (Exception e)
+            {
+                error = "c# exception:" + e;
+            }
+            LuaDLL.Lua.pendingError = null;
+            s.CheckStack(2);
+            s.PushLightUserData(errorMark);
+            LuaDLL.Lua.lua_pushstring(L, error);
+            return 2;
+        }
+
+        // The metatable of a type's objects; made on first use (Utils fills it for registered types).
+        internal void PushMetatable(IntPtr L, Type type)
+        {
+            KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
+            int reference;
+            if (!metaRefs.TryGetValue(type, out reference))
+            {
+                s.NewTable();
+                s.PushString("__xlua");
+                s.PushBoolean(true);
+                s.RawSet(-3);
+                s.PushString("__name");
+                s.PushString(type.FullName);
+                s.RawSet(-3);
+                s.PushString("__gc");
+                PushFunction(L, gcFunc);
+                s.RawSet(-3);
+                s.PushCopy(-1);
+                metaRefs[type] = s.Ref(LuaRegistry.Index);
+                return;
+            }
+            s.RawGetInteger(LuaRegistry.Index, reference);
+        }
+
+        internal void PushMetatableFor(IntPtr L, Type type)
+        {
+            Type t = type;
+            while (t != null && !metaRefs.ContainsKey(t))
+                t = t.BaseType;
+            PushMetatable(L, t ?? typeof(object));
+        }
+
+        public void Push(IntPtr L, object o)
+        {
+            KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
+            if (o == null)
+            {
+                s.PushNil();
+                return;
+            }
+            if (o is LuaBase lb)
+            {
+                s.RawGetInteger(LuaRegistry.Index, lb.luaReference);
+                return;
+            }
+            if (o is IConvertible c)
+            {
+                switch (c.GetTypeCode())
+                {
+                    case TypeCode.Boolean: s.PushBoolean((bool)o); return;
+                    case TypeCode.String: LuaDLL.Lua.lua_pushstring(L, (string)o); return;
+                    case TypeCode.Char:
+                    case TypeCode.SByte:
+                    case TypeCode.Byte:
+                    case TypeCode.Int16:
+                    case TypeCode.UInt16:
+                    case TypeCode.Int32:
+                    case TypeCode.UInt32:
+                    case TypeCode.Int64: s.PushInteger(c.ToInt64(null)); return;
+                    case TypeCode.UInt64: s.PushInteger(unchecked((long)c.ToUInt64(null))); return;
+                    case TypeCode.Single:
+                    case TypeCode.Double:
+                    case TypeCode.Decimal: s.PushNumber(c.ToDouble(null)); return;
+                }
+            }
+            int id;
+            if (!objectIds.TryGetValue(o, out id))
+            {
+                id = freeIds.Count > 0 ? freeIds.Pop() : objects.Count;
+                if (id == objects.Count)
+                {
+                    objects.Add(null);
+                    userdataCounts.Add(0);
+                }
+                objects[id] = o;
+                objectIds[o] = id;
+            }
+            s.RawGetInteger(LuaRegistry.Index, cacheRef);
+            if (s.RawGetInteger(-1, id) == LuaType.UserData)
+            {
+                s.Remove(-2);
+                return;
+            }
+            s.Pop(1);
+            Marshal.WriteInt32(s.NewUserData(4), id);
+            PushMetatableFor(L, o.GetType());
+            s.SetMetaTable(-2);
+            s.PushCopy(-1);
+            s.RawSetInteger(-3, id);
+            s.Remove(-2);
+            userdataCounts[id]++;
+        }
+
+        private static int Collect(IntPtr L)
+        {
+            ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+            int id = translator.ObjectId(L, 1);
+            if (id >= 0 && --translator.userdataCounts[id] == 0)
+            {
+                translator.objectIds.Remove(translator.objects[id]);
+                translator.objects[id] = null;
+                translator.freeIds.Push(id);
+            }
+            return 0;
+        }
+
+        // The id in a userdata made by Push, else -1.
+        private int ObjectId(IntPtr L, int idx)
+        {
+            KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
+            idx = s.AbsIndex(idx);
+            if (s.Type(idx) != LuaType.UserData || s.GetMetaField(idx, "__xlua") == LuaType.Nil)
+                return -1;
+            s.Pop(1);
+            return Marshal.ReadInt32(s.ToUserData(idx));
+        }
+
+        public object FastGetCSObj(IntPtr L, int idx)
+        {
+            int id = ObjectId(L, idx);
+            return id < 0 ? null : objects[id];
+        }
+
+        // nil→null, boolean→bool, integer→long, float→double, string, table→LuaTable,
+        // function→LuaFunction, C# object userdata→the object itself.
+        internal object ToObject(IntPtr L, int idx)
+        {
+            KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
+            switch (s.Type(idx))
+            {
+                case LuaType.Boolean: return s.ToBoolean(idx);
+                case LuaType.Number: return s.IsInteger(idx) ? (object)s.ToInteger(idx) : s.ToNumber(idx);
+                case LuaType.String: return LuaDLL.Lua.lua_tostring(L, idx);
+                case LuaType.UserData: return FastGetCSObj(L, idx);
+                case LuaType.Table:
+                    s.PushCopy(idx);
+                    return new LuaTable(s.Ref(LuaRegistry.Index), luaEnv);
+                case LuaType.Function:
+                    s.PushCopy(idx);
+                    return new LuaFunction(s.Ref(LuaRegistry.Index), luaEnv);
+            }
+            return null;
+        }
+
+        public object GetObject(IntPtr L, int idx, Type type)
+        {
+            return ConvertTo(ToObject(L, idx), type);
+        }
+
+        public void Get<T>(IntPtr L, int idx, out T v)
+        {
+            object o = GetObject(L, idx, typeof(T));
+            v = o == null ? default(T) : (T)o;
+        }
+
+        public T GetDelegate<T>(IntPtr L, int idx) where T : class
+        {
+            return (T)GetObject(L, idx, typeof(T));
+        }
+
+        public T[] GetParams<T>(IntPtr L, int index)
+        {
+            int top = LuaDLL.Lua.lua_gettop(L);
+            T[] result = new T[Math.Max(0, top - index + 1)];
+            for (int i = 0; i < result.Length; i++)
+                Get(L, index + i, out result[i]);
+            return result;
+        }
+
+        private static readonly Dictionary<Type, MethodInfo> bridgeCreators = new Dictionary<Type, MethodInfo>();
+
+        // A value from Lua as the C# type asked for; an object of another type gives null (default for structs).
+        internal static object ConvertTo(object v, Type type)
+        {
+            if (type == typeof(object) || v == null || type.IsInstanceOfType(v))
+                return v == null && type.IsValueType ? Activator.CreateInstance(type) : v;
+            if (v is LuaFunction fn && typeof(Delegate).IsAssignableFrom(type))
+                return fn.MakeDelegate(type);
+            if (v is LuaTable table && type.IsInterface)
+                return table.MakeBridge(type, BridgeCreator(type));
+            if (v is LuaTable fields && type.IsValueType && !type.IsPrimitive && !type.IsEnum)
+            {
+                object box = Activator.CreateInstance(type);
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+                    f.SetValue(box, ConvertTo(fields.Get<object>(f.Name), f.FieldType));
+                return box;
+            }
+            if (v is IConvertible && type.IsEnum)
+                return Enum.ToObject(type, Convert.ToInt64(v));
+            if (v is IConvertible && (type.IsPrimitive || type == typeof(string) || type == typeof(decimal)))
+                return Convert.ChangeType(v, type);
+            return type.IsValueType ? Activator.CreateInstance(type) : null;
+        }
+
+        // The generated XLua.CSObjectWrap.<type name without dots>Bridge of an interface, found by name.
+        private static MethodInfo BridgeCreator(Type type)
+        {
+            MethodInfo creator;
+            if (!bridgeCreators.TryGetValue(type, out creator))
+            {
+                string name = "XLua.CSObjectWrap." + type.FullName.Replace(".", "").Replace("+", "") + "Bridge";
+                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    Type bridge = assembly.GetType(name);
+                    if (bridge != null)
+                        creator = bridge.GetMethod("__Create");
+                }
+                bridgeCreators[type] = creator;
+            }
+            return creator;
+        }
+    }
+}
