@@ -48,7 +48,6 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform { get; set; }
-        public static string dataPath { get; set; }
         public static string streamingAssetsPath { get; set; }
         public static string persistentDataPath { get; set; }
         public static NetworkReachability internetReachability { get; set; }
@@ -67,8 +66,7 @@ namespace UnityEngine
         internal static void ResetDefaults()
         {
             platform = RuntimePlatform.Android;
-            dataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
-            streamingAssetsPath = dataPath + "/StreamingAssets";
+            streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
             persistentDataPath = Path.Combine(Path.GetTempPath(), "UnityStandIn", "persistentData");
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             targetFrameRate = -1;

@@ -32,8 +32,8 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineHost.s_Invokes.RemoveAll(i => i.Owner == this); }
-        public void CancelInvoke(string methodName) { EngineHost.s_Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName); }
+        public void CancelInvoke() { EngineHost.s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this)); }
+        public void CancelInvoke(string methodName) { EngineHost.s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this) && i.Method == methodName); }
     }
 
     public class YieldInstruction
@@ -51,7 +51,7 @@ namespace UnityEngine
     {
     }
 
-    // A running coroutine: the enumerator stack of its routine and what it waits for.
+    // A running coroutine: its routine and what it waits for.
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
@@ -138,10 +138,12 @@ namespace UnityEngine
                 {
                     e.Due += e.Rate;
                 }
-                if (e.Owner)
+                MethodInfo m = e.Owner ? FindMethod(e.Owner.GetType(), e.Method, 0) : null;
+                if (m == null)
                 {
-                    Call(e.Owner, FindMethod(e.Owner.GetType(), e.Method, 0), null);
+                    Debug.LogError("Trying to Invoke method: " + e.Owner?.GetType().Name + "." + e.Method + " couldn't be called.");
                 }
+                Call(e.Owner, m, null);
             }
             foreach (Behaviour b in all)
             {
@@ -199,9 +201,17 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject root in s_Roots.ToArray())
+            // OnDestroy may make new objects: a few passes, then whatever is left is dropped.
+            for (int pass = 0; pass < 3 && s_Roots.Count > 0; pass++)
             {
-                DestroyNow(root);
+                foreach (GameObject root in s_Roots.ToArray())
+                {
+                    DestroyNow(root);
+                }
+            }
+            foreach (GameObject left in s_Roots)
+            {
+                left.m_SceneRoot = false;
             }
             s_Roots.Clear();
             s_Coroutines.Clear();
