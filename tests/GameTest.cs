@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine and the game keep static state, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts on a fresh engine: no scene objects, time 0, an empty data folder, and the
+/// repository's Resources and StreamingAssets, as the player sets them.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected static readonly string Repo = FindRepo();
+    protected readonly string DataPath;
+
+    protected GameTest()
+    {
+        EngineHost.Reset();
+        DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(DataPath);
+        Application.platform = RuntimePlatform.Android;
+        Application.persistentDataPath = DataPath;
+        Application.streamingAssetsPath = Path.Combine(Repo, "src", "StreamingAssets");
+        EngineHost.ResourcesFolder = Path.Combine(Repo, "src", "Resources");
+    }
+
+    public virtual void Dispose()
+    {
+        EngineHost.Reset();
+        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+    }
+
+    protected static bool Logged(string text)
+    {
+        return Debug.Logged.Exists(line => line.Contains(text));
+    }
+
+    static string FindRepo()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "Game.slnx")))
+        {
+            dir = Path.GetDirectoryName(dir);
+        }
+        return dir;
+    }
+}
