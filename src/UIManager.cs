@@ -87,12 +87,21 @@ public class UIManager : Singleton<UIManager>
     private void ShowUI(GameObject go, bool isShow, object[] args)
     {
         BaseUI ui = go.GetComponent<BaseUI>();
+        Show(go, isShow);
+        if (ui != null)
+        {
+            ui.SetUIWhenOpenning(args);
+        }
+    }
+
+    private void Show(GameObject go, bool isShow)
+    {
+        BaseUI ui = go.GetComponent<BaseUI>();
         if (ui == null)
         {
             go.SetActive(isShow);
-            return;
         }
-        if (isShow)
+        else if (isShow)
         {
             ui.show();
         }
@@ -100,7 +109,6 @@ public class UIManager : Singleton<UIManager>
         {
             ui.hide();
         }
-        ui.SetUIWhenOpenning(args);
     }
 
     /// <summary>
@@ -136,7 +144,7 @@ public class UIManager : Singleton<UIManager>
     }
 
     /// <summary>
-    /// Closes every screen but name, which is opened (or kept) and shown.
+    /// Closes every screen but name, which is kept and shown, or opened when it is not open.
     /// </summary>
     public void CloseUIAllAndBao(string name)
     {
@@ -149,7 +157,16 @@ public class UIManager : Singleton<UIManager>
                 CloseUI(other);
             }
         }
-        OpenUI(name, true);
+        GameObject kept = GetUIGameObject(name);
+        if (kept != null)
+        {
+            // Kept as it is, only shown: its params were handed when it was opened.
+            Show(kept, true);
+        }
+        else if (!loadingUIs.ContainsKey(name))
+        {
+            OpenUI(name, true);
+        }
     }
 
     public T GetUI<T>(string name) where T : Component
