@@ -13,12 +13,17 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     protected static readonly string Repo = FindRepo();
-    protected readonly string DataPath;
+    protected readonly string TestRoot, DataPath;
 
     protected GameTest()
     {
         EngineHost.Reset();
-        DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        // The game's static state outlives a start; a new start begins without the old one's.
+        var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        ((System.Collections.IDictionary)typeof(Dispatcher).GetField("listeners", flags).GetValue(null)).Clear();
+        typeof(LoaderManager).GetField("mInstance", flags).SetValue(null, null);
+        TestRoot = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        DataPath = Path.Combine(TestRoot, "data");
         Directory.CreateDirectory(DataPath);
         Application.platform = RuntimePlatform.Android;
         Application.persistentDataPath = DataPath;
@@ -29,7 +34,7 @@ public abstract class GameTest : IDisposable
     public virtual void Dispose()
     {
         EngineHost.Reset();
-        try { Directory.Delete(DataPath, true); } catch (IOException) { }
+        try { Directory.Delete(TestRoot, true); } catch (IOException) { }
     }
 
     protected static bool Logged(string text)
