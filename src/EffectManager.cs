@@ -6,16 +6,16 @@ public class EffectManager
     /// <summary>
     /// Keys are lowercased names to match GetGameObject.
     /// </summary>
-    private Dictionary<string, GameObject> AssetInfoDic = new Dictionary<string, GameObject>();
+    private static Dictionary<string, GameObject> AssetInfoDic = new Dictionary<string, GameObject>();
 
     public GameObject GetGameObject(string name)
     {
         GameObject effectGameObj = null;
         // Lookups ignore case because the stored keys are lowercase.
         string itemName = name.ToLower();
-        if (this.AssetInfoDic.ContainsKey(itemName))
+        if (AssetInfoDic.ContainsKey(itemName))
         {
-            effectGameObj = this.AssetInfoDic[itemName];
+            effectGameObj = AssetInfoDic[itemName];
         }
         return effectGameObj;
     }
@@ -100,6 +100,8 @@ public class EffectManager
         // Assumes the loaded info is an AssetBundleInfo, otherwise the assetBundle access below
         // throws.
         AssetBundleInfo assetBundleInfo = info as AssetBundleInfo;
+        // Nothing else filled the cache GetGameObject reads: the loaded effect is kept here.
+        AssetInfoDic[info.id] = assetBundleInfo.assetBundle.LoadAsset<GameObject>(info.id);
 
         List<object> effectInfoList = info.assetParams;
 

@@ -89,10 +89,11 @@ public class SoundInfo : Instance, IPooledObjSupporter, System.IDisposable
             {
                 // The loaded object replaces the current instance object, usually a placeholder;
                 // the old one is destroyed only after the new one is kept across scene loads.
+                // inst is the placeholder itself (it got the clip above): it is not destroyed.
                 var oObject = ReplaceInstanceObject(inst);
                 Object.DontDestroyOnLoad(inst);
 
-                if (oObject != null)
+                if (oObject != null && oObject != inst)
                 {
                     Object.Destroy(oObject);
                 }

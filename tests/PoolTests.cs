@@ -27,6 +27,12 @@ public class PoolTests : GameTest
         Assert.False(first.activeSelf);
         Assert.Same(first, pool.GetObject("Bullet"));
         Assert.Throws<System.Exception>(() => pool.InstantiateObjectPool(model, 1, true));
+
+        Assert.True(pool.Clear());
+        EngineHost.Step();
+        Assert.True(first == null && second == null);
+        Assert.Equal(0, pool.GetCount());
+        Assert.Null(pool.GetObject("Bullet"));
     }
 
     [Fact]
@@ -48,16 +54,32 @@ public class PoolTests : GameTest
         pool.InstantiateObjectPool(new GameObject("Spark"), 1, true);
         var pooled = (GameObject)pool.GetObject("Spark");
         var stray = new GameObject("Stray");
-        foreach (GameObject go in new[] { pooled, stray })
+        var gone = (GameObject)pool.GetObject("Spark");
+        foreach (GameObject go in new[] { pooled, stray, gone })
         {
-            go.SetActive(false);
-            go.AddComponent<EDestroy>().destroyTime = 1f;
-            go.SetActive(true);
+            Doom(go, go == gone);
         }
         EngineHost.Run(1.1f);
-        Assert.True(pooled != null);
+        Assert.True(pooled != null && gone == null);
         Assert.False(pooled.activeSelf);
+        Assert.Same(pooled, pool.GetObject("Spark"));
         EngineHost.Run(0.6f);
         Assert.True(stray == null);
+
+        Object.Destroy(pool.gameObject);
+        var left = Doom(new GameObject("Left"), false);
+        EngineHost.Run(1.1f);
+        Assert.True(left != null);
+        Assert.False(left.activeSelf);
+    }
+
+    static GameObject Doom(GameObject go, bool isDestroy)
+    {
+        go.SetActive(false);
+        var doom = go.AddComponent<EDestroy>();
+        doom.destroyTime = 1f;
+        doom.isDestroy = isDestroy;
+        go.SetActive(true);
+        return go;
     }
 }
