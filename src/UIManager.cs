@@ -206,8 +206,9 @@ public class UIManager : Singleton<UIManager>
         if (root == null)
         {
             root = new GameObject("UIRoot");
-            // An overlay Canvas covers the screen.
+            // An overlay Canvas covers the screen: its centre at the screen's centre, so taps land in screen pixels.
             root.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+            root.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             root.AddComponent<Canvas>();
             root.AddComponent<GraphicRaycaster>();
             Object.DontDestroyOnLoad(root);
