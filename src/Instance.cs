@@ -561,8 +561,8 @@ public class Instance
     }
 
     /// <summary>
-    /// mTransform must not be null. Position is taken from m11, m12 and m13, and scale from the
-    /// diagonal entries m00, m11 and m22. So m11 is used both as the x position and as the y scale.
+    /// mTransform must not be null. Position is taken from the translation column m03, m13 and m23,
+    /// and scale from the diagonal entries m00, m11 and m22.
     /// </summary>
     public void SetMatrix(Matrix4x4 matrix)
     {

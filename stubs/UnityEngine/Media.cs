@@ -184,6 +184,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
+        // Stand-in only: the screen-sized frame the camera renders and the target OnRenderImage writes.
+        internal RenderTexture m_Source, m_Destination;
     }
 
     public class Collider : Component
@@ -258,6 +260,11 @@ namespace UnityEngine
         // Copies source into dest, scaled by nearest pixel; no shader runs here, so the material is not applied.
         public static void Blit(Texture source, RenderTexture dest, Material mat)
         {
+            if (source.width == dest.width && source.height == dest.height)
+            {
+                Array.Copy(source.m_Pixels, dest.m_Pixels, dest.m_Pixels.Length);
+                return;
+            }
             for (int y = 0; y < dest.height; y++)
             {
                 for (int x = 0; x < dest.width; x++)

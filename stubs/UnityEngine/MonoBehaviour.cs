@@ -152,6 +152,25 @@ namespace UnityEngine
                     Send(b, "LateUpdate", null);
                 }
             }
+            // Rendering: each enabled camera's frame (blank here) passes through OnRenderImage of its object's enabled scripts.
+            foreach (Behaviour b in all)
+            {
+                if (b is Camera cam && cam.isActiveAndEnabled)
+                {
+                    if (cam.m_Source == null || cam.m_Source.width != Screen.width || cam.m_Source.height != Screen.height)
+                    {
+                        cam.m_Source = new RenderTexture(Screen.width, Screen.height, 24);
+                        cam.m_Destination = new RenderTexture(Screen.width, Screen.height, 24);
+                    }
+                    foreach (Component c in cam.m_GameObject.m_Components.ToArray())
+                    {
+                        if (c is MonoBehaviour s && s.isActiveAndEnabled)
+                        {
+                            Call(s, FindMethod(s.GetType(), "OnRenderImage", 2), new object[] { cam.m_Source, cam.m_Destination });
+                        }
+                    }
+                }
+            }
             ResumeCoroutines(true);
             for (int guard = 0; guard < 100; guard++)
             {
@@ -223,6 +242,7 @@ namespace UnityEngine
                 s_Loads.Clear();
             }
             Time.ResetTime();
+            FrameTime = 1f / 60f;
             Application.ResetDefaults();
             Screen.width = 720;
             Screen.height = 1280;
