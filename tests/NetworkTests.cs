@@ -1,75 +1,245 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using GcHuman;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
+using Debug = UnityEngine.Debug;
 
 public class NetworkTests : GameTest
 {
-    [Fact]
-    public void HeartbeatTimerFirstBeatsAfterStartThenEveryInterval()
+    // The game server stands in as a listener that counts the connections it accepted.
+    sealed class Server : IDisposable
     {
-        int beats = 0;
-        uint id = TimerHeap.AddTimer(500, 5000, () => beats++);
-        EngineHost.Run(0.4f);
-        Assert.Equal(0, beats);
-        EngineHost.Run(0.2f);
-        Assert.Equal(1, beats);
-        EngineHost.Run(5f);
-        Assert.Equal(2, beats);
-        TimerHeap.DelTimer(id);
+        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        readonly List<TcpClient> clients = new List<TcpClient>();
+        public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
+        public int Accepted { get { lock (clients) return clients.Count; } }
+
+        public Server()
+        {
+            listener.Start();
+            new Thread(() =>
+            {
+                try { while (true) { TcpClient c = listener.AcceptTcpClient(); lock (clients) clients.Add(c); } }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Drop() { lock (clients) clients.ForEach(c => c.Close()); }
+        public void Dispose() { listener.Stop(); Drop(); }
+    }
+
+    public NetworkTests()
+    {
+        Loom.Initialize();
+        var main = new GameObject("GameMain");
+        main.AddComponent<CoroutineController>();
+        main.AddComponent<SocketEventHandle>();
+        main.AddComponent<HttpEventHandle>();
+        GameController.Init();
+    }
+
+    // Sockets work in real time: frames are stepped while waiting.
+    static bool Until(Func<bool> done)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!done() && clock.ElapsedMilliseconds < 10000) { EngineHost.Step(); Thread.Sleep(1); }
+        return done();
+    }
+
+    static bool Connected(Server server, int accepted)
+    {
+        return Until(() => server.Accepted == accepted && GameSocket.Instance.isConnected);
+    }
+
+    static int Count(string text) { return Debug.Logged.FindAll(l => l.Contains(text)).Count; }
+
+    static GameObject Popup() { return UIManager.Instance.GetUIGameObject("UIPopWindow"); }
+
+    // The popup takes its text a frame after it opens.
+    static string PopupText() { EngineHost.Run(0.1f); return DisplayUtil.GetChildComponent<Text>(Popup(), "Content1").text; }
+
+    const string Check = "定时检查网络可用性";
+
+    [Fact]
+    public void GoingOfflineShowsThePopupOnceAndComingBackReconnects()
+    {
+        using var server = new Server();
+        GameSocket.Instance.Connect("127.0.0.1", server.Port);
+        Assert.True(Connected(server, 1));
+        GlobalDataScript.PingCheckNet(30, true);
+        GlobalDataScript.PingCheckNet(900, false);
+        Assert.True(Connected(server, 2));
+        GlobalDataScript.showLoadUI(true);
+        GameObject overlay = UIManager.Instance.GetUIGameObject("UILoadUIModule");
+        Assert.True(overlay.activeSelf);
+        GlobalDataScript.HeartTimerStart();
+
+        Application.internetReachability = NetworkReachability.NotReachable;
+        EngineHost.Run(3.1f);
+        Assert.False(SocketEventHandle.Instance.isHasNerWork);
+        Assert.False(overlay.activeSelf);
+        Assert.StartsWith("网络不可用", PopupText());
+        int checks = Count(Check), beats = Count("心跳检测");
         EngineHost.Run(6f);
-        Assert.Equal(2, beats);
+        Assert.Equal(checks + 6, Count(Check));
+        Assert.Equal(beats, Count("心跳检测"));
+        Assert.Single(Debug.Logged.FindAll(l => l == "当前网络：不可用"));
+
+        // Confirming while still offline brings the popup back on the next check.
+        checks = Count(Check);
+        EngineHost.RunUntil(() => Count(Check) > checks, 2f);
+        PointerInput.Click(DisplayUtil.GetChild(Popup(), "ConfirmBtn1", true));
+        EngineHost.Step();
+        Assert.Null(Popup());
+        EngineHost.Run(1f);
+        Assert.True(Popup().activeSelf);
+
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        EngineHost.Run(1f);
+        Assert.True(Connected(server, 3));
+        Assert.True(SocketEventHandle.Instance.isHasNerWork);
+        Assert.Null(Popup());
+        checks = Count(Check);
+        EngineHost.Run(6f);
+        Assert.Equal(checks + 2, Count(Check));
+        Assert.Equal(3, server.Accepted);
     }
 
     [Fact]
-    public void TimerWithZeroIntervalRunsOnceAndDeletingUnknownIdsIsHarmless()
+    public void SwitchingWifiAndCarrierReconnectsAndALostSocketIsReportedAndStopsTheCheck()
     {
-        int calls = 0;
-        TimerHeap.AddTimer(100, 0, () => calls++);
-        TimerHeap.DelTimer(0);
-        TimerHeap.DelTimer(99999);
-        EngineHost.Run(2f);
-        Assert.Equal(1, calls);
+        using var server = new Server();
+        GameSocket.Instance.Connect("127.0.0.1", server.Port);
+        GlobalDataScript.PingCheckNet(900, false);
+        Assert.True(Connected(server, 2));
+        Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+        EngineHost.Run(3f);
+        Assert.True(Connected(server, 3));
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        EngineHost.Run(3f);
+        Assert.True(Connected(server, 4));
+
+        server.Drop();
+        Assert.True(Until(() => Logged("连接服务器失败：定时器3秒检测Wifi连接失败")));
+        Assert.StartsWith("连接服务器失败", PopupText());
+        int checks = Count(Check);
+        EngineHost.Run(7f);
+        Assert.Equal(checks, Count(Check));
+
+        // Confirming the failure reconnects and restarts the check.
+        PointerInput.Click(DisplayUtil.GetChild(Popup(), "ConfirmBtn1", true));
+        Assert.True(Connected(server, 5));
+        EngineHost.Run(3.2f);
+        Assert.True(Count(Check) > checks);
+    }
+
+    [Fact]
+    public void HeartbeatReconnectsOnTheFourthMissedTickSinceTheLastResponse()
+    {
+        using var server = new Server();
+        GameSocket.Instance.Connect("127.0.0.1", server.Port);
+        Assert.True(Connected(server, 1));
+        GlobalDataScript.CloseHeartTime();
+        GlobalDataScript.StartHeart();
+        EngineHost.Run(3.4f);
+        Assert.Equal(0, Count("心跳检测"));
+        EngineHost.Run(10.2f);
+        Assert.Equal(3, Count("心跳检测"));
+
+        GlobalDataScript.CloseHeartTime(); // a response
+        EngineHost.Run(15f);
+        Assert.Equal(6, Count("心跳检测"));
+        Assert.False(Logged("心跳超时"));
+        EngineHost.Run(5f);
+        Assert.Equal(1, Count("心跳超时"));
+        Assert.True(Connected(server, 2));
+
+        GlobalDataScript.ClearHeartTime();
+        EngineHost.Run(25f);
+        Assert.Equal(7, Count("心跳检测"));
+        Assert.Equal(1, Count("心跳超时"));
+    }
+
+    [Fact]
+    public void ReConnectGoesBackToTheLastEndpointAndAFailureIsReported()
+    {
+        var server = new Server();
+        GameSocket.Instance.Connect("127.0.0.1", server.Port);
+        Assert.True(Connected(server, 1));
+        GameSocket.Instance.ReConnect(3);
+        Assert.True(Connected(server, 2));
+
+        server.Dispose();
+        GameSocket.Instance.ReConnect(2);
+        Assert.True(Until(() => Logged("重连2次失败")));
+        Assert.Equal(1, Count("第2次连接服务器失败"));
+        Assert.StartsWith("连接服务器失败", PopupText());
     }
 
     [Fact]
     public void ControllerRegistersACodeOnceAndItsHandlerReceivesTheResponses()
     {
-        new GameObject("GameMain").AddComponent<SocketEventHandle>();
-        ClientResponse got = null;
+        ClientResponse got = null, gotHttp = null;
         var controller = new LoginController();
         controller.AddGateServerListener(0x1001, r => got = r);
         controller.AddGateServerListener(0x1001, r => Assert.Fail("second handler registered"));
+        controller.AddHttpServerListener("login", r => gotHttp = r);
+        controller.AddHttpServerListener("login", r => Assert.Fail("second handler registered"));
         Assert.True(Logged("命令重复注册：" + 0x1001));
+        Assert.True(Logged("命令重复注册：login"));
 
         var response = new ClientResponse { headCode = 0x1001, message = "ok" };
         SocketEventHandle.Instance.OnResponse(response);
+        HttpEventHandle.Instance.OnResponse("login", response);
         Assert.Same(response, got);
+        Assert.Same(response, gotHttp);
     }
 
     [Fact]
-    public void ReConnectGoesBackToTheLastEndpoint()
+    public void GlobalHelpers()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        try
-        {
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            Loom.Initialize();
-            GameSocket.Instance.Connect("127.0.0.1", port);
-            listener.AcceptTcpClient().Dispose();
-            Assert.True(EngineHost.RunUntil(() => GameSocket.Instance.tcpClient != null, 5f));
+        Assert.Equal(AddressFamily.InterNetworkV6, IPAddress.Parse(GlobalDataScript.ChangeIPV6(Dns.GetHostName())).AddressFamily);
+        Assert.Equal("", GlobalDataScript.ChangeIPV6("localhost"));
+        Assert.Equal("", GlobalDataScript.ChangeIPV6("no-such-host.invalid"));
+        Assert.True(Logged("GetIPAddress error"));
+        Assert.InRange(long.Parse(GlobalDataScript.GetTimeStamp()) - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), -1, 1);
+        int sum = GlobalDataScript.money_sum;
+        GlobalDataScript.AddMoneySum(5);
+        GlobalDataScript.AddMoneySum(-2);
+        Assert.Equal(sum + 3, GlobalDataScript.money_sum);
 
-            GameSocket.Instance.ReConnect(3);
-            using (TcpClient second = listener.AcceptTcpClient())
-            {
-                Assert.True(EngineHost.RunUntil(() => GameSocket.Instance.isConnected, 5f));
-            }
-        }
-        finally
-        {
-            listener.Stop();
-        }
+        var go = new GameObject("ip");
+        var group = go.AddComponent<CanvasGroup>();
+        GlobalDataScript.isShowIP = 0;
+        GlobalDataScript.IsShowIP(go);
+        Assert.False(go.activeSelf);
+        GlobalDataScript.IsShowIP(go, true);
+        Assert.True(go.activeSelf);
+        GlobalDataScript.IsShowIP(go, false, 0);
+        Assert.Equal(0f, group.alpha);
+        GlobalDataScript.isShowIP = 1;
+        GlobalDataScript.IsShowIP(go, false, 0);
+        Assert.Equal(1f, group.alpha);
+        GlobalDataScript.IsShowIP(go, true);
+        Assert.False(go.activeSelf);
+        GlobalDataScript.IsShowIP(go);
+        Assert.True(go.activeSelf);
+        GlobalDataScript.isShowIP = 2;
+        GlobalDataScript.IsShowIP(go, true);
+        Assert.True(go.activeSelf);
+
+        GlobalDataScript.IsShowTheGameobject(go, 1);
+        Assert.False(go.activeSelf);
+        GlobalDataScript.IsShowTheGameobject(go, 2);
+        Assert.False(go.activeSelf);
+        GlobalDataScript.IsShowTheGameobject(go);
+        Assert.True(go.activeSelf);
     }
 }
