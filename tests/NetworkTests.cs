@@ -205,7 +205,9 @@ public class NetworkTests : GameTest
     [Fact]
     public void GlobalHelpers()
     {
-        Assert.Equal(AddressFamily.InterNetworkV6, IPAddress.Parse(GlobalDataScript.ChangeIPV6(Dns.GetHostName())).AddressFamily);
+        // This machine's name: its first IPv6 address, or "" where it has none; localhost has none.
+        IPAddress v6 = System.Array.Find(Dns.GetHostAddresses(Dns.GetHostName()), a => a.AddressFamily == AddressFamily.InterNetworkV6);
+        Assert.Equal(v6 == null ? "" : v6.ToString(), GlobalDataScript.ChangeIPV6(Dns.GetHostName()));
         Assert.Equal("", GlobalDataScript.ChangeIPV6("localhost"));
         Assert.Equal("", GlobalDataScript.ChangeIPV6("no-such-host.invalid"));
         Assert.True(Logged("GetIPAddress error"));
