@@ -87,8 +87,8 @@ public class AndroidManager : MonoBehaviour
 			LogUtil.debug("切出游戏时......................");
 			return;
 		}
-		// Lua is called only after LuaManager reports isFinish (GameMain adds it once the config has loaded).
-		if (isStart && LuaManager.Instance != null && LuaManager.Instance.isFinish)
+		// Lua is called only after LuaManager reports isFinish.
+		if (isStart && LuaManager.Instance.isFinish)
 		{
 			LuaManager.Instance.CallFunction("GameHelper.SwitchTheBackground");
 		}

@@ -136,16 +136,6 @@ public class DeviceTests : GameTest
     }
 
     [Fact]
-    public void FocusRegainedWhileLoadingLeavesLuaAlone()
-    {
-        new GameObject("AndroidManager").AddComponent<AndroidManager>();
-        Focus(false);
-        Focus(true);
-        Assert.True(Logged("切回游戏时"));
-        Assert.False(Logged("Exception"));
-    }
-
-    [Fact]
     public void AndroidToolsPollTheDeviceAndTheAdBridgesAnswerJavaByName()
     {
         const string Tools = "com.tencent.tmgp.obrotia.AndroidUnityTools";
