@@ -36,6 +36,9 @@ namespace XLua
         private static readonly Dictionary<lua_CSFunction, int> funcIds = new Dictionary<lua_CSFunction, int>();
         private static readonly KeraLua.LuaFunction trampoline = Trampoline;
         private static readonly lua_CSFunction gcFunc = Collect;
+        private static readonly lua_CSFunction arrayIndexFunc = ArrayIndex;
+        private static readonly lua_CSFunction delegateCallFunc = DelegateCall;
+        private static readonly lua_CSFunction toStringFunc = ObjectToString;
         // Returned first by a C# function that failed; the Lua wrapper then raises the message after it.
         private static readonly IntPtr errorMark = new IntPtr(1);
 
@@ -116,6 +119,53 @@ return h";
             s.RawSet(-3);
             s.SetMetaTable(-2);
             cacheRef = s.Ref(LuaRegistry.Index);
+            // Arrays (int[] results) read from 0 with a Length; delegates (Action fields) are called.
+            PushMetatable(L, typeof(Array));
+            s.PushString("__index");
+            PushFunction(L, arrayIndexFunc);
+            s.RawSet(-3);
+            PushMetatable(L, typeof(Delegate));
+            s.PushString("__call");
+            PushFunction(L, delegateCallFunc);
+            s.RawSet(-3);
+            s.Pop(2);
+        }
+
+        private static int ArrayIndex(IntPtr L)
+        {
+            ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+            Array array = (Array)translator.FastGetCSObj(L, 1);
+            if (LuaDLL.Lua.lua_type(L, 2) == LuaTypes.LUA_TNUMBER)
+                translator.Push(L, array.GetValue(LuaDLL.Lua.lua_toint64(L, 2)));
+            else if (LuaDLL.Lua.lua_tostring(L, 2) == "Length")
+                translator.Push(L, array.Length);
+            else
+                return LuaDLL.Lua.luaL_error(L, "no such member of an array: " + LuaDLL.Lua.lua_tostring(L, 2));
+            return 1;
+        }
+
+        // tostring() of a C# object is its ToString().
+        private static int ObjectToString(IntPtr L)
+        {
+            LuaDLL.Lua.lua_pushstring(L, ObjectTranslatorPool.Instance.Find(L).FastGetCSObj(L, 1).ToString());
+            return 1;
+        }
+
+        // The delegate called with the Lua arguments after it, as its parameter types; its result pushed back.
+        private static int DelegateCall(IntPtr L)
+        {
+            ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+            Delegate d = (Delegate)translator.FastGetCSObj(L, 1);
+            MethodInfo invoke = d.GetType().GetMethod("Invoke");
+            ParameterInfo[] ps = invoke.GetParameters();
+            object[] args = new object[ps.Length];
+            for (int i = 0; i < ps.Length; i++)
+                args[i] = translator.GetObject(L, i + 2, ps[i].ParameterType);
+            object result = d.DynamicInvoke(args);
+            if (invoke.ReturnType == typeof(void))
+                return 0;
+            translator.Push(L, result);
+            return 1;
         }
 
         internal void PushHelper(IntPtr L, string name)
@@ -183,6 +233,9 @@ return h";
                 s.RawSet(-3);
                 s.PushString("__gc");
                 PushFunction(L, gcFunc);
+                s.RawSet(-3);
+                s.PushString("__tostring");
+                PushFunction(L, toStringFunc);
                 s.RawSet(-3);
                 s.PushCopy(-1);
                 metaRefs[type] = s.Ref(LuaRegistry.Index);

@@ -1,0 +1,376 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The Lua layer as GameMain starts it: scripts read from the data folder's lua/, the wraps
+/// registered, C# calling Lua by dotted path and Lua calling the C# API.
+/// </summary>
+public class LuaTests : GameTest
+{
+    readonly GameObject main;
+
+    public LuaTests()
+    {
+        Loom.Initialize();
+        main = new GameObject("GameMain");
+        main.AddComponent<CoroutineController>();
+        main.AddComponent<SocketEventHandle>();
+        GameController.Init();
+    }
+
+    // Writes lua/<name>.lua pairs, then starts Lua as GameMain.onConfigCompleteHandler does.
+    LuaManager StartLua(params string[] files)
+    {
+        for (int i = 0; i < files.Length; i += 2)
+        {
+            string path = Path.Combine(DataPath, "lua", files[i] + ".lua");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, files[i + 1]);
+        }
+        main.AddComponent<LuaManager>();
+        LuaManager.Instance.SetEnumScript(HotfixLoader.EnumScript.Download);
+        LuaManager.Instance.Init();
+        return LuaManager.Instance;
+    }
+
+    static T Lua<T>(string path)
+    {
+        return LuaManager.Instance.GetLuaVariable<T>(path);
+    }
+
+    [Fact]
+    public void MainRunsFromTheDataFolderAndCSharpCallsLuaByDottedPath()
+    {
+        var lua = StartLua("Main", "UILoginModule = require 'ui.login'",
+            "ui/login", @"local M = { cfg = { title = 'login' } }
+function M.SaveID(id, n, go) M.saved = id .. ':' .. math.type(n) .. n .. ':' .. tostring(go); M.go = go end
+function M.SetName(s) M.name = s end
+function M.Fail() error('boom') end
+return M");
+        Assert.True(lua.isFinish);
+        var go = new GameObject("Player");
+        lua.CallFunction("UILoginModule.SaveID", "abc", 7, go);
+        lua.CallFunctionStr("UILoginModule.SetName", "tom");
+        Assert.Equal("abc:integer7:Player (UnityEngine.GameObject)", Lua<string>("UILoginModule.saved"));
+        Assert.Same(go, Lua<GameObject>("UILoginModule.go"));
+        Assert.Equal("tom", Lua<string>("UILoginModule.name"));
+        Assert.Equal("login", Lua<string>("UILoginModule.cfg.title"));
+
+        lua.CallFunction("UILoginModule.Nope", 1);
+        lua.CallFunction("Missing.Deep.fn");
+        lua.CallFunction("UILoginModule.Fail");
+        Assert.True(Logged("Lua function not found: UILoginModule.Nope"));
+        Assert.True(Logged("Lua function not found: Missing.Deep.fn"));
+        Assert.True(Logged("boom"));
+        Assert.Null(Lua<string>("Missing.Deep.fn"));
+        lua.CallFunctionStr("UILoginModule.SetName", "ann");
+        Assert.Equal("ann", Lua<string>("UILoginModule.name"));
+    }
+
+    [Fact]
+    public void LuaReachesEveryLuaHelperFunctionWithItsArgumentsAndResults()
+    {
+        var lua = StartLua("Main", @"
+local H = CS.LuaHelper
+R = {}
+function Objects(panel, rect, img, text, childGo, child, group, tex, anim, skel)
+    local made = H.NewGameObject('made')
+    R.made = made
+    R.copy = H.InstiatantGameObject(made)
+    R.alive = H.IsObjIsNull(made)
+    R.noneAlive = H.IsObjIsNull(nil)
+    H.DestroyGameObject(R.copy)
+    R.prefab = H.InstiatantPrefab('UIMsgModule')
+    R.audio = H.ResLoadAudio('no/such/clip')
+    R.anim = H.IsAnimaIsNull(anim)
+    R.noAnim = H.IsAnimaIsNull(nil)
+    H.SetParentTrf(child, rect)
+    H.SetWidthAndHeight(childGo, 30, 40)
+    H.SetSizeWithCurrentAnchors(child, 1, 120.5)
+    H.SetNativeSizeImage(img)
+    H.DoSize(rect)
+    H.ChangeTextLength(text, '  hello  ')
+    H.SetDirect(made, {x = 0, y = 0, z = 0}, {x = 0, y = 1, z = 0})
+    H.AddCanvasDepth(childGo, 7)
+    H.RemoveCanvasDepth(childGo)
+    R.toggle = H.GetToggleName(group)
+    R.rotated = H.rotateTexture2D(tex)
+    R.sound = H.NewSoundController()
+    R.hasSource = H.isNullAudioSource(panel)
+    R.noSource = H.isNullAudioSource(made)
+    H.BindSpineCallBack(function() R.spine = (R.spine or 0) + 1 end, skel)
+end
+function Values()
+    R.op = H.GetOperatingServer()
+    R.dev = H.GetGameServer()
+    R.unit = H.GetUnitString(65, 90)
+    R.up = H.GetUnitAugment('ab')
+    R.down = H.GetUnitAugment('ab', false)
+    R.channel = H.GetChannelID()
+    R.time = H.GetTimeBySecond(1000)
+    R.platform = H.GetPlatFormType()
+    R.pow = H.GetPowNumber(2, 0.5)
+    local arr = H.UseDoubleArrayToNonRepeatedRandom(5)
+    R.arr = arr
+    R.sum = 0
+    for i = 0, arr.Length - 1 do R.sum = R.sum + arr[i] end
+    H.CloseMultiTouch(false)
+    H.IphoneVibrate()
+    H.ApplicationOpenURL('http://example.invalid/x')
+    H.CleanMemory()
+    H.PlayTopOnVideo(3)
+end
+");
+        var panel = new GameObject("Panel");
+        var rect = panel.AddComponent<RectTransform>();
+        var img = panel.AddComponent<Image>();
+        img.sprite = Sprite.Create(new Texture2D(8, 6), new Rect(0, 0, 8, 6), Vector2.zero);
+        var text = panel.AddComponent<Text>();
+        var childGo = new GameObject("Child");
+        var child = childGo.AddComponent<RectTransform>();
+        var group = new GameObject("Tabs").AddComponent<ToggleGroup>();
+        foreach (string name in new[] { "TabA", "TabB" })
+        {
+            var t = new GameObject(name).AddComponent<Toggle>();
+            t.group = group;
+            t.isOn = true;
+        }
+        var tex = new Texture2D(4, 2);
+        tex.SetPixel(3, 0, new Color(1, 0, 0, 1));
+        var anim = panel.AddComponent<Animator>();
+        panel.AddComponent<AudioSource>();
+        var skel = new GameObject("Skel").AddComponent<Spine.Unity.SkeletonAnimation>();
+        lua.CallFunction("Objects", panel, rect, img, text, childGo, child, group, tex, anim, skel);
+        Assert.False(Logged("[Error]"), string.Join("\n", Debug.Logged));
+        var made = Lua<GameObject>("R.made");
+        Assert.Equal("made", made.name);
+        Assert.True(Lua<bool>("R.alive"));
+        Assert.False(Lua<bool>("R.noneAlive"));
+        Assert.Equal(new Vector2(8, 6), rect.sizeDelta);
+        Assert.Equal(7, childGo.GetComponent<Canvas>().sortingOrder);
+        EngineHost.Step();
+        Assert.Null(childGo.GetComponent<Canvas>());
+        Assert.True(Lua<GameObject>("R.copy") == null);
+        Assert.NotNull(Lua<GameObject>("R.prefab"));
+        Assert.Null(Lua<object>("R.audio"));
+        Assert.True(Lua<bool>("R.anim"));
+        Assert.False(Lua<bool>("R.noAnim"));
+        Assert.Same(rect, child.parent);
+        Assert.Equal(270f, made.transform.localRotation.eulerAngles.z, 3);
+        Assert.Equal("hello", text.text);
+        Assert.Equal(new Vector2(30, 120.5f), child.sizeDelta);
+        Assert.False(childGo.activeSelf);
+        Assert.Equal("TabB", Lua<string>("R.toggle"));
+        var rotated = Lua<Texture2D>("R.rotated");
+        Assert.Equal(new Color(1, 0, 0, 1), rotated.GetPixel(0, 0));
+        Assert.True(Lua<bool>("R.hasSource"));
+        Assert.True(Lua<GameObject>("R.sound").transform.Find("Main_Music").GetComponent<AudioSource>().loop);
+        Assert.False(Lua<bool>("R.noSource"));
+        skel.state.RaiseComplete(null);
+        Assert.Equal(1, Lua<int>("R.spine"));
+        EngineHost.Run(2.5f);
+        Assert.Equal(new Vector2(42, 22), rect.sizeDelta);
+
+        int ad = -1;
+        HttpURLStatus.SetNetEaseUrlStatus(true);
+        GameMain.OpenDevelop = true;
+        TopOnManager.main = i => ad = i;
+        lua.CallFunction("Values");
+        Assert.False(Logged("[Error]"), string.Join("\n", Debug.Logged));
+        Assert.Equal(3, ad);
+        Assert.True(Lua<bool>("R.op") && Lua<bool>("R.dev"));
+        Assert.Equal("AZ", Lua<string>("R.unit"));
+        Assert.Equal("ac", Lua<string>("R.up"));
+        Assert.Equal("aa", Lua<string>("R.down"));
+        Assert.Equal(4, Lua<int>("R.channel"));
+        Assert.Equal("1970-01-01 08:00", Lua<string>("R.time"));
+        Assert.Equal(1, Lua<int>("R.platform"));
+        Assert.Equal(Math.Sqrt(2), Lua<double>("R.pow"), 5);
+        Assert.Equal(15, Lua<int>("R.sum"));
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Lua<int[]>("R.arr").OrderBy(i => i));
+        Assert.False(Input.multiTouchEnabled);
+        Assert.Equal(1, Handheld.VibrateCount);
+        Assert.Equal("http://example.invalid/x", Application.OpenedURLs.Single());
+    }
+
+    [Fact]
+    public void LuaDrivesScreensPopupsAndTimersWithItsOwnCallbacks()
+    {
+        var lua = StartLua("Main", @"
+local H = CS.LuaHelper
+R = {}
+function Screens()
+    H.AddEnumUIType('UIShop')
+    H.OpenUI('UIPopWindow', 0, 'Program1', 'from lua', nil)
+    R.pop = H.GetUIObj('UIPopWindow')
+    R.popOpen = H.GetUI('UIPopWindow')
+    R.shopOpen = H.GetUI('UIShop')
+    H.LayerChangeUI(R.pop, 2)
+    H.OpenUI('UILoadUIModule', 1)
+    H.HideUI('UILoadUIModule')
+end
+function Closing()
+    H.CloseUIAllAndBao('UILoadUIModule')
+    H.CloseUI('UILoadUIModule')
+end
+function Popup(which)
+    if which == 1 then H.PoPwinShowProgram1('one', function() R.confirmed = true end)
+    elseif which == 3 then H.PoPwinShowProgram3('three')
+    else H.QuitLogin('bye') end
+end
+function Timers()
+    R.ticks = 0
+    R.timer = H.AddTimeHeap(500, 1000, function() R.ticks = R.ticks + 1 end)
+    H.DelTimer(H.AddTimeHeap(100, 0, function() R.bad = true end))
+end");
+        lua.CallFunction("Screens");
+        EngineHost.Run(0.1f);
+        var ui = UIManager.Instance;
+        var types = (System.Collections.Generic.HashSet<string>)typeof(UIManager).GetField("uiTypes",
+            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui);
+        Assert.Contains("UIShop", types);
+        GameObject pop = ui.GetUIGameObject("UIPopWindow");
+        Assert.Same(pop, Lua<GameObject>("R.pop"));
+        Assert.True(Lua<bool>("R.popOpen"));
+        Assert.False(Lua<bool>("R.shopOpen"));
+        Assert.False(pop.activeSelf);
+        Assert.Equal("from lua", DisplayUtil.GetChildComponent<Text>(pop, "Content1").text);
+        Assert.Equal("KeyWindow", pop.transform.parent.name);
+        Assert.False(ui.GetUIGameObject("UILoadUIModule").activeSelf);
+        lua.CallFunction("Closing");
+        EngineHost.Run(0.1f);
+        Assert.Null(ui.GetUIGameObject("UIPopWindow"));
+        Assert.Null(ui.GetUIGameObject("UILoadUIModule"));
+
+        lua.CallFunction("Popup", 1);
+        EngineHost.Run(0.1f);
+        pop = ui.GetUIGameObject("UIPopWindow");
+        Assert.Equal("one", DisplayUtil.GetChildComponent<Text>(pop, "Content1").text);
+        UnityEngine.EventSystems.PointerInput.Click(DisplayUtil.GetChild(pop, "ConfirmBtn1", true));
+        Assert.True(Lua<bool>("R.confirmed"));
+        lua.CallFunction("Popup", 3);
+        Assert.Equal("three", DisplayUtil.GetChildComponent<Text>(pop, "Content1").text);
+        lua.CallFunction("Popup", 2);
+        Assert.Equal("bye", DisplayUtil.GetChildComponent<Text>(pop, "Content2").text);
+
+        lua.CallFunction("Timers");
+        EngineHost.Run(2f);
+        Assert.Equal(2, Lua<int>("R.ticks"));
+        Assert.Null(Lua<object>("R.bad"));
+        Assert.False(Logged("[Error]"), string.Join("\n", Debug.Logged));
+    }
+
+    [Fact]
+    public void LuaUsesCommonToolAndDataManagerThroughTheirClassTablesAndObjects()
+    {
+        ResourceManager.Init();
+        ResourceManager.init(new JSONInfo("reg", "reg", 0, "") { data = System.Text.Json.Nodes.JsonNode.Parse(
+            "[{\"id\":\"Q_Item\",\"path\":\"config/Q_Item.json\",\"type\":\"json\"}]") });
+        Directory.CreateDirectory(Path.Combine(TestRoot, "config"));
+        File.WriteAllText(Path.Combine(TestRoot, "config", "Q_Item.json"), "{\"sword\":3}");
+        LoaderManager.baseAssetURL = TestRoot + "/";
+        var lua = StartLua("Main", @"
+local C, D = CS.CommonTool, CS.DataManager
+R = {}
+function Tools(parent, go)
+    R.tool = C()
+    C.DestroyAllChilds(parent)
+    R.date = C.ConvertTimeStampToDateTime(1000)
+    R.ticks = C.GetDateTime('10000000')
+    R.text = C.ConvertStringToDateTime('1000')
+    R.short = C.DealName('abcdef')
+    C.SetActiveGameobject(go, false)
+    R.online = C.GetInterChect()
+end
+function Data()
+    local dm = D.GetInstance()
+    dm:Clear()
+    R.own = D()
+    R.same = dm == D.GetInstance()
+    R.bag = dm.configBag
+    dm.configBag = R.own.configBag
+    dm:AddConfigResource('Q_Item')
+    dm.onConfigLoadComplete = function() R.item = dm:getStringByConfigId('Q_Item') end
+    local first = dm.onConfigLoadComplete
+    dm.onConfigLoadComplete = function() first(); R.chained = true end
+    dm:load()
+end");
+        var parent = new GameObject("Parent");
+        new GameObject("A").transform.SetParent(parent.transform);
+        new GameObject("B").transform.SetParent(parent.transform);
+        var go = new GameObject("Shown");
+        lua.CallFunction("Tools", parent.transform, go);
+        Assert.IsType<CommonTool>(Lua<object>("R.tool"));
+        Assert.Equal(0, parent.transform.childCount);
+        Assert.Equal(new DateTime(1970, 1, 1, 8, 0, 1), Lua<DateTime>("R.date"));
+        Assert.Equal(TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddSeconds(1), Lua<DateTime>("R.ticks"));
+        Assert.Equal("1970-01-01 08:00:01", Lua<string>("R.text"));
+        Assert.Equal("abcd..", Lua<string>("R.short"));
+        Assert.False(go.activeSelf);
+        Assert.True(Lua<bool>("R.online"));
+
+        ResourceBag bag = DataManager.GetInstance().configBag;
+        lua.CallFunction("Data");
+        var own = Lua<DataManager>("R.own");
+        Assert.NotSame(DataManager.GetInstance(), own);
+        Assert.True(Lua<bool>("R.same"));
+        Assert.NotSame(bag, Lua<ResourceBag>("R.bag"));
+        Assert.Same(own.configBag, DataManager.GetInstance().configBag);
+        Assert.True(EngineHost.RunUntil(() => Lua<object>("R.item") != null, 5f));
+        Assert.Equal("{\"sword\":3}", Lua<JSONInfo>("R.item").text);
+        Assert.True(Lua<bool>("R.chained"));
+    }
+
+    [Fact]
+    public void ALuaTableServesAsCSCallLuaItfD()
+    {
+        StartLua("Main", @"Calc = { f1 = 1, f2 = 2 }
+function Calc:add(a, b) return a + b + self.f1 end");
+        var calc = Lua<CSCallLua.ItfD>("Calc");
+        Assert.Equal(6, calc.add(2, 3));
+        calc.f1 = 10;
+        Assert.Equal(10, Lua<int>("Calc.f1"));
+        Assert.Equal(15, calc.add(2, 3));
+        Assert.Equal(2, calc.f2);
+        calc.f2 = 5;
+        Assert.Equal(5, Lua<int>("Calc.f2"));
+    }
+
+    [Fact]
+    public void CSharpFaultsAndWrongArgumentsBecomeLuaErrorsThatPcallCatches()
+    {
+        var lua = StartLua("Main", @"
+local H = CS.LuaHelper
+R = {}
+function Errors()
+    R.exc = select(2, pcall(H.GetUnitAugment, 'Ā'))
+    R.kind = select(2, pcall(H.GetUnitAugment, 5))
+    R.ctor = select(2, pcall(H, 1))
+    R.self = select(2, pcall(CS.DataManager.GetInstance().load))
+    R.nofunc = select(2, pcall(H.NoSuch))
+    R.after = H.GetChannelID()
+    H.GetUnitAugment(nil)
+end
+Calc = {}");
+        lua.CallFunction("Errors");
+        Assert.Contains("c# exception:System.OverflowException", Lua<string>("R.exc"));
+        Assert.Equal("invalid arguments to LuaHelper.GetUnitAugment!", Lua<string>("R.kind"));
+        Assert.Equal("invalid arguments to LuaHelper constructor!", Lua<string>("R.ctor"));
+        Assert.Contains("NullReferenceException", Lua<string>("R.self"));
+        Assert.Contains("attempt to call a nil value", Lua<string>("R.nofunc"));
+        Assert.Equal(4, Lua<int>("R.after"));
+        Assert.True(Logged("Lua Errors: c# exception:System.NullReferenceException"));
+        Assert.Contains("no such function add", Assert.Throws<XLua.LuaException>(() => Lua<CSCallLua.ItfD>("Calc").add(1, 2)).Message);
+    }
+
+    [Fact]
+    public void ABrokenMainIsLoggedAndLeavesLuaUnfinished()
+    {
+        Assert.False(StartLua("Main", "local x = nil + 1").isFinish);
+        Assert.True(Logged("Lua Main:"));
+    }
+}
