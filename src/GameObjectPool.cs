@@ -93,19 +93,25 @@ public class GameObjectPool : AbstractMonoBehaviourPool
 
     public override void InitPool(UnityAction<UnityEngine.Object> initAction)
     {
-        for (int i = 0; i < objInfos.initCount; i++)
+        for (int i = 0; i < objInfos.initCount && SpawnIdle(initAction); i++)
         {
-            UnityEngine.Object t = Spawn();
-            if (t == null)
-            {
-                return;
-            }
-            idle.Push(t);
-            if (initAction != null)
-            {
-                initAction(t);
-            }
         }
+    }
+
+    // One more parked object, handed to initAction; false when none can be made.
+    bool SpawnIdle(UnityAction<UnityEngine.Object> initAction)
+    {
+        UnityEngine.Object t = Spawn();
+        if (t == null)
+        {
+            return false;
+        }
+        idle.Push(t);
+        if (initAction != null)
+        {
+            initAction(t);
+        }
+        return true;
     }
 
     // Destroys the parked objects; those in use stay the pool's.
@@ -172,18 +178,8 @@ public class GameObjectPool : AbstractMonoBehaviourPool
     // InitPool spread over frames, one object a frame, then initFinisheAction.
     public override IEnumerator IEInitPool(UnityAction<UnityEngine.Object> initAction, Action initFinisheAction)
     {
-        for (int i = 0; i < objInfos.initCount; i++)
+        for (int i = 0; i < objInfos.initCount && SpawnIdle(initAction); i++)
         {
-            UnityEngine.Object t = Spawn();
-            if (t == null)
-            {
-                break;
-            }
-            idle.Push(t);
-            if (initAction != null)
-            {
-                initAction(t);
-            }
             yield return null;
         }
         if (initFinisheAction != null)

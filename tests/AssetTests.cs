@@ -18,7 +18,6 @@ public abstract class BundleTest : GameTest
         folder = Path.Combine(DataPath, "assets");
         Directory.CreateDirectory(folder);
         LoaderManager.baseAssetURL = "file://" + folder + "/";
-        ResourceManager.Init();
     }
 
     // A registered file: a bundle holding one asset of that kind and id, or (kind "json") a config file.

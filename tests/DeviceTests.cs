@@ -16,8 +16,7 @@ public class DeviceTests : GameTest
 
     public DeviceTests()
     {
-        // The ad SDK, the manager's static guard and Lua live as long as the process: each test is a new app.
-        LuaManager.Instance = null;
+        // The ad SDK and the manager's static guard live as long as the process: each test is a new app.
         typeof(TopOnManager).GetField("callbackListener", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         ((HashSet<string>)typeof(UpArpuRewardedVideo).GetField("ready", BindingFlags.NonPublic | BindingFlags.Instance)
             .GetValue(UpArpuRewardedVideo.Instance)).Clear();
@@ -27,11 +26,6 @@ public class DeviceTests : GameTest
     {
         UpArpuRewardedVideo.closeWithReward = true;
         base.Dispose();
-    }
-
-    static T Lua<T>(string path)
-    {
-        return LuaManager.Instance.GetLuaVariable<T>(path);
     }
 
     static void Play(int pos)
@@ -52,7 +46,7 @@ public class DeviceTests : GameTest
     [Fact]
     public void AdsInitPreloadAndRewardedClosesTellLuaThePlacement()
     {
-        LoginTests.StartLua(DataPath).AddComponent<TopOnManager>();
+        StartLua(LoginTests.Scripts).gameObject.AddComponent<TopOnManager>();
         Assert.True(EngineHost.RunUntil(() => Ready(Merit) && Ready(Speed) && Ready(Gift), 1f));
         Assert.Equal(3, Debug.Logged.Count(l => l.Contains("广告位初始化完成")));
 
@@ -69,7 +63,7 @@ public class DeviceTests : GameTest
     [Fact]
     public void AnAdNotYetLoadedLoadsThenPlays()
     {
-        LoginTests.StartLua(DataPath).AddComponent<TopOnManager>();
+        StartLua(LoginTests.Scripts).gameObject.AddComponent<TopOnManager>();
         Play(2);
         Assert.True(Logged("没有可展示广告需要加载"));
         EngineHost.Run(UpArpuRewardedVideo.AdSeconds + 0.1f);
@@ -80,7 +74,7 @@ public class DeviceTests : GameTest
     public void PlayStartReloadsFocusAndPauseReachTheSdkOnlyWhilePlayingAndNoRewardNoCall()
     {
         UpArpuRewardedVideo.closeWithReward = false;
-        LoginTests.StartLua(DataPath).AddComponent<TopOnManager>();
+        StartLua(LoginTests.Scripts).gameObject.AddComponent<TopOnManager>();
         EngineHost.Run(0.1f);
         EngineHost.SendMessageToAll("OnApplicationPause", true);
         Assert.False(Logged("UpArpu: app pause"));
@@ -111,7 +105,7 @@ public class DeviceTests : GameTest
         rect.anchorMin = Vector2.zero;
         rect.anchorMax = Vector2.one;
         mask.AddComponent<AdaptiveIphone>();
-        LoginTests.StartLua(DataPath);
+        StartLua(LoginTests.Scripts);
         var android = new GameObject("AndroidManager").AddComponent<AndroidManager>();
         EngineHost.Step();
 

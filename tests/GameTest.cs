@@ -22,6 +22,9 @@ public abstract class GameTest : IDisposable
         var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
         ((System.Collections.IDictionary)typeof(Dispatcher).GetField("listeners", flags).GetValue(null)).Clear();
         typeof(LoaderManager).GetField("mInstance", flags).SetValue(null, null);
+        ResourceManager.Init();
+        UIManager.Instance.loadtype = EnumLoadType.L_Resources;
+        LuaManager.Instance = null;
         TestRoot = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         DataPath = Path.Combine(TestRoot, "data");
         Directory.CreateDirectory(DataPath);
@@ -35,6 +38,38 @@ public abstract class GameTest : IDisposable
     {
         EngineHost.Reset();
         try { Directory.Delete(TestRoot, true); } catch (IOException) { }
+    }
+
+    /// <summary>GameMain's services as its Awake attaches them, on a "GameMain" object.</summary>
+    protected static GameObject StartServices()
+    {
+        Loom.Initialize();
+        var main = new GameObject("GameMain");
+        main.AddComponent<CoroutineController>();
+        main.AddComponent<SocketEventHandle>();
+        main.AddComponent<HttpEventHandle>();
+        GameController.Init();
+        return main;
+    }
+
+    /// <summary>Writes lua/&lt;name&gt;.lua pairs, then starts Lua on "GameMain" as GameMain does.</summary>
+    protected LuaManager StartLua(params string[] files)
+    {
+        for (int i = 0; i < files.Length; i += 2)
+        {
+            string path = Path.Combine(DataPath, "lua", files[i] + ".lua");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, files[i + 1]);
+        }
+        GameObject main = GameObject.Find("GameMain") ?? new GameObject("GameMain");
+        main.AddComponent<LuaManager>().SetEnumScript(HotfixLoader.EnumScript.Download);
+        LuaManager.Instance.Init();
+        return LuaManager.Instance;
+    }
+
+    protected static T Lua<T>(string path)
+    {
+        return LuaManager.Instance.GetLuaVariable<T>(path);
     }
 
     protected static bool Logged(string text)

@@ -23,29 +23,15 @@ function GameHelper.SwitchTheBackground() GameHelper.switched = GameHelper.switc
 function GameHelper.Play(pos) CS.LuaHelper.PlayTopOnVideo(pos) end
 ";
 
-    // Writes Main.lua into the data folder's lua/ and starts Lua on the "GameMain" object as GameMain does.
-    public static GameObject StartLua(string dataPath)
-    {
-        Directory.CreateDirectory(Path.Combine(dataPath, "lua"));
-        File.WriteAllText(Path.Combine(dataPath, "lua", "Main.lua"), MainLua);
-        var main = new GameObject("GameMain");
-        main.AddComponent<LuaManager>();
-        LuaManager.Instance.SetEnumScript(EnumScript.Download);
-        LuaManager.Instance.Init();
-        return main;
-    }
-
-    static T Lua<T>(string path)
-    {
-        return LuaManager.Instance.GetLuaVariable<T>(path);
-    }
+    // The Lua side the login and the device bridges call.
+    public static readonly string[] Scripts = { "Main", MainLua };
 
     readonly ShareSDK sdk;
     readonly GameObject weChat, qq;
 
     public LoginTests()
     {
-        StartLua(DataPath);
+        StartLua(Scripts);
         sdk = new GameObject("ShareSDK").AddComponent<ShareSDK>();
         var screen = new GameObject("UILoginModule");
         weChat = Button(screen, "WeChat");

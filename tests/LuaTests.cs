@@ -11,35 +11,9 @@ using Xunit;
 /// </summary>
 public class LuaTests : GameTest
 {
-    readonly GameObject main;
-
     public LuaTests()
     {
-        Loom.Initialize();
-        main = new GameObject("GameMain");
-        main.AddComponent<CoroutineController>();
-        main.AddComponent<SocketEventHandle>();
-        GameController.Init();
-    }
-
-    // Writes lua/<name>.lua pairs, then starts Lua as GameMain.onConfigCompleteHandler does.
-    LuaManager StartLua(params string[] files)
-    {
-        for (int i = 0; i < files.Length; i += 2)
-        {
-            string path = Path.Combine(DataPath, "lua", files[i] + ".lua");
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, files[i + 1]);
-        }
-        main.AddComponent<LuaManager>();
-        LuaManager.Instance.SetEnumScript(HotfixLoader.EnumScript.Download);
-        LuaManager.Instance.Init();
-        return LuaManager.Instance;
-    }
-
-    static T Lua<T>(string path)
-    {
-        return LuaManager.Instance.GetLuaVariable<T>(path);
+        StartServices();
     }
 
     [Fact]
@@ -267,7 +241,6 @@ end");
     [Fact]
     public void LuaUsesCommonToolAndDataManagerThroughTheirClassTablesAndObjects()
     {
-        ResourceManager.Init();
         ResourceManager.init(new JSONInfo("reg", "reg", 0, "") { data = System.Text.Json.Nodes.JsonNode.Parse(
             "[{\"id\":\"Q_Item\",\"path\":\"config/Q_Item.json\",\"type\":\"json\"}]") });
         Directory.CreateDirectory(Path.Combine(TestRoot, "config"));

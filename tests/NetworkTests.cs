@@ -37,12 +37,7 @@ public class NetworkTests : GameTest
 
     public NetworkTests()
     {
-        Loom.Initialize();
-        var main = new GameObject("GameMain");
-        main.AddComponent<CoroutineController>();
-        main.AddComponent<SocketEventHandle>();
-        main.AddComponent<HttpEventHandle>();
-        GameController.Init();
+        StartServices();
     }
 
     // Sockets work in real time: frames are stepped while waiting.

@@ -26,18 +26,7 @@ public class ScreenTests : GameTest
 {
     public ScreenTests()
     {
-        Loom.Initialize();
-        var main = new GameObject("GameMain");
-        main.AddComponent<CoroutineController>();
-        main.AddComponent<SocketEventHandle>();
-        GameController.Init();
-    }
-
-    public override void Dispose()
-    {
-        UIManager.Instance.loadtype = EnumLoadType.L_Resources;
-        ResourceManager.Init();
-        base.Dispose();
+        StartServices();
     }
 
     static GameObject UI(string screen) { return UIManager.Instance.GetUIGameObject(screen); }

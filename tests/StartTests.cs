@@ -97,11 +97,7 @@ public class StartTests : GameTest
 
     LoadingPanel OpenLoadingScreen()
     {
-        Loom.Initialize();
-        var main = new GameObject("GameMain");
-        main.AddComponent<CoroutineController>();
-        main.AddComponent<SocketEventHandle>();
-        GameController.Init();
+        StartServices();
         Application.streamingAssetsPath = shipped;
         Serve(online);
         Dispatcher.addEventListener(EventName.InitResourseConfig, () => configEvents++);

@@ -7,12 +7,8 @@ public class TimerTests : GameTest
     [Fact]
     public void LuaTimerFirstRunsAfterStartThenEveryIntervalUntilDeleted()
     {
-        Directory.CreateDirectory(Path.Combine(DataPath, "lua"));
-        File.WriteAllText(Path.Combine(DataPath, "lua", "Main.lua"),
-            "n = 0 id = CS.LuaHelper.AddTimeHeap(500, 1000, function() n = n + 1 end) " +
+        var lua = StartLua("Main", "n = 0 id = CS.LuaHelper.AddTimeHeap(500, 1000, function() n = n + 1 end) " +
             "function stop() CS.LuaHelper.DelTimer(id) end");
-        var lua = new GameObject("GameMain").AddComponent<LuaManager>();
-        lua.Init();
         EngineHost.Run(0.4f);
         Assert.Equal(0, lua.GetLuaVariable<int>("n"));
         EngineHost.Run(0.2f);

@@ -24,17 +24,13 @@ function BindSpine(skel) CS.LuaHelper.BindSpineCallBack(rec('spine'), skel) end"
 
     protected LuaGameTest()
     {
-        Directory.CreateDirectory(Path.Combine(DataPath, "lua"));
-        File.WriteAllText(Path.Combine(DataPath, "lua", "Main.lua"), Main);
-        var main = new GameObject("GameMain");
-        main.AddComponent<TimeClock>();
-        main.AddComponent<LuaManager>().SetEnumScript(HotfixLoader.EnumScript.Download);
-        LuaManager.Instance.Init();
+        new GameObject("GameMain").AddComponent<TimeClock>();
+        StartLua("Main", Main);
     }
 
-    protected static int Calls(string key) { return LuaManager.Instance.GetLuaVariable<int>("n." + key); }
+    protected static int Calls(string key) { return Lua<int>("n." + key); }
 
-    protected static T Arg<T>(string key) { return LuaManager.Instance.GetLuaVariable<T>("a." + key); }
+    protected static T Arg<T>(string key) { return Lua<T>("a." + key); }
 
     protected static GameObject Child(string name, GameObject parent)
     {
