@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Android Java bridge: AndroidJavaObject, AndroidJavaClass, AndroidJavaProxy (the engine cannot run here).
+// Stand-in for UnityEngine's Android Java bridge: AndroidJavaObject, AndroidJavaProxy (the engine cannot run here).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -10,7 +10,7 @@ namespace UnityEngine
 
     // No Java runs here: every call is recorded in Calls and answered by what the host set with
     // SetAnswer for that class and method (default(T) when nothing was set).
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         static readonly Dictionary<(string, string), Func<object[], object>> s_Answers = new Dictionary<(string, string), Func<object[], object>>();
 
@@ -19,45 +19,23 @@ namespace UnityEngine
 
         readonly string m_ClassName;
 
-        public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
+        public AndroidJavaObject(string className) { m_ClassName = className; }
 
         // Stand-in only: what a Java method answers, given its arguments.
-        public static void SetAnswer(string className, string method, Func<object[], object> answer)
-        {
-            lock (Calls)
-            {
-                s_Answers[(className, method)] = answer;
-            }
-        }
+        public static void SetAnswer(string className, string method, Func<object[], object> answer) { s_Answers[(className, method)] = answer; }
 
-        public void CallStatic(string methodName, params object[] args) { Answer(methodName, args); }
+        public void CallStatic(string methodName, params object[] args) { CallStatic<object>(methodName, args); }
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
-            object v = Answer(methodName, args);
-            return v == null ? default(T) : v is T t ? t : (T)Convert.ChangeType(v, typeof(T));
+            Calls.Add(new AndroidJavaCall(m_ClassName, methodName, args));
+            return s_Answers.TryGetValue((m_ClassName, methodName), out Func<object[], object> answer) ? (T)answer(args) : default(T);
         }
-
-        object Answer(string method, object[] args)
-        {
-            Func<object[], object> answer;
-            lock (Calls)
-            {
-                Calls.Add(new AndroidJavaCall(m_ClassName, method, args));
-                s_Answers.TryGetValue((m_ClassName, method), out answer);
-            }
-            return answer?.Invoke(args);
-        }
-
-        public void Dispose() { }
 
         internal static void ResetAnswers()
         {
-            lock (Calls)
-            {
-                s_Answers.Clear();
-                Calls.Clear();
-            }
+            s_Answers.Clear();
+            Calls.Clear();
         }
     }
 
@@ -71,7 +49,6 @@ namespace UnityEngine
         // Calls the public method of that name taking that many arguments.
         public virtual AndroidJavaObject Invoke(string methodName, object[] args)
         {
-            args = args ?? new object[0];
             foreach (MethodInfo m in GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (m.Name == methodName && m.GetParameters().Length == args.Length)

@@ -25,16 +25,13 @@ namespace UnityEngine
         {
             time = deltaTime = 0f;
             frameCount = 0;
-            fixedDeltaTime = 0.02f;
         }
     }
 
     public enum RuntimePlatform
     {
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public enum NetworkReachability
@@ -44,7 +41,7 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork
     }
 
-    // Every value is the device's and settable by the host; Quit and OpenURL are recorded.
+    // The device's values, set by the host (paths included); Quit and OpenURL are recorded.
     public static class Application
     {
         public static RuntimePlatform platform { get; set; }
@@ -52,7 +49,7 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; }
         public static NetworkReachability internetReachability { get; set; }
         public static int targetFrameRate { get; set; }
-        public static string unityVersion { get; set; }
+        public static string unityVersion { get { return "2019.4.0f1"; } }
 
         // Stand-in only: whether Quit was called, and the URLs OpenURL was given, in order.
         public static bool QuitCalled { get; private set; }
@@ -66,11 +63,7 @@ namespace UnityEngine
         internal static void ResetDefaults()
         {
             platform = RuntimePlatform.Android;
-            streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-            persistentDataPath = Path.Combine(Path.GetTempPath(), "UnityStandIn", "persistentData");
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-            targetFrameRate = -1;
-            unityVersion = "2019.4.0f1";
             QuitCalled = false;
             OpenedURLs.Clear();
         }
@@ -98,15 +91,11 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Moved
     }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
@@ -158,14 +147,13 @@ namespace UnityEngine
         }
     }
 
-    // Each message is one line on standard output, warnings and errors prefixed, and kept in Logged.
+    // Each message is one line on standard output, errors prefixed, and kept in Logged.
     public static class Debug
     {
         // Stand-in only: every line written, in order (cleared by EngineHost.Reset).
         public static readonly List<string> Logged = new List<string>();
 
         public static void Log(object message) { Write(string.Empty, message); }
-        public static void LogWarning(object message) { Write("[Warning] ", message); }
         public static void LogError(object message) { Write("[Error] ", message); }
         public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
@@ -223,7 +211,6 @@ namespace UnityEngine
 
     public enum HideFlags
     {
-        None = 0,
         HideInHierarchy = 1,
         DontSave = 52
     }
@@ -231,22 +218,15 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponentAttribute : Attribute
     {
-        internal readonly Type[] m_Types;
+        internal readonly Type m_Type;
 
-        public RequireComponentAttribute(Type requiredComponent) { m_Types = new[] { requiredComponent }; }
+        public RequireComponentAttribute(Type requiredComponent) { m_Type = requiredComponent; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class TooltipAttribute : Attribute
     {
-        public readonly string tooltip;
-
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
+        public TooltipAttribute(string tooltip) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -12,23 +12,18 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
 
-        public Coroutine StartCoroutine(string methodName, object value = null)
+        public Coroutine StartCoroutine(string methodName)
         {
-            MethodInfo m = EngineHost.FindMethod(GetType(), methodName, value == null ? 0 : 1)
-                ?? EngineHost.FindMethod(GetType(), methodName, 1);
+            MethodInfo m = EngineHost.FindMethod(GetType(), methodName, 0);
             if (m == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-            return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
+            return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
 
-        public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, c => c.m_Routine == routine); }
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, c => c.m_MethodName == methodName); }
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
@@ -36,28 +31,24 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { EngineHost.s_Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this) && i.Method == methodName); }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
     // A running coroutine: its routine and what it waits for.
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
         internal string m_MethodName;
-        internal object m_Wait;        // null, WWW, Coroutine or WaitForEndOfFrame
+        internal object m_Wait;        // null, WWW or WaitForEndOfFrame
         internal float m_ResumeAt;     // for WaitForSeconds
         internal int m_Frame;          // the frame it yielded in: it resumes in a later one
         internal bool m_Done;
@@ -110,10 +101,7 @@ namespace UnityEngine
                 if (b.isActiveAndEnabled && !b.m_Started)
                 {
                     b.m_Started = true;
-                    if (Send(b, "Start", null) is IEnumerator routine && b is MonoBehaviour mb)
-                    {
-                        StartCoroutine(mb, routine, null);
-                    }
+                    Send(b, "Start", null);
                 }
             }
             foreach (Behaviour b in all)
@@ -138,10 +126,10 @@ namespace UnityEngine
                 {
                     e.Due += e.Rate;
                 }
-                MethodInfo m = e.Owner ? FindMethod(e.Owner.GetType(), e.Method, 0) : null;
+                MethodInfo m = FindMethod(e.Owner.GetType(), e.Method, 0);
                 if (m == null)
                 {
-                    Debug.LogError("Trying to Invoke method: " + e.Owner?.GetType().Name + "." + e.Method + " couldn't be called.");
+                    Debug.LogError("Trying to Invoke method: " + e.Owner.GetType().Name + "." + e.Method + " couldn't be called.");
                 }
                 Call(e.Owner, m, null);
             }
@@ -172,18 +160,11 @@ namespace UnityEngine
                 }
             }
             ResumeCoroutines(true);
-            for (int guard = 0; guard < 100; guard++)
+            List<KeyValuePair<Object, float>> due = s_Destroys.FindAll(d => d.Value <= Time.time);
+            s_Destroys.RemoveAll(d => d.Value <= Time.time);
+            foreach (KeyValuePair<Object, float> d in due)
             {
-                KeyValuePair<Object, float>[] due = s_Destroys.FindAll(d => d.Value <= Time.time).ToArray();
-                if (due.Length == 0)
-                {
-                    break;
-                }
-                s_Destroys.RemoveAll(d => d.Value <= Time.time);
-                foreach (KeyValuePair<Object, float> d in due)
-                {
-                    DestroyNow(d.Key);
-                }
+                DestroyNow(d.Key);
             }
         }
 
@@ -220,13 +201,10 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            // OnDestroy may make new objects: a few passes, then whatever is left is dropped.
-            for (int pass = 0; pass < 3 && s_Roots.Count > 0; pass++)
+            // OnDestroy may make new objects: they are dropped.
+            foreach (GameObject root in s_Roots.ToArray())
             {
-                foreach (GameObject root in s_Roots.ToArray())
-                {
-                    DestroyNow(root);
-                }
+                DestroyNow(root);
             }
             foreach (GameObject left in s_Roots)
             {
@@ -270,8 +248,6 @@ namespace UnityEngine
             go.m_SceneRoot = false;
             s_Roots.Remove(go);
         }
-
-        internal static GameObject[] SceneRoots() { return s_Roots.ToArray(); }
 
         internal static List<GameObject> SceneObjects()
         {
@@ -386,7 +362,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
-            if (b.m_GameObject is null || !b.m_GameObject.activeInHierarchy)
+            if (!b.m_GameObject.activeInHierarchy)
             {
                 return;
             }
@@ -485,60 +461,38 @@ namespace UnityEngine
         internal static MethodInfo FindMethod(Type type, string name, int parameters)
         {
             (Type, string, int) key = (type, name, parameters);
-            lock (s_Methods)
+            if (!s_Methods.TryGetValue(key, out MethodInfo found))
             {
-                if (s_Methods.TryGetValue(key, out MethodInfo found))
+                for (Type t = type; found == null && t != typeof(MonoBehaviour) && t != typeof(Behaviour); t = t.BaseType)
                 {
-                    return found;
-                }
-                for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour); t = t.BaseType)
-                {
-                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (m.Name == name && m.GetParameters().Length == parameters && !m.IsGenericMethodDefinition)
-                        {
-                            found = m;
-                            break;
-                        }
-                    }
-                    if (found != null)
-                    {
-                        break;
-                    }
+                    found = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                        m => m.Name == name && m.GetParameters().Length == parameters);
                 }
                 s_Methods[key] = found;
-                return found;
             }
+            return found;
         }
 
-        static object Send(Behaviour b, string method, object arg)
+        // A message with an argument goes to the method taking one.
+        static void Send(Behaviour b, string method, object arg)
         {
-            if (arg != null)
-            {
-                MethodInfo withArg = FindMethod(b.GetType(), method, 1);
-                if (withArg != null)
-                {
-                    return Call(b, withArg, new object[] { arg });
-                }
-            }
-            return Call(b, FindMethod(b.GetType(), method, 0), null);
+            Call(b, FindMethod(b.GetType(), method, arg == null ? 0 : 1), arg == null ? null : new[] { arg });
         }
 
         // An exception in a script is logged and the frame goes on, as in Unity.
-        static object Call(object target, MethodInfo m, object[] args)
+        static void Call(object target, MethodInfo m, object[] args)
         {
             if (m == null)
             {
-                return null;
+                return;
             }
             try
             {
-                return m.Invoke(target, args);
+                m.Invoke(target, args);
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e);
-                return null;
+                Debug.LogException(e.InnerException);
             }
         }
 
@@ -604,11 +558,7 @@ namespace UnityEngine
             {
                 c.m_ResumeAt = Time.time + w.m_Seconds;
             }
-            else if (y is IEnumerator nested)
-            {
-                c.m_Wait = StartCoroutine(c.m_Owner, nested, null);
-            }
-            else if (y is WWW || y is Coroutine || y is WaitForEndOfFrame)
+            else if (y is WWW || y is WaitForEndOfFrame)
             {
                 c.m_Wait = y;
             }
@@ -628,7 +578,7 @@ namespace UnityEngine
                     continue;
                 }
                 bool ready = endOfFrame || (c.m_Frame < Time.frameCount
-                    && (c.m_Wait is WWW www ? www.isDone : c.m_Wait is Coroutine inner ? inner.m_Done : Time.time >= c.m_ResumeAt));
+                    && (c.m_Wait is WWW www ? www.isDone : Time.time >= c.m_ResumeAt));
                 if (ready)
                 {
                     Advance(c);

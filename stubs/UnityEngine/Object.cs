@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 
@@ -38,15 +39,14 @@ namespace UnityEngine
         public static bool operator !=(Object x, Object y) { return !(x == y); }
 
         public static void Destroy(Object obj, float t = 0f) { EngineHost.ScheduleDestroy(obj, t); }
-        public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
+        public static void DestroyObject(Object obj) { Destroy(obj); }
         public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
 
         // Nothing here ever loads another scene, so every object already survives scene loads.
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, true); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
 
         internal virtual Object CloneShallow()
         {
@@ -111,9 +111,7 @@ namespace UnityEngine
             EngineHost.ActiveChanged(this, was);
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-        public Component AddComponent(Type componentType) { return AddComponent(componentType, true); }
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T), true); }
 
         internal Component AddComponent(Type type, bool wake)
         {
@@ -123,12 +121,9 @@ namespace UnityEngine
             }
             foreach (RequireComponentAttribute req in type.GetCustomAttributes(typeof(RequireComponentAttribute), true))
             {
-                foreach (Type t in req.m_Types)
+                if (GetComponent(req.m_Type) is null)
                 {
-                    if (t != null && GetComponent(t) is null)
-                    {
-                        AddComponent(t, wake);
-                    }
+                    AddComponent(req.m_Type, wake);
                 }
             }
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -215,38 +210,15 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            Collect(this, includeInactive, c => type.IsInstanceOfType(c), list);
-            return list.Count > 0 ? list[0] : null;
-        }
-
         // Depth first, this object first; inactive objects only when asked.
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<Component> list = new List<Component>();
-            Collect(this, includeInactive, c => c is T, list);
-            T[] result = new T[list.Count];
-            for (int i = 0; i < result.Length; i++)
+            if (includeInactive || ActiveChain)
             {
-                result[i] = (T)(object)list[i];
+                Walk(this, includeInactive, c => c is T, list);
             }
-            return result;
-        }
-
-        static void Collect(GameObject start, bool includeInactive, Predicate<Component> match, List<Component> list)
-        {
-            if (includeInactive || start.ActiveChain)
-            {
-                Walk(start, includeInactive, match, list);
-            }
+            return list.ConvertAll(c => (T)(object)c).ToArray();
         }
 
         static void Walk(GameObject go, bool includeInactive, Predicate<Component> match, List<Component> list)
@@ -267,35 +239,15 @@ namespace UnityEngine
             }
         }
 
-        // A path ("A/B") starts at a scene root; a plain name is searched through every active object.
+        // The first active object of that name, searched through the scene.
         public static GameObject Find(string name)
         {
-            string path = name.TrimStart('/');
-            int slash = path.IndexOf('/');
-            foreach (GameObject root in EngineHost.SceneRoots())
+            foreach (GameObject root in EngineHost.s_Roots)
             {
-                if (!root.activeInHierarchy)
+                GameObject found = root.activeInHierarchy ? FindActive(root, name) : null;
+                if (found is not null)
                 {
-                    continue;
-                }
-                if (slash >= 0)
-                {
-                    if (root.name == path.Substring(0, slash))
-                    {
-                        Transform t = root.m_Transform.Find(path.Substring(slash + 1));
-                        if (t is not null && t.m_GameObject.activeInHierarchy)
-                        {
-                            return t.m_GameObject;
-                        }
-                    }
-                }
-                else
-                {
-                    GameObject found = FindActive(root, name);
-                    if (found is not null)
-                    {
-                        return found;
-                    }
+                    return found;
                 }
             }
             return null;
@@ -327,15 +279,13 @@ namespace UnityEngine
         internal GameObject m_GameObject;
 
         public GameObject gameObject { get { return m_GameObject; } }
-        public Transform transform { get { return m_GameObject?.m_Transform; } }
+        public Transform transform { get { return m_GameObject.m_Transform; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentInChildren(type, includeInactive); }
+        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
+        public Component GetComponentInChildren(Type type) { return Array.Find(GetComponentsInChildren<Component>(), type.IsInstanceOfType); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
     }
 
@@ -359,19 +309,19 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_Enabled && !m_Destroyed && m_GameObject is not null && m_GameObject.activeInHierarchy; } }
+        public bool isActiveAndEnabled { get { return m_Enabled && !m_Destroyed && m_GameObject.activeInHierarchy; } }
     }
 
     // Instantiate: copies a GameObject tree (inactive children too) or an asset.
     static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (!original)
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject source = original as GameObject ?? (original as Component)?.m_GameObject;
+            GameObject source = original as GameObject;
             if (source is null)
             {
                 Object copy = original.CloneShallow();
@@ -399,17 +349,12 @@ namespace UnityEngine
             {
                 t.m_Parent = parent;
                 parent.m_Children.Add(t);
-                if (worldPositionStays)
-                {
-                    t.position = from.position;
-                    t.rotation = from.rotation;
-                }
             }
             if (root.activeInHierarchy)
             {
                 EngineHost.Activate(root);
             }
-            return map[original];
+            return root;
         }
 
         static GameObject Build(GameObject source, Dictionary<Object, Object> map)
@@ -448,8 +393,8 @@ namespace UnityEngine
             return go;
         }
 
-        // Copies what Unity would serialize: for the game's types public or [SerializeField] fields,
-        // for the engine's own types every field. References into the cloned tree go to the clones.
+        // Copies what Unity would serialize: for the game's types public fields, for the engine's own
+        // types every field. References into the cloned tree go to the clones.
         static void CopyFields(object src, object dst, Type type, Dictionary<Object, Object> map, int depth)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
@@ -457,7 +402,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(engine || f.IsPublic))
                     {
                         continue;
                     }

@@ -128,22 +128,8 @@ namespace UnityEngine
 
         public void SetSiblingIndex(int index)
         {
-            if (m_Parent is null)
-            {
-                Move(EngineHost.s_Roots, m_GameObject, index);
-            }
-            else
-            {
-                Move(m_Parent.m_Children, this, index);
-            }
-        }
-
-        static void Move<T>(List<T> list, T item, int index)
-        {
-            if (list.Remove(item))
-            {
-                list.Insert(Mathf.Clamp(index, 0, list.Count), item);
-            }
+            m_Parent.m_Children.Remove(this);
+            m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
         }
 
         internal virtual void CopyLocal(Transform from)
@@ -166,12 +152,12 @@ namespace UnityEngine
 
         Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
-        Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
+        readonly Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
         Vector2 m_SizeDelta = new Vector2(100f, 100f);
 
         public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
+        public Vector2 pivot { get { return m_Pivot; } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 
         Vector2 ParentSize { get { return m_Parent is RectTransform p ? p.rect.size : Vector2.zero; } }
@@ -259,7 +245,6 @@ namespace UnityEngine
             {
                 m_AnchorMin = r.m_AnchorMin;
                 m_AnchorMax = r.m_AnchorMax;
-                m_Pivot = r.m_Pivot;
                 m_SizeDelta = r.m_SizeDelta;
             }
         }
