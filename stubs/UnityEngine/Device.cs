@@ -77,7 +77,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static int vSyncCount { get; set; } = 1;
+        public static int vSyncCount { get; set; }
     }
 
     public static class Handheld

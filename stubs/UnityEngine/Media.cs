@@ -11,7 +11,7 @@ namespace UnityEngine
         // Every shader exists here; the same object is returned for a name.
         public static Shader Find(string name)
         {
-            if (!s_Found.TryGetValue(name, out Shader shader) || !shader)
+            if (!s_Found.TryGetValue(name, out Shader shader))
             {
                 shader = new Shader { name = name };
                 s_Found[name] = shader;
@@ -24,18 +24,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
+        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
 
         public Material(Shader shader) { this.shader = shader; }
-
-        internal override Object CloneShallow()
-        {
-            Material copy = (Material)base.CloneShallow();
-            copy.m_Floats = new Dictionary<string, float>(m_Floats);
-            copy.m_Vectors = new Dictionary<string, Vector4>(m_Vectors);
-            return copy;
-        }
 
         public Shader shader { get; set; }
 
@@ -49,8 +41,7 @@ namespace UnityEngine
     {
         Material[] m_Materials = new Material[0];
 
-        public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public bool isVisible { get { return gameObject.activeInHierarchy; } }
         public Material material { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = new[] { value }; } }
         public Material[] materials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = (Material[])value.Clone(); } }
     }
@@ -104,13 +95,12 @@ namespace UnityEngine
         void OnDisable() { m_Playing = false; }
     }
 
-    // Plays by the clock: a non-looping system stops by itself once its duration has passed.
-    // Prefab fields: looping, duration, playOnAwake.
+    // Plays by the clock from when it is enabled: a non-looping system stops by itself once its
+    // duration has passed. Prefab fields: looping, duration.
     public sealed class ParticleSystem : Behaviour
     {
         bool looping = true;
         float duration = 5f;
-        bool playOnAwake = true;
         [NonSerialized] bool m_Playing;
         [NonSerialized] float m_Start;
 
@@ -137,11 +127,8 @@ namespace UnityEngine
 
         void OnEnable()
         {
-            if (playOnAwake)
-            {
-                m_Playing = true;
-                m_Start = Time.time;
-            }
+            m_Playing = true;
+            m_Start = Time.time;
         }
 
         void OnDisable() { m_Playing = false; }
@@ -188,15 +175,11 @@ namespace UnityEngine
         internal RenderTexture m_Source, m_Destination;
     }
 
-    public class Collider : Component
+    public class CapsuleCollider : Component
     {
     }
 
-    public class CapsuleCollider : Collider
-    {
-    }
-
-    public class CharacterController : Collider
+    public class CharacterController : Component
     {
     }
 
@@ -207,44 +190,26 @@ namespace UnityEngine
     // Pixels are kept on the CPU side only.
     public class Texture : Object
     {
-        internal Color[] m_Pixels;
-        int m_Width;
-        int m_Height;
+        internal readonly Color[] m_Pixels;
 
         internal Texture(int width, int height)
         {
-            m_Width = width;
-            m_Height = height;
+            this.width = width;
+            this.height = height;
             m_Pixels = new Color[width * height];
         }
 
-        internal override Object CloneShallow()
-        {
-            Texture copy = (Texture)base.CloneShallow();
-            copy.m_Pixels = (Color[])m_Pixels.Clone();
-            return copy;
-        }
-
-        public int width { get { return m_Width; } }
-        public int height { get { return m_Height; } }
-
-        // Coordinates outside the texture are clamped to its edge.
-        internal Color Pixel(int x, int y) { return m_Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)]; }
+        public int width { get; }
+        public int height { get; }
     }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) : base(width, height) { }
 
-        public Color GetPixel(int x, int y) { return Pixel(x, y); }
+        public Color GetPixel(int x, int y) { return m_Pixels[y * width + x]; }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-            {
-                m_Pixels[y * width + x] = color;
-            }
-        }
+        public void SetPixel(int x, int y, Color color) { m_Pixels[y * width + x] = color; }
 
         // Nothing to upload: GetPixel already reads the pixels set.
         public void Apply() { }
@@ -257,22 +222,8 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        // Copies source into dest, scaled by nearest pixel; no shader runs here, so the material is not applied.
-        public static void Blit(Texture source, RenderTexture dest, Material mat)
-        {
-            if (source.width == dest.width && source.height == dest.height)
-            {
-                Array.Copy(source.m_Pixels, dest.m_Pixels, dest.m_Pixels.Length);
-                return;
-            }
-            for (int y = 0; y < dest.height; y++)
-            {
-                for (int x = 0; x < dest.width; x++)
-                {
-                    dest.m_Pixels[y * dest.width + x] = source.Pixel(x * source.width / dest.width, y * source.height / dest.height);
-                }
-            }
-        }
+        // Copies source into dest (the camera's frames, of one size); no shader runs here, so the material is not applied.
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { Array.Copy(source.m_Pixels, dest.m_Pixels, dest.m_Pixels.Length); }
     }
 
     public class Sprite : Object

@@ -224,7 +224,6 @@ namespace UnityEngine
             Application.ResetDefaults();
             Screen.width = 720;
             Screen.height = 1280;
-            QualitySettings.vSyncCount = 1;
             Handheld.VibrateCount = 0;
             Input.ResetInput();
             Resources.ClearCache();
@@ -249,16 +248,6 @@ namespace UnityEngine
             s_Roots.Remove(go);
         }
 
-        internal static List<GameObject> SceneObjects()
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject root in s_Roots.ToArray())
-            {
-                AddTree(root, list);
-            }
-            return list;
-        }
-
         static void AddTree(GameObject go, List<GameObject> list)
         {
             list.Add(go);
@@ -270,8 +259,13 @@ namespace UnityEngine
 
         static List<Behaviour> SceneBehaviours()
         {
+            List<GameObject> objects = new List<GameObject>();
+            foreach (GameObject root in s_Roots.ToArray())
+            {
+                AddTree(root, objects);
+            }
             List<Behaviour> list = new List<Behaviour>();
-            foreach (GameObject go in SceneObjects())
+            foreach (GameObject go in objects)
             {
                 foreach (Component c in go.m_Components)
                 {

@@ -48,7 +48,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
 
-        internal virtual Object CloneShallow()
+        internal Object CloneShallow()
         {
             Object copy = (Object)MemberwiseClone();
             copy.m_InstanceID = Interlocked.Increment(ref s_NextId);
@@ -189,7 +189,7 @@ namespace UnityEngine
         {
             foreach (Component c in m_Components)
             {
-                if (c.GetType().Name == type || c.GetType().FullName == type)
+                if (c.GetType().Name == type)
                 {
                     return c;
                 }
