@@ -1,7 +1,7 @@
 // Stand-in for xLua's LuaBase, LuaFunction and LuaTable: C# handles on Lua values, held by registry references.
 using System;
+using System.Linq;
 using System.Linq.Expressions;
-using System.Reflection;
 using KeraLua;
 
 namespace XLua
@@ -68,21 +68,13 @@ namespace XLua
             }
         }
 
+        // The delegate types made from Lua functions return nothing.
         internal Delegate MakeDelegate(Type type)
         {
-            MethodInfo invoke = type.GetMethod("Invoke");
-            ParameterExpression[] ps = Array.ConvertAll(invoke.GetParameters(), p => Expression.Parameter(p.ParameterType, p.Name));
+            ParameterExpression[] ps = Array.ConvertAll(type.GetMethod("Invoke").GetParameters(), p => Expression.Parameter(p.ParameterType, p.Name));
             Expression body = Expression.Call(Expression.Constant(this), typeof(LuaFunction).GetMethod(nameof(Call)),
                 Expression.NewArrayInit(typeof(object), Array.ConvertAll(ps, p => (Expression)Expression.Convert(p, typeof(object)))));
-            if (invoke.ReturnType != typeof(void))
-                body = Expression.Convert(Expression.Call(typeof(LuaFunction).GetMethod(nameof(FirstResult), BindingFlags.NonPublic | BindingFlags.Static),
-                    body, Expression.Constant(invoke.ReturnType)), invoke.ReturnType);
             return Expression.Lambda(type, body, ps).Compile();
-        }
-
-        private static object FirstResult(object[] results, Type type)
-        {
-            return ObjectTranslator.ConvertTo(results.Length > 0 ? results[0] : null, type);
         }
     }
 
@@ -149,16 +141,16 @@ namespace XLua
             return o == null ? default(T) : (T)o;
         }
 
-        // The bridge gets a reference of its own.
-        internal object MakeBridge(Type type, MethodInfo creator)
+        // The generated XLua.CSObjectWrap.<interface name without dots>Bridge, with a reference of its own.
+        internal object MakeBridge(Type type)
         {
-            if (creator == null)
-                return null;
+            string name = "XLua.CSObjectWrap." + type.FullName.Replace(".", "").Replace("+", "") + "Bridge";
+            Type bridge = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).First(t => t != null);
             lock (luaEnv.luaEnvLock)
             {
                 KeraLua.Lua s = KeraLua.Lua.FromIntPtr(luaEnv.L);
                 s.RawGetInteger(LuaRegistry.Index, luaReference);
-                return creator.Invoke(null, new object[] { s.Ref(LuaRegistry.Index), luaEnv });
+                return bridge.GetMethod("__Create").Invoke(null, new object[] { s.Ref(LuaRegistry.Index), luaEnv });
             }
         }
     }

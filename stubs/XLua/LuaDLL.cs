@@ -5,18 +5,12 @@ using KeraLua;
 
 namespace XLua
 {
+    // The kinds the callers ask about; lua_type gives the others by their Lua numbers.
     public enum LuaTypes
     {
-        LUA_TNONE = -1,
-        LUA_TNIL = 0,
         LUA_TBOOLEAN = 1,
-        LUA_TLIGHTUSERDATA = 2,
         LUA_TNUMBER = 3,
-        LUA_TSTRING = 4,
-        LUA_TTABLE = 5,
-        LUA_TFUNCTION = 6,
-        LUA_TUSERDATA = 7,
-        LUA_TTHREAD = 8
+        LUA_TSTRING = 4
     }
 }
 
@@ -166,34 +160,25 @@ namespace XLua.LuaDLL
         // t[key] with metamethods, protected: the key on top is replaced by the value, or by the error message.
         public static int xlua_pgettable(IntPtr L, int idx)
         {
-            KeraLua.Lua s = S(L);
-            idx = s.AbsIndex(idx);
-            ObjectTranslatorPool.Instance.Find(L).PushHelper(L, "get");
-            s.PushCopy(idx);
-            s.PushCopy(-3);
-            int status = (int)s.PCall(2, 1, 0);
-            s.Remove(-2);
-            return status;
+            return ProtectedHelper(L, idx, "get", 1, 1);
         }
 
         // t[key] = value, protected: key and value are popped; on an error the message is left on top.
         public static int xlua_psettable(IntPtr L, int idx)
         {
+            return ProtectedHelper(L, idx, "set", 2, 0);
+        }
+
+        // Calls the helper on the table at idx and the n values on top, which its results (or the error) replace.
+        private static int ProtectedHelper(IntPtr L, int idx, string helper, int n, int nResults)
+        {
             KeraLua.Lua s = S(L);
             idx = s.AbsIndex(idx);
-            ObjectTranslatorPool.Instance.Find(L).PushHelper(L, "set");
+            ObjectTranslatorPool.Instance.Find(L).PushHelper(L, helper);
+            s.Insert(-n - 1);
             s.PushCopy(idx);
-            s.PushCopy(-4);
-            s.PushCopy(-4);
-            int status = (int)s.PCall(3, 0, 0);
-            if (status == 0)
-            {
-                s.Pop(2);
-                return 0;
-            }
-            s.Remove(-2);
-            s.Remove(-2);
-            return status;
+            s.Insert(-n - 1);
+            return (int)s.PCall(n + 1, nResults, 0);
         }
     }
 }

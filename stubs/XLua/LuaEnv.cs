@@ -80,7 +80,7 @@ namespace XLua
             return 1;
         }
 
-        public object[] DoString(string chunk, string chunkName = "chunk", LuaTable env = null)
+        public object[] DoString(string chunk, string chunkName = "chunk")
         {
             lock (luaEnvLock)
             {
@@ -89,11 +89,6 @@ namespace XLua
                 int errFunc = LuaDLL.Lua.load_error_func(L, errorFuncRef);
                 if (state.LoadBuffer(Encoding.UTF8.GetBytes(chunk), chunkName) != LuaStatus.OK)
                     ThrowExceptionFromError(oldTop);
-                if (env != null)
-                {
-                    translator.Push(L, env);
-                    state.SetUpValue(-2, 1);
-                }
                 if (state.PCall(0, -1, errFunc) != LuaStatus.OK)
                     ThrowExceptionFromError(oldTop);
                 return PopResults(errFunc, oldTop);
@@ -112,7 +107,7 @@ namespace XLua
 
         public void ThrowExceptionFromError(int oldTop)
         {
-            string message = LuaDLL.Lua.lua_tostring(L, -1) ?? "error object is a " + state.TypeName(-1) + " value";
+            string message = LuaDLL.Lua.lua_tostring(L, -1);
             state.SetTop(oldTop);
             throw new LuaException(message);
         }

@@ -19,13 +19,9 @@ namespace XLua
             translators[L] = translator;
         }
 
-        // A coroutine's state finds the translator of its main state.
         public ObjectTranslator Find(IntPtr L)
         {
-            ObjectTranslator translator;
-            if (translators.TryGetValue(L, out translator))
-                return translator;
-            return translators[KeraLua.Lua.FromIntPtr(L).MainThread.Handle];
+            return translators[L];
         }
     }
 
@@ -33,7 +29,6 @@ namespace XLua
     {
         // Every C# function handed to Lua stays referenced here; Lua holds only its number.
         private static readonly List<lua_CSFunction> funcs = new List<lua_CSFunction>();
-        private static readonly Dictionary<lua_CSFunction, int> funcIds = new Dictionary<lua_CSFunction, int>();
         private static readonly KeraLua.LuaFunction trampoline = Trampoline;
         private static readonly lua_CSFunction gcFunc = Collect;
         private static readonly lua_CSFunction arrayIndexFunc = ArrayIndex;
@@ -65,32 +60,10 @@ function h.objnewindex(setters)
         s(o, v)
     end
 end
-function h.clsindex(getters)
-    return function(t, k)
-        local g = getters[k]
-        if g ~= nil then return g() end
-    end
-end
-function h.clsnewindex(setters)
-    return function(t, k, v)
-        local s = setters[k]
-        if s ~= nil then s(v) else rawset(t, k, v) end
-    end
-end
-local cs = {}
-CS = cs
-function h.setcls(path, cls)
-    local t = cs
-    for part, dot in path:gmatch('([^%.]+)(%.?)') do
-        if dot == '' then t[part] = cls else t[part] = t[part] or {}; t = t[part] end
-    end
-end
+CS = {}
 function h.get(t, k) return t[k] end
 function h.set(t, k, v) t[k] = v end
-function h.errorfunc(e)
-    if type(e) == 'string' then return debug.traceback(e, 2) end
-    return e
-end
+function h.errorfunc(e) return debug.traceback(e, 2) end
 function h.addsearcher(f) table.insert(package.searchers, 2, f) end
 return h";
 
@@ -180,16 +153,10 @@ return h";
         // Pushes a Lua function that calls the C# function and raises its luaL_error/exception in Lua.
         internal void PushFunction(IntPtr L, lua_CSFunction func)
         {
-            int id;
-            if (!funcIds.TryGetValue(func, out id))
-            {
-                id = funcs.Count;
-                funcs.Add(func);
-                funcIds[func] = id;
-            }
+            funcs.Add(func);
             KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
             PushHelper(L, "wrap");
-            s.PushInteger(id);
+            s.PushInteger(funcs.Count - 1);
             s.PushCClosure(trampoline, 1);
             s.Call(1, 1);
         }
@@ -227,9 +194,6 @@ return h";
                 s.NewTable();
                 s.PushString("__xlua");
                 s.PushBoolean(true);
-                s.RawSet(-3);
-                s.PushString("__name");
-                s.PushString(type.FullName);
                 s.RawSet(-3);
                 s.PushString("__gc");
                 PushFunction(L, gcFunc);
@@ -279,10 +243,8 @@ return h";
                     case TypeCode.Int32:
                     case TypeCode.UInt32:
                     case TypeCode.Int64: s.PushInteger(c.ToInt64(null)); return;
-                    case TypeCode.UInt64: s.PushInteger(unchecked((long)c.ToUInt64(null))); return;
                     case TypeCode.Single:
-                    case TypeCode.Double:
-                    case TypeCode.Decimal: s.PushNumber(c.ToDouble(null)); return;
+                    case TypeCode.Double: s.PushNumber(c.ToDouble(null)); return;
                 }
             }
             int id;
@@ -389,47 +351,25 @@ return h";
             return result;
         }
 
-        private static readonly Dictionary<Type, MethodInfo> bridgeCreators = new Dictionary<Type, MethodInfo>();
-
-        // A value from Lua as the C# type asked for; an object of another type gives null (default for structs).
+        // A value from Lua as the C# type asked for; an object of another type gives null.
         internal static object ConvertTo(object v, Type type)
         {
-            if (type == typeof(object) || v == null || type.IsInstanceOfType(v))
-                return v == null && type.IsValueType ? Activator.CreateInstance(type) : v;
+            if (v == null || type.IsInstanceOfType(v))
+                return v;
             if (v is LuaFunction fn && typeof(Delegate).IsAssignableFrom(type))
                 return fn.MakeDelegate(type);
             if (v is LuaTable table && type.IsInterface)
-                return table.MakeBridge(type, BridgeCreator(type));
-            if (v is LuaTable fields && type.IsValueType && !type.IsPrimitive && !type.IsEnum)
+                return table.MakeBridge(type);
+            if (v is LuaTable fields && type.IsValueType)
             {
                 object box = Activator.CreateInstance(type);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
                     f.SetValue(box, ConvertTo(fields.Get<object>(f.Name), f.FieldType));
                 return box;
             }
-            if (v is IConvertible && type.IsEnum)
-                return Enum.ToObject(type, Convert.ToInt64(v));
-            if (v is IConvertible && (type.IsPrimitive || type == typeof(string) || type == typeof(decimal)))
+            if (v is IConvertible && (type.IsPrimitive || type == typeof(string)))
                 return Convert.ChangeType(v, type);
-            return type.IsValueType ? Activator.CreateInstance(type) : null;
-        }
-
-        // The generated XLua.CSObjectWrap.<type name without dots>Bridge of an interface, found by name.
-        private static MethodInfo BridgeCreator(Type type)
-        {
-            MethodInfo creator;
-            if (!bridgeCreators.TryGetValue(type, out creator))
-            {
-                string name = "XLua.CSObjectWrap." + type.FullName.Replace(".", "").Replace("+", "") + "Bridge";
-                foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-                {
-                    Type bridge = assembly.GetType(name);
-                    if (bridge != null)
-                        creator = bridge.GetMethod("__Create");
-                }
-                bridgeCreators[type] = creator;
-            }
-            return creator;
+            return null;
         }
     }
 }

@@ -11,7 +11,7 @@ namespace XLua
         public const int METHOD_IDX = -3;
         public const int GETTER_IDX = -2;
         public const int SETTER_IDX = -1;
-        public const int CLS_IDX = -4;
+        public const int CLS_IDX = -2;
 
         // Leaves the type's metatable and its method, getter and setter tables on the stack.
         public static void BeginObjectRegister(Type type, IntPtr L, ObjectTranslator translator, int meta_count, int method_count,
@@ -44,42 +44,27 @@ namespace XLua
             s.SetTop(top - 4);
         }
 
-        // Leaves the class table, its metatable (calling it runs creator) and the static getter and setter tables.
+        // Leaves the class table and its metatable (calling the class runs creator). The wraps register no static fields.
         public static void BeginClassRegister(Type type, IntPtr L, lua_CSFunction creator, int class_field_count,
             int static_getter_count, int static_setter_count)
         {
             KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
-            ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             s.CreateTable(0, class_field_count);
             s.NewTable();
             s.PushString("__call");
-            translator.PushFunction(L, creator);
+            ObjectTranslatorPool.Instance.Find(L).PushFunction(L, creator);
             s.RawSet(-3);
-            s.CreateTable(0, static_getter_count);
-            s.CreateTable(0, static_setter_count);
         }
 
+        // The class goes to CS.<type name>.
         public static void EndClassRegister(Type type, IntPtr L, ObjectTranslator translator)
         {
             KeraLua.Lua s = KeraLua.Lua.FromIntPtr(L);
-            int top = s.GetTop();
-            s.PushString("__index");
-            translator.PushHelper(L, "clsindex");
-            s.PushCopy(top - 1);
-            s.Call(1, 1);
-            s.RawSet(top - 2);
-            s.PushString("__newindex");
-            translator.PushHelper(L, "clsnewindex");
-            s.PushCopy(top);
-            s.Call(1, 1);
-            s.RawSet(top - 2);
-            s.PushCopy(top - 2);
-            s.SetMetaTable(top - 3);
-            translator.PushHelper(L, "setcls");
-            s.PushString(type.FullName.Replace('+', '.'));
-            s.PushCopy(top - 3);
-            s.Call(2, 0);
-            s.SetTop(top - 4);
+            s.SetMetaTable(-2);
+            s.GetGlobal("CS");
+            s.Insert(-2);
+            s.SetField(-2, type.FullName);
+            s.Pop(1);
         }
 
         public static void RegisterFunc(IntPtr L, int idx, string name, lua_CSFunction func)
