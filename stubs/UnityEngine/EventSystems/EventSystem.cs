@@ -8,24 +8,17 @@ namespace UnityEngine.EventSystems
     {
         private static EventSystem s_Current;
 
-        // Made on its own object at first ask when the scene has none.
+        // Made on its own object at first ask (the scene has none).
         public static EventSystem current
         {
             get
             {
                 if (s_Current == null)
                 {
-                    GameObject go = new GameObject("EventSystem") { hideFlags = HideFlags.HideInHierarchy };
-                    s_Current = go.AddComponent<EventSystem>();
+                    s_Current = new GameObject("EventSystem").AddComponent<EventSystem>();
                 }
                 return s_Current;
             }
-            set { s_Current = value; }
-        }
-
-        protected virtual void OnEnable()
-        {
-            s_Current = this;
         }
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
@@ -34,7 +27,7 @@ namespace UnityEngine.EventSystems
             List<(Graphic g, int order, List<int> path)> hits = new List<(Graphic, int, List<int>)>();
             foreach (Graphic g in Graphic.s_Active)
             {
-                if (g == null || !g.isActiveAndEnabled || !g.raycastTarget || !Contains(g.rectTransform, eventData.position) || !BlocksRaycasts(g.transform))
+                if (!g.isActiveAndEnabled || !Contains(g.rectTransform, eventData.position))
                 {
                     continue;
                 }
@@ -74,25 +67,8 @@ namespace UnityEngine.EventSystems
 
         private static bool Contains(RectTransform rt, Vector2 p)
         {
-            if (rt == null)
-            {
-                return false;
-            }
             var r = ScreenRect(rt);
             return p.x >= r.x && p.x <= r.x + r.w && p.y >= r.y && p.y <= r.y + r.h;
-        }
-
-        private static bool BlocksRaycasts(Transform t)
-        {
-            for (; t != null; t = t.parent)
-            {
-                CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.blocksRaycasts)
-                {
-                    return false;
-                }
-            }
-            return true;
         }
 
         // The sortingOrder of the nearest overriding Canvas up the parents, else of the root Canvas.

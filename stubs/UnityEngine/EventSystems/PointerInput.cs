@@ -27,7 +27,6 @@ namespace UnityEngine.EventSystems
         public static void Press(GameObject target)
         {
             PointerEventData data = At(target);
-            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
         }
 
@@ -38,15 +37,12 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerExitHandler);
         }
 
-        // Begin drag at the target, one drag step by delta, end drag where it stopped.
+        // One drag step by delta from the middle of the target (no handler here takes begin or end of a drag).
         public static void Drag(GameObject target, Vector2 delta)
         {
             PointerEventData data = At(target);
-            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.beginDragHandler);
-            data.delta = delta;
             data.position = new Vector2(data.position.x + delta.x, data.position.y + delta.y);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.dragHandler);
-            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.endDragHandler);
         }
 
         private static GameObject Deliver(GameObject target, PointerEventData data)

@@ -10,6 +10,5 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool blocksRaycasts = true;
     }
 }

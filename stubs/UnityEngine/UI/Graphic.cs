@@ -9,27 +9,24 @@ namespace UnityEngine.UI
         // The enabled graphics, which EventSystem.RaycastAll hit-tests.
         internal static readonly List<Graphic> s_Active = new List<Graphic>();
 
-        public Color color = Color.white;
-        public bool raycastTarget = true;
-        protected Material m_Material;
+        private Material m_Material;
+        // Shared by every graphic that has no material of its own.
         private static Material s_DefaultGraphicMaterial;
 
-        // Shared by every graphic that has no material of its own.
-        public static Material defaultGraphicMaterial
+        public Material material
         {
             get
             {
+                if (m_Material != null)
+                {
+                    return m_Material;
+                }
                 if (s_DefaultGraphicMaterial == null)
                 {
                     s_DefaultGraphicMaterial = new Material(Shader.Find("UI/Default"));
                 }
                 return s_DefaultGraphicMaterial;
             }
-        }
-
-        public virtual Material material
-        {
-            get { return m_Material != null ? m_Material : defaultGraphicMaterial; }
             set { m_Material = value; }
         }
 

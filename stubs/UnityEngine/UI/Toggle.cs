@@ -6,13 +6,9 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : MonoBehaviour, IPointerClickHandler
     {
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
-        public ToggleEvent onValueChanged = new ToggleEvent();
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
         private bool m_IsOn;
         private ToggleGroup m_Group;
 
@@ -71,16 +67,12 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (IsInteractable())
-            {
-                isOn = !isOn;
-            }
+            isOn = !isOn;
         }
     }
 
     public class ToggleGroup : MonoBehaviour
     {
-        public bool allowSwitchOff;
         internal readonly List<Toggle> m_Toggles = new List<Toggle>();
 
         public IEnumerable<Toggle> ActiveToggles()
@@ -99,10 +91,10 @@ namespace UnityEngine.UI
             }
         }
 
-        // Without allowSwitchOff the last toggle on in the group stays on.
+        // The last toggle on in the group stays on.
         internal bool KeepsOn(Toggle toggle)
         {
-            return !allowSwitchOff && m_Toggles.Contains(toggle) && !m_Toggles.Exists(t => t != toggle && t.isOn);
+            return m_Toggles.Contains(toggle) && !m_Toggles.Exists(t => t != toggle && t.isOn);
         }
     }
 }
