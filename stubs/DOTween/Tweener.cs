@@ -55,8 +55,8 @@ namespace DG.Tweening
                 startup();
             }
             elapsed += dt;
-            int loop = duration > 0 ? (int)(elapsed / duration) : 0;
-            complete = duration <= 0 || (loops >= 0 && loop >= loops);
+            int loop = (int)(elapsed / duration);
+            complete = loops >= 0 && loop >= loops;
             float t = 1f;
             if (complete) loop = Math.Max(loops - 1, 0);
             else t = (elapsed - loop * duration) / duration;

@@ -1,7 +1,6 @@
 // Stand-in for ToLua's LuaInterface namespace: LuaHelper imports it but calls none of it, so it holds only ToLua's export-exclusion mark.
 namespace LuaInterface
 {
-    [System.AttributeUsage(System.AttributeTargets.All)]
     public sealed class NoToLuaAttribute : System.Attribute
     {
     }

@@ -54,9 +54,8 @@ public static class ResourceServer
             var reader = new StreamReader(stream, Encoding.ASCII);
             string requestLine = reader.ReadLine() ?? "";
             while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-            string[] parts = requestLine.Split(' ');
-            string target = parts.Length > 1 ? parts[1] : "/";
-            string path = Uri.UnescapeDataString(target.StartsWith("/") ? target.Split('?')[0] : new Uri(target).AbsolutePath);
+            string target = requestLine.Split(' ')[1];
+            string path = Uri.UnescapeDataString(new Uri(target).AbsolutePath);
             byte[] body = null;
             if (path.StartsWith(prefix))
             {

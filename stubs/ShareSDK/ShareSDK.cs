@@ -1,7 +1,6 @@
 // Stand-in for ShareSDK's Unity component (cn.sharesdk.unity3d): sign-in with the accounts the host or a test gave it.
 using System.Collections;
 using System.Collections.Generic;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 using UnityEngine;
 
@@ -35,8 +34,7 @@ namespace cn.sharesdk.unity3d
 
         public Hashtable GetAuthInfo(PlatformType type)
         {
-            Hashtable info;
-            return authorized.Contains(type) && accounts.TryGetValue(type, out info) && info != null ? info : new Hashtable();
+            return authorized.Contains(type) ? accounts[type] : new Hashtable();
         }
 
         // Answers at once through authHandler: the platform's account, else a failure.
@@ -47,7 +45,7 @@ namespace cn.sharesdk.unity3d
             bool ok = accounts.TryGetValue(type, out info) && info != null;
             if (ok) authorized.Add(type);
             else info = new Hashtable { { "error_msg", "no account for " + type } };
-            if (authHandler != null) authHandler(reqID, ok ? ResponseState.Success : ResponseState.Fail, type, info);
+            authHandler(reqID, ok ? ResponseState.Success : ResponseState.Fail, type, info);
         }
 
         public void CancelAuthorize(PlatformType type)
@@ -58,12 +56,9 @@ namespace cn.sharesdk.unity3d
 
     public static class MiniJsonExtensions
     {
-        // Names in any script are written as they are, not as \u escapes.
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-
         public static string toJson(this Hashtable obj)
         {
-            return JsonSerializer.Serialize(obj, options);
+            return JsonSerializer.Serialize(obj);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Spine
         // Stand-in only: the host or a test says that the animation of a track played to its end.
         public void RaiseComplete(TrackEntry trackEntry)
         {
-            if (Complete != null) Complete(trackEntry);
+            Complete(trackEntry);
         }
     }
 }

@@ -8,17 +8,13 @@ namespace UpArpuAds.Api
     public interface UpArpuSDKInitListener
     {
         void initSuccess();
-        void initFail(string msg);
     }
 
     public interface UpArpuRewardedVideoListener
     {
         void onRewardedVideoAdLoaded(string unitId);
-        void onRewardedVideoAdLoadFail(string unitId, string code, string message);
-        void onRewardedVideoAdPlayClicked(string unitId);
         void onRewardedVideoAdPlayClosed(string unitId, bool isReward);
         void onRewardedVideoAdPlayEnd(string unitId);
-        void onRewardedVideoAdPlayFail(string unitId, string code, string message);
         void onRewardedVideoAdPlayStart(string unitId);
     }
 
@@ -63,11 +59,7 @@ namespace UpArpuAds.Api
         // Starts from the callback object's Update, ends and closes AdSeconds later; the shown ad is used up.
         public void showAd(string unitId)
         {
-            if (!ready.Remove(unitId))
-            {
-                UpArpuCallbacks.Post(0f, () => listener.onRewardedVideoAdPlayFail(unitId, "-1", "no ad loaded for " + unitId));
-                return;
-            }
+            ready.Remove(unitId);
             UpArpuCallbacks.Post(0f, () => listener.onRewardedVideoAdPlayStart(unitId));
             UpArpuCallbacks.Post(AdSeconds, () =>
             {
