@@ -8,7 +8,6 @@ namespace XLua
 {
     public abstract class LuaBase : IDisposable
     {
-        protected bool disposed;
         protected internal int luaReference;
         protected internal LuaEnv luaEnv;
 
@@ -18,21 +17,18 @@ namespace XLua
             luaEnv = luaenv;
         }
 
+        // Let go on the Lua thread when not disposed.
         ~LuaBase()
         {
-            if (!disposed)
-                luaEnv.refQueue.Enqueue(luaReference);
+            luaEnv.refQueue.Enqueue(luaReference);
         }
 
         public void Dispose()
         {
-            if (disposed)
-                return;
             lock (luaEnv.luaEnvLock)
             {
                 KeraLua.Lua.FromIntPtr(luaEnv.L).Unref(LuaRegistry.Index, luaReference);
             }
-            disposed = true;
             GC.SuppressFinalize(this);
         }
 
@@ -59,7 +55,6 @@ namespace XLua
                 int oldTop = LuaDLL.Lua.lua_gettop(L);
                 int errFunc = LuaDLL.Lua.load_error_func(L, luaEnv.errorFuncRef);
                 LuaDLL.Lua.lua_getref(L, luaReference);
-                args = args ?? new object[0];
                 foreach (object arg in args)
                     luaEnv.translator.Push(L, arg);
                 if (LuaDLL.Lua.lua_pcall(L, args.Length, -1, errFunc) != 0)
@@ -95,21 +90,6 @@ namespace XLua
                 if (LuaDLL.Lua.xlua_pgettable(L, -2) != 0)
                     luaEnv.ThrowExceptionFromError(oldTop);
                 return Pop<T>(L, oldTop);
-            }
-        }
-
-        public void Set<TKey, TValue>(TKey key, TValue value)
-        {
-            lock (luaEnv.luaEnvLock)
-            {
-                IntPtr L = luaEnv.L;
-                int oldTop = LuaDLL.Lua.lua_gettop(L);
-                LuaDLL.Lua.lua_getref(L, luaReference);
-                luaEnv.translator.Push(L, key);
-                luaEnv.translator.Push(L, value);
-                if (LuaDLL.Lua.xlua_psettable(L, -3) != 0)
-                    luaEnv.ThrowExceptionFromError(oldTop);
-                LuaDLL.Lua.lua_settop(L, oldTop);
             }
         }
 

@@ -124,20 +124,16 @@ return h";
             return 1;
         }
 
-        // The delegate called with the Lua arguments after it, as its parameter types; its result pushed back.
+        // The delegate called with the Lua arguments after it, as its parameter types; its result (nil for void) pushed back.
         private static int DelegateCall(IntPtr L)
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             Delegate d = (Delegate)translator.FastGetCSObj(L, 1);
-            MethodInfo invoke = d.GetType().GetMethod("Invoke");
-            ParameterInfo[] ps = invoke.GetParameters();
+            ParameterInfo[] ps = d.GetType().GetMethod("Invoke").GetParameters();
             object[] args = new object[ps.Length];
             for (int i = 0; i < ps.Length; i++)
                 args[i] = translator.GetObject(L, i + 2, ps[i].ParameterType);
-            object result = d.DynamicInvoke(args);
-            if (invoke.ReturnType == typeof(void))
-                return 0;
-            translator.Push(L, result);
+            translator.Push(L, d.DynamicInvoke(args));
             return 1;
         }
 
@@ -224,11 +220,6 @@ return h";
                 s.PushNil();
                 return;
             }
-            if (o is LuaBase lb)
-            {
-                s.RawGetInteger(LuaRegistry.Index, lb.luaReference);
-                return;
-            }
             if (o is IConvertible c)
             {
                 switch (c.GetTypeCode())
@@ -279,7 +270,7 @@ return h";
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             int id = translator.ObjectId(L, 1);
-            if (id >= 0 && --translator.userdataCounts[id] == 0)
+            if (--translator.userdataCounts[id] == 0)
             {
                 translator.objectIds.Remove(translator.objects[id]);
                 translator.objects[id] = null;
