@@ -1,14 +1,13 @@
 // Stand-in for xLua's LuaBase, LuaFunction and LuaTable: C# handles on Lua values, held by registry references.
 using System;
+using System.Linq;
 using System.Linq.Expressions;
-using System.Reflection;
 using KeraLua;
 
 namespace XLua
 {
     public abstract class LuaBase : IDisposable
     {
-        protected bool disposed;
         protected internal int luaReference;
         protected internal LuaEnv luaEnv;
 
@@ -18,21 +17,18 @@ namespace XLua
             luaEnv = luaenv;
         }
 
+        // Let go on the Lua thread when not disposed.
         ~LuaBase()
         {
-            if (!disposed)
-                luaEnv.refQueue.Enqueue(luaReference);
+            luaEnv.refQueue.Enqueue(luaReference);
         }
 
         public void Dispose()
         {
-            if (disposed)
-                return;
             lock (luaEnv.luaEnvLock)
             {
                 KeraLua.Lua.FromIntPtr(luaEnv.L).Unref(LuaRegistry.Index, luaReference);
             }
-            disposed = true;
             GC.SuppressFinalize(this);
         }
 
@@ -59,7 +55,6 @@ namespace XLua
                 int oldTop = LuaDLL.Lua.lua_gettop(L);
                 int errFunc = LuaDLL.Lua.load_error_func(L, luaEnv.errorFuncRef);
                 LuaDLL.Lua.lua_getref(L, luaReference);
-                args = args ?? new object[0];
                 foreach (object arg in args)
                     luaEnv.translator.Push(L, arg);
                 if (LuaDLL.Lua.lua_pcall(L, args.Length, -1, errFunc) != 0)
@@ -68,21 +63,13 @@ namespace XLua
             }
         }
 
+        // The delegate types made from Lua functions return nothing.
         internal Delegate MakeDelegate(Type type)
         {
-            MethodInfo invoke = type.GetMethod("Invoke");
-            ParameterExpression[] ps = Array.ConvertAll(invoke.GetParameters(), p => Expression.Parameter(p.ParameterType, p.Name));
+            ParameterExpression[] ps = Array.ConvertAll(type.GetMethod("Invoke").GetParameters(), p => Expression.Parameter(p.ParameterType, p.Name));
             Expression body = Expression.Call(Expression.Constant(this), typeof(LuaFunction).GetMethod(nameof(Call)),
                 Expression.NewArrayInit(typeof(object), Array.ConvertAll(ps, p => (Expression)Expression.Convert(p, typeof(object)))));
-            if (invoke.ReturnType != typeof(void))
-                body = Expression.Convert(Expression.Call(typeof(LuaFunction).GetMethod(nameof(FirstResult), BindingFlags.NonPublic | BindingFlags.Static),
-                    body, Expression.Constant(invoke.ReturnType)), invoke.ReturnType);
             return Expression.Lambda(type, body, ps).Compile();
-        }
-
-        private static object FirstResult(object[] results, Type type)
-        {
-            return ObjectTranslator.ConvertTo(results.Length > 0 ? results[0] : null, type);
         }
     }
 
@@ -103,21 +90,6 @@ namespace XLua
                 if (LuaDLL.Lua.xlua_pgettable(L, -2) != 0)
                     luaEnv.ThrowExceptionFromError(oldTop);
                 return Pop<T>(L, oldTop);
-            }
-        }
-
-        public void Set<TKey, TValue>(TKey key, TValue value)
-        {
-            lock (luaEnv.luaEnvLock)
-            {
-                IntPtr L = luaEnv.L;
-                int oldTop = LuaDLL.Lua.lua_gettop(L);
-                LuaDLL.Lua.lua_getref(L, luaReference);
-                luaEnv.translator.Push(L, key);
-                luaEnv.translator.Push(L, value);
-                if (LuaDLL.Lua.xlua_psettable(L, -3) != 0)
-                    luaEnv.ThrowExceptionFromError(oldTop);
-                LuaDLL.Lua.lua_settop(L, oldTop);
             }
         }
 
@@ -149,16 +121,16 @@ namespace XLua
             return o == null ? default(T) : (T)o;
         }
 
-        // The bridge gets a reference of its own.
-        internal object MakeBridge(Type type, MethodInfo creator)
+        // The generated XLua.CSObjectWrap.<interface name without dots>Bridge, with a reference of its own.
+        internal object MakeBridge(Type type)
         {
-            if (creator == null)
-                return null;
+            string name = "XLua.CSObjectWrap." + type.FullName.Replace(".", "").Replace("+", "") + "Bridge";
+            Type bridge = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).First(t => t != null);
             lock (luaEnv.luaEnvLock)
             {
                 KeraLua.Lua s = KeraLua.Lua.FromIntPtr(luaEnv.L);
                 s.RawGetInteger(LuaRegistry.Index, luaReference);
-                return creator.Invoke(null, new object[] { s.Ref(LuaRegistry.Index), luaEnv });
+                return bridge.GetMethod("__Create").Invoke(null, new object[] { s.Ref(LuaRegistry.Index), luaEnv });
             }
         }
     }
