@@ -21,28 +21,19 @@ public class DataManager
 
     public void AddConfigResource(string id)
     {
-        ResourceInfo info = ResourceManager.getInfoById(id);
-        if (info == null)
-        {
-            LogUtil.error("配置未注册: " + id);
-            return;
-        }
-        configBag.addResource(info, 1);
+        configBag.addResource(ResourceManager.getInfoById(id), 1);
     }
 
     public void load()
     {
-        configBag.mLoadedCompleteHandler -= onConfigBagLoaded;
-        configBag.mLoadedCompleteHandler += onConfigBagLoaded;
-        configBag.CreateEnd();
-    }
-
-    private void onConfigBagLoaded(ResourceBag bag)
-    {
-        if (onConfigLoadComplete != null)
+        configBag.mLoadedCompleteHandler = bag =>
         {
-            onConfigLoadComplete();
-        }
+            if (onConfigLoadComplete != null)
+            {
+                onConfigLoadComplete();
+            }
+        };
+        configBag.CreateEnd();
     }
 
     public ResourceInfo getStringByConfigId(string configId)
@@ -50,12 +41,9 @@ public class DataManager
         return configBag.getResource(configId);
     }
 
-    /// <summary>
-    /// Forgets the added configs; a load still running no longer raises onConfigLoadComplete.
-    /// </summary>
+    // Forgets the added configs.
     public void Clear()
     {
-        configBag.mLoadedCompleteHandler -= onConfigBagLoaded;
         configBag = new ResourceBag();
     }
 }

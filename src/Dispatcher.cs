@@ -18,7 +18,7 @@ public class Dispatcher
     public static void dispatchEvent(string type)
     {
         Action listener;
-        if (listeners.TryGetValue(type, out listener) && listener != null)
+        if (listeners.TryGetValue(type, out listener))
         {
             listener();
         }

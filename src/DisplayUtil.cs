@@ -3,8 +3,8 @@ using UnityEngine;
 public class DisplayUtil
 {
     /// <summary>
-    /// The first child named name, inactive ones included; isDeep searches all descendants depth first,
-    /// otherwise only the direct children. Null when there is none.
+    /// The first descendant named name, depth first, inactive ones included; null when there is none.
+    /// Every caller searches deep.
     /// </summary>
     public static GameObject GetChild(GameObject parent, string name, bool isDeep)
     {
@@ -12,17 +12,10 @@ public class DisplayUtil
         for (int i = 0; i < t.childCount; i++)
         {
             Transform child = t.GetChild(i);
-            if (child.name == name)
+            GameObject found = child.name == name ? child.gameObject : GetChild(child.gameObject, name, true);
+            if (found != null)
             {
-                return child.gameObject;
-            }
-            if (isDeep)
-            {
-                GameObject found = GetChild(child.gameObject, name, true);
-                if (found != null)
-                {
-                    return found;
-                }
+                return found;
             }
         }
         return null;

@@ -14,8 +14,7 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler
 {
     public delegate void TouchEventHandle(GameObject _listener, object _args, params object[] _params);
 
-    private readonly Dictionary<EnumTouchEventType, KeyValuePair<TouchEventHandle, object[]>> handles =
-        new Dictionary<EnumTouchEventType, KeyValuePair<TouchEventHandle, object[]>>();
+    private readonly Dictionary<EnumTouchEventType, TouchEventHandle> handles = new Dictionary<EnumTouchEventType, TouchEventHandle>();
 
     public static EventTriggerListener Get(GameObject go)
     {
@@ -27,20 +26,18 @@ public class EventTriggerListener : MonoBehaviour, IPointerClickHandler
         return listener;
     }
 
-    /// <summary>
-    /// Sets (replaces) the handler of type; _params are handed back to it on every call.
-    /// </summary>
-    public void SetEventHandle(EnumTouchEventType type, TouchEventHandle handle, params object[] _params)
+    // Sets (replaces) the handler of type.
+    public void SetEventHandle(EnumTouchEventType type, TouchEventHandle handle)
     {
-        handles[type] = new KeyValuePair<TouchEventHandle, object[]>(handle, _params);
+        handles[type] = handle;
     }
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        KeyValuePair<TouchEventHandle, object[]> entry;
-        if (handles.TryGetValue(EnumTouchEventType.OnClick, out entry) && entry.Key != null)
+        TouchEventHandle handle;
+        if (handles.TryGetValue(EnumTouchEventType.OnClick, out handle))
         {
-            entry.Key(gameObject, eventData, entry.Value);
+            handle(gameObject, eventData);
         }
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.Events;
 
 /// <summary>
 /// Pool of one model's GameObjects. Parked objects are inactive under objInfos.parent; GetObject
-/// activates one, RetrunObject parks it again. Only objects this pool made are taken back.
+/// activates one, RetrunObject parks it again.
 /// </summary>
 public class GameObjectPool : AbstractMonoBehaviourPool
 {
@@ -18,13 +18,9 @@ public class GameObjectPool : AbstractMonoBehaviourPool
     /// initCount objects are made at once; canSpawn lets the pool make more whenever it is empty.
     /// </summary>
     public GameObjectPool(UnityEngine.Object model, Transform parent, int initCount, bool canSpawn)
+        : this(model, parent, initCount, canSpawn ? EPoolType.Spawn : EPoolType.Not)
     {
-        objInfos = new AbstractMonoBehaviourObjInfos();
-        objInfos.model = model;
-        objInfos.parent = parent;
-        objInfos.initCount = initCount;
         objInfos.canSpawn = canSpawn;
-        ePoolType = canSpawn ? EPoolType.Spawn : EPoolType.Not;
         InitPool(null);
     }
 
@@ -32,35 +28,38 @@ public class GameObjectPool : AbstractMonoBehaviourPool
     /// initCount objects are made at once; when empty the pool makes more until limiCount exist.
     /// </summary>
     public GameObjectPool(UnityEngine.Object model, Transform parent, int initCount, int limiCount)
+        : this(model, parent, initCount, EPoolType.Limit)
+    {
+        objInfos.limiCount = limiCount;
+        InitPool(null);
+    }
+
+    private GameObjectPool(UnityEngine.Object model, Transform parent, int initCount, EPoolType type)
     {
         objInfos = new AbstractMonoBehaviourObjInfos();
         objInfos.model = model;
         objInfos.parent = parent;
         objInfos.initCount = initCount;
-        objInfos.limiCount = limiCount;
-        ePoolType = EPoolType.Limit;
-        InitPool(null);
+        ePoolType = type;
     }
 
-    // Makes one object and parks it inactive under the parent (not yet in idle).
-    private UnityEngine.Object Spawn()
+    // Makes one object, parks it and hands it to initAction.
+    private void Spawn(UnityAction<UnityEngine.Object> initAction)
     {
         UnityEngine.Object t;
         _Instantiate(out t);
-        if (t != null)
+        objects.Add(t);
+        RetrunObject(t);
+        if (initAction != null)
         {
-            GameObject go = (GameObject)t;
-            go.SetActive(false);
-            go.transform.SetParent(objInfos.parent);
-            objects.Add(t);
+            initAction(t);
         }
-        return t;
     }
 
     public override bool Contains(string name)
     {
         // The pool serves the objects named after its model.
-        return objInfos.model != null && objInfos.model.name == name;
+        return objInfos.model.name == name;
     }
 
     /// <summary>
@@ -69,19 +68,10 @@ public class GameObjectPool : AbstractMonoBehaviourPool
     /// </summary>
     public override bool DestroyPool(string key = null)
     {
-        foreach (UnityEngine.Object t in objects)
-        {
-            if (t != null)
-            {
-                UnityEngine.Object.Destroy(t);
-            }
-        }
+        objects.ForEach(t => UnityEngine.Object.Destroy(t));
         objects.Clear();
         idle.Clear();
-        if (objInfos.parent != null)
-        {
-            UnityEngine.Object.Destroy(objInfos.parent.gameObject);
-        }
+        UnityEngine.Object.Destroy(objInfos.parent.gameObject);
         return true;
     }
 
@@ -93,25 +83,10 @@ public class GameObjectPool : AbstractMonoBehaviourPool
 
     public override void InitPool(UnityAction<UnityEngine.Object> initAction)
     {
-        for (int i = 0; i < objInfos.initCount && SpawnIdle(initAction); i++)
+        for (int i = 0; i < objInfos.initCount; i++)
         {
+            Spawn(initAction);
         }
-    }
-
-    // One more parked object, handed to initAction; false when none can be made.
-    bool SpawnIdle(UnityAction<UnityEngine.Object> initAction)
-    {
-        UnityEngine.Object t = Spawn();
-        if (t == null)
-        {
-            return false;
-        }
-        idle.Push(t);
-        if (initAction != null)
-        {
-            initAction(t);
-        }
-        return true;
     }
 
     // Destroys the parked objects; those in use stay the pool's.
@@ -129,34 +104,23 @@ public class GameObjectPool : AbstractMonoBehaviourPool
     /// </summary>
     public override UnityEngine.Object GetObject(string modelName)
     {
-        if (!Contains(modelName))
+        // Objects destroyed elsewhere (EDestroy with isDestroy) no longer count.
+        objects.RemoveAll(o => o == null);
+        if (idle.Count == 0 && (ePoolType == EPoolType.Spawn || ePoolType == EPoolType.Limit && objects.Count < objInfos.limiCount))
+        {
+            Spawn(null);
+        }
+        if (idle.Count == 0)
         {
             return null;
         }
-        // Objects destroyed elsewhere (EDestroy with isDestroy) no longer count.
-        objects.RemoveAll(o => o == null);
-        UnityEngine.Object t = null;
-        while (t == null && idle.Count > 0)
-        {
-            t = idle.Pop();
-        }
-        if (t == null && (ePoolType == EPoolType.Spawn || ePoolType == EPoolType.Limit && objects.Count < objInfos.limiCount))
-        {
-            t = Spawn();
-        }
-        if (t != null)
-        {
-            ((GameObject)t).SetActive(true);
-        }
+        UnityEngine.Object t = idle.Pop();
+        ((GameObject)t).SetActive(true);
         return t;
     }
 
     public override bool RetrunObject(UnityEngine.Object t)
     {
-        if (t == null || !objects.Contains(t) || idle.Contains(t))
-        {
-            return false;
-        }
         GameObject go = (GameObject)t;
         go.SetActive(false);
         go.transform.SetParent(objInfos.parent);
@@ -167,10 +131,6 @@ public class GameObjectPool : AbstractMonoBehaviourPool
     public override bool _DestroyObject(UnityEngine.Object t)
     {
         objects.Remove(t);
-        if (t == null)
-        {
-            return false;
-        }
         UnityEngine.Object.Destroy(t);
         return true;
     }
@@ -178,8 +138,9 @@ public class GameObjectPool : AbstractMonoBehaviourPool
     // InitPool spread over frames, one object a frame, then initFinisheAction.
     public override IEnumerator IEInitPool(UnityAction<UnityEngine.Object> initAction, Action initFinisheAction)
     {
-        for (int i = 0; i < objInfos.initCount && SpawnIdle(initAction); i++)
+        for (int i = 0; i < objInfos.initCount; i++)
         {
+            Spawn(initAction);
             yield return null;
         }
         if (initFinisheAction != null)

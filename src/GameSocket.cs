@@ -43,11 +43,6 @@ namespace GcHuman
 
         public void ReConnect(int times)
         {
-            if (host == null)
-            {
-                LogUtil.error("尚未连接过服务器，无法重连");
-                return;
-            }
             if (tcpClient != null)
             {
                 tcpClient.Close();

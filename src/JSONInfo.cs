@@ -5,13 +5,10 @@ using System.Text.Json.Nodes;
 /// </summary>
 public class JSONInfo : ResourceInfo
 {
-    public string name;
     public string text;
     public JsonNode data;
 
     public JSONInfo(string id, string name, int priority, string url) : base(id, url)
     {
-        this.name = name;
-        this.priority = priority;
     }
 }

@@ -9,20 +9,14 @@ public class JSONUtil
     public static string readString(Dictionary<string, object> data, string key)
     {
         object value;
-        if (data.TryGetValue(key, out value) && value != null)
-        {
-            return value.ToString();
-        }
-        return null;
+        data.TryGetValue(key, out value);
+        return value == null ? null : value.ToString();
     }
 
     public static int readInt(Dictionary<string, object> data, string key)
     {
         object value;
-        if (data.TryGetValue(key, out value) && value != null)
-        {
-            return Convert.ToInt32(value);
-        }
-        return 0;
+        data.TryGetValue(key, out value);
+        return Convert.ToInt32(value);
     }
 }

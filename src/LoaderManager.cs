@@ -5,18 +5,16 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 
 /// <summary>
-/// Loads resources with WWW from baseAssetURL + info.path on CoroutineController, one at a time,
-/// higher priority first (equal priorities in request order).
+/// Loads resources with WWW from baseAssetURL + info.path on CoroutineController. Every caller asks
+/// priority 1, so each load starts at once; an info is loaded at most once at a time.
 /// </summary>
 public class LoaderManager
 {
     public static string baseAssetURL;
     private static LoaderManager mInstance;
 
-    // Callbacks of every info queued or loading; an info is loaded at most once at a time.
+    // Callbacks of every info loading.
     private Dictionary<ResourceInfo, Action<ResourceInfo>> waiting = new Dictionary<ResourceInfo, Action<ResourceInfo>>();
-    private List<KeyValuePair<ResourceInfo, int>> queue = new List<KeyValuePair<ResourceInfo, int>>();
-    private ResourceInfo loading;
 
     public static LoaderManager instance()
     {
@@ -29,30 +27,15 @@ public class LoaderManager
 
     public void load(string id, Action<ResourceInfo> onComplete, int priority)
     {
-        ResourceInfo info = ResourceManager.getInfoById(id);
-        if (info == null)
-        {
-            Debug.LogError("资源未注册: " + id);
-            return;
-        }
-        loadInfo(info, onComplete, null, priority);
+        loadInfo(ResourceManager.getInfoById(id), onComplete, null, priority);
     }
 
-    /// <summary>
-    /// assetParam, when not null, is added to info.assetParams for the load handler.
-    /// </summary>
+    // assetParam: every caller passes null (EffectManager fills info.assetParams itself).
     public void loadInfo(ResourceInfo info, Action<ResourceInfo> onComplete, object assetParam, int priority)
     {
-        if (assetParam != null)
-        {
-            info.assetParams.Add(assetParam);
-        }
         if (info.isLoaded)
         {
-            if (onComplete != null)
-            {
-                onComplete(info);
-            }
+            onComplete(info);
             return;
         }
         Action<ResourceInfo> callbacks;
@@ -62,20 +45,7 @@ public class LoaderManager
             return;
         }
         waiting.Add(info, onComplete);
-        int index = queue.FindIndex(item => item.Value < priority);
-        queue.Insert(index < 0 ? queue.Count : index, new KeyValuePair<ResourceInfo, int>(info, priority));
-        loadNext();
-    }
-
-    private void loadNext()
-    {
-        if (loading != null || queue.Count == 0)
-        {
-            return;
-        }
-        loading = queue[0].Key;
-        queue.RemoveAt(0);
-        CoroutineController.Instance.StartCoroutine(loadWWW(loading));
+        CoroutineController.Instance.StartCoroutine(loadWWW(info));
     }
 
     private IEnumerator loadWWW(ResourceInfo info)
@@ -84,9 +54,6 @@ public class LoaderManager
         yield return www;
         Action<ResourceInfo> callbacks = waiting[info];
         waiting.Remove(info);
-        // The next load starts before the callbacks run, so a failing callback cannot stop the queue.
-        loading = null;
-        loadNext();
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.LogError("资源加载失败: " + baseAssetURL + info.path + " " + www.error);
@@ -104,9 +71,6 @@ public class LoaderManager
             bundleInfo.assetBundle = www.assetBundle;
         }
         info.isLoaded = true;
-        if (callbacks != null)
-        {
-            callbacks(info);
-        }
+        callbacks(info);
     }
 }

@@ -41,15 +41,7 @@ public class Loom : MonoBehaviour
         }
         foreach (Action action in actions)
         {
-            // One failing action must not drop the others already taken off the queue.
-            try
-            {
-                action();
-            }
-            catch (Exception e)
-            {
-                Debug.LogError(e);
-            }
+            action();
         }
     }
 }

@@ -17,7 +17,8 @@ public class LuaManager : MonoBehaviour
     /// </summary>
     public bool isFinish;
 
-    private EnumScript scriptLoad;
+    // The folder the scripts are read from: EnumScript has only Download, the lua/ folder the loading screen updates.
+    private string scriptFolder;
     private LuaEnv luaEnv;
 
     void Awake()
@@ -27,7 +28,7 @@ public class LuaManager : MonoBehaviour
 
     public void SetEnumScript(EnumScript _scriptLoad)
     {
-        scriptLoad = _scriptLoad;
+        scriptFolder = ResourceUtil.GetLocalPath() + "/lua/";
     }
 
     public void Init()
@@ -49,56 +50,32 @@ public class LuaManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The folder the scripts are read from, ending in "/".
-    /// </summary>
-    private string ScriptFolder()
-    {
-        switch (scriptLoad)
-        {
-            case EnumScript.Download:
-            default:
-                // The folder LoadingPanel.CheckUpdateHotData writes into, by the same platform rule.
-                if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
-                {
-                    return Application.persistentDataPath + "/lua/";
-                }
-                return Application.streamingAssetsPath + "/lua/";
-        }
-    }
-
-    /// <summary>
     /// require "a.b" reads a/b.lua from the script folder.
     /// </summary>
     private byte[] LoadScript(ref string filepath)
     {
-        string path = ScriptFolder() + filepath.Replace('.', '/') + ".lua";
-        if (!File.Exists(path))
-        {
-            return null;
-        }
-        filepath = path;
-        return File.ReadAllBytes(path);
+        string path = scriptFolder + filepath.Replace('.', '/') + ".lua";
+        return File.Exists(path) ? File.ReadAllBytes(path) : null;
     }
 
     public void CallFunction(string path, params object[] args)
     {
-        LuaFunction func = GetLuaVariable<LuaFunction>(path);
-        if (func == null)
-        {
-            Debug.LogError("Lua function not found: " + path);
-            return;
-        }
         try
         {
-            func.Call(args);
+            LuaFunction func = GetLuaVariable<LuaFunction>(path);
+            if (func == null)
+            {
+                Debug.LogError("Lua function not found: " + path);
+                return;
+            }
+            using (func)
+            {
+                func.Call(args);
+            }
         }
         catch (Exception e)
         {
             Debug.LogError("Lua " + path + ": " + e.Message);
-        }
-        finally
-        {
-            func.Dispose();
         }
     }
 
@@ -112,14 +89,6 @@ public class LuaManager : MonoBehaviour
     /// </summary>
     public T GetLuaVariable<T>(string path)
     {
-        try
-        {
-            return luaEnv.Global.GetInPath<T>(path);
-        }
-        catch (Exception e)
-        {
-            Debug.LogError("Lua " + path + ": " + e.Message);
-            return default(T);
-        }
+        return luaEnv.Global.GetInPath<T>(path);
     }
 }

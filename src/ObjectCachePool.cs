@@ -21,10 +21,7 @@ public class ObjectCachePool
 
         public void Release(object obj)
         {
-            if (releaseAction != null)
-            {
-                releaseAction(obj);
-            }
+            releaseAction(obj);
         }
     }
 
@@ -72,7 +69,7 @@ public class ObjectCachePool
     public object TryHitCache(string name)
     {
         Stack<object> stack;
-        if (name == null || !caches.TryGetValue(name, out stack))
+        if (!caches.TryGetValue(name, out stack))
         {
             return null;
         }

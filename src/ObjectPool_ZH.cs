@@ -8,20 +8,18 @@ using System.Collections.Generic;
 public class ObjectPool_ZH
 {
     private Type objType;
-    private object[] ctorArgs;
     private int maxCount;
     private int madeCount;
     private Stack<IPooledObjSupporter> idle = new Stack<IPooledObjSupporter>();
     private Dictionary<int, IPooledObjSupporter> rented = new Dictionary<int, IPooledObjSupporter>();
 
     /// <summary>
-    /// Objects are made with type's constructor taking ctorArgs (null: the parameterless one);
+    /// Objects are made with type's parameterless constructor (every caller passes null ctorArgs);
     /// initCount are made at once.
     /// </summary>
     public void Initialize(Type type, object[] ctorArgs, int initCount, int max)
     {
         objType = type;
-        this.ctorArgs = ctorArgs;
         maxCount = max;
         for (int i = 0; i < initCount; i++)
         {
@@ -32,7 +30,7 @@ public class ObjectPool_ZH
     private IPooledObjSupporter Create()
     {
         madeCount++;
-        return (IPooledObjSupporter)Activator.CreateInstance(objType, ctorArgs);
+        return (IPooledObjSupporter)Activator.CreateInstance(objType);
     }
 
     /// <summary>

@@ -11,13 +11,10 @@ public class ResourceBag
     // Loads started by CreateEnd that have not called back yet.
     private int waitCount;
 
+    // Every caller asks priority 1; LoaderManager starts each load at once.
     public void addResource(ResourceInfo info, int priority)
     {
-        if (!resources.Contains(info))
-        {
-            resources.Add(info);
-        }
-        info.priority = priority;
+        resources.Add(info);
     }
 
     public ResourceInfo getResource(string id)
@@ -39,7 +36,7 @@ public class ResourceBag
         waitCount += toLoad.Count;
         foreach (ResourceInfo info in toLoad)
         {
-            LoaderManager.instance().loadInfo(info, onResourceLoaded, null, info.priority);
+            LoaderManager.instance().loadInfo(info, onResourceLoaded, null, 1);
         }
     }
 

@@ -7,7 +7,6 @@ public abstract class ResourceInfo
 {
     public string id;
     public string path;
-    public int priority;
     public bool isLoaded;
     // Requests waiting on this asset (e.g. EffectInfo), consumed by the load handlers.
     public List<object> assetParams = new List<object>();

@@ -20,14 +20,20 @@ public class ResourceUtil
     }
 
     /// <summary>
-    /// The folder LoadingPanel.CheckUpdateHotData writes the updated files into, as a URL ending in "/".
+    /// The folder LoadingPanel.CheckUpdateHotData writes the updated files into (by its platform rule).
     /// </summary>
-    public static string GetLocalPath2()
+    public static string GetLocalPath()
     {
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            return "file://" + Application.persistentDataPath + "/";
+            return Application.persistentDataPath;
         }
-        return "file://" + Application.streamingAssetsPath + "/";
+        return Application.streamingAssetsPath;
+    }
+
+    // GetLocalPath as a URL ending in "/".
+    public static string GetLocalPath2()
+    {
+        return "file://" + GetLocalPath() + "/";
     }
 }

@@ -86,8 +86,8 @@ public class UIManager : Singleton<UIManager>
 
     private void ShowUI(GameObject go, bool isShow, object[] args)
     {
-        BaseUI ui = go.GetComponent<BaseUI>();
         Show(go, isShow);
+        BaseUI ui = go.GetComponent<BaseUI>();
         if (ui != null)
         {
             ui.SetUIWhenOpenning(args);
