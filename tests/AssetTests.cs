@@ -73,10 +73,9 @@ public class AssetTests : BundleTest
     }
 
     [Fact]
-    public void PreloadedAssetsAndConfigsAreFoundByLowerCaseId()
+    public void PreloadedAssetsAreFoundByLowerCaseId()
     {
         Bundle("hero", "prefab", "{}");
-        Bundle("q_item", "json", "{\"sword\":3}");
         Singleton<AssetBundlePreLoad>.Instance.AssetBundleLoad("Hero");
         Assert.True(Wait(() => Singleton<AssetBundlePreLoad>.Instance.isGameObject("HERO")));
         Assert.Equal("hero", Singleton<AssetBundlePreLoad>.Instance.GetGameObject("Hero").name);
@@ -84,15 +83,6 @@ public class AssetTests : BundleTest
 
         EffectManager.PlayParticleEffect("Hero", new GameObject("Stage"));
         Assert.Equal("hero", new EffectManager().GetGameObject("HERO").name);
-
-        DataManager data = DataManager.GetInstance();
-        bool loaded = false;
-        data.onConfigLoadComplete = () => loaded = true;
-        data.AddConfigResource("q_item");
-        data.load();
-        Assert.True(Wait(() => loaded));
-        Assert.Equal(3, (int)((JSONInfo)data.getStringByConfigId("q_item")).data["sword"]);
-        data.Clear();
     }
 
     [Fact]

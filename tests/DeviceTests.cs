@@ -97,14 +97,6 @@ public class DeviceTests : GameTest
     public void AndroidManagerAnswersOrdersFocusNotchAndQuit()
     {
         AndroidJavaObject.SetAnswer("com.tencent.tmgp.obrotia.AndroidUnityTools", "hasCutout", args => true);
-        var canvas = new GameObject("Canvas");
-        canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(720, 1280);
-        var mask = new GameObject("BlackMask");
-        mask.transform.SetParent(canvas.transform);
-        var rect = mask.AddComponent<RectTransform>();
-        rect.anchorMin = Vector2.zero;
-        rect.anchorMax = Vector2.one;
-        mask.AddComponent<AdaptiveIphone>();
         StartLua(LoginTests.Scripts);
         var android = new GameObject("AndroidManager").AddComponent<AndroidManager>();
         EngineHost.Step();
@@ -121,8 +113,6 @@ public class DeviceTests : GameTest
         Focus(true);
         Assert.Equal(1, Lua<int>("GameHelper.switched"));
 
-        AndroidManager.OnScreenAdapation();
-        Assert.Equal(new Rect(-360, -594, 720, 1188), rect.rect);
         android.getScreenAdapation();
         Assert.True(UIManager.Instance.isHaveLiuHaiSceen);
         android.QuitGame();

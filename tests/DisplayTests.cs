@@ -121,7 +121,7 @@ public class DisplayTests : LuaGameTest
     }
 
     [Fact]
-    public void DelayedObjectsSpineCallbacksAndTheDebuggerWindow()
+    public void DelayedObjectsAndTheDebuggerWindow()
     {
         var popup = new GameObject("Popup");
         popup.SetActive(false);
@@ -138,11 +138,6 @@ public class DisplayTests : LuaGameTest
         Assert.False(late.activeSelf);
         EngineHost.Run(0.1f);
         Assert.True(late.activeSelf);
-
-        var skeleton = new GameObject("Spine").AddComponent<SkeletonAnimation>();
-        LuaManager.Instance.CallFunction("BindSpine", skeleton);
-        skeleton.state.RaiseComplete(new Spine.TrackEntry());
-        Assert.Equal(1, Calls("spine"));
 
         GUILayout.drawn.Clear();
         new ExampleWindow().OnDraw();

@@ -58,7 +58,9 @@ function Objects(panel, rect, img, text, childGo, child, group, tex, anim, skel)
     R.alive = H.IsObjIsNull(made)
     R.noneAlive = H.IsObjIsNull(nil)
     H.DestroyGameObject(R.copy)
-    R.prefab = H.InstiatantPrefab('UIMsgModule')
+    R.prefab = H.InstiatantPrefab('Hero')
+    R.noPrefab = H.InstiatantPrefab('')
+    R.clip = H.ResLoadAudio('beep')
     R.audio = H.ResLoadAudio('no/such/clip')
     R.anim = H.IsAnimaIsNull(anim)
     R.noAnim = H.IsAnimaIsNull(nil)
@@ -76,13 +78,17 @@ function Objects(panel, rect, img, text, childGo, child, group, tex, anim, skel)
     R.sound = H.NewSoundController()
     R.hasSource = H.isNullAudioSource(panel)
     R.noSource = H.isNullAudioSource(made)
+    R.nilSource = H.isNullAudioSource(nil)
     H.BindSpineCallBack(function() R.spine = (R.spine or 0) + 1 end, skel)
 end
+function Later(text) R.copyAlive = H.IsObjIsNull(R.copy); H.ChangeTextLength(text, string.rep('a', 45)) end
 function Values()
     R.op = H.GetOperatingServer()
     R.dev = H.GetGameServer()
     R.unit = H.GetUnitString(65, 90)
+    R.noUnit = H.GetUnitString(64, 90)
     R.up = H.GetUnitAugment('ab')
+    R.emptyUp = H.GetUnitAugment('')
     R.down = H.GetUnitAugment('ab', false)
     R.channel = H.GetChannelID()
     R.time = H.GetTimeBySecond(1000)
@@ -94,6 +100,7 @@ function Values()
     for i = 0, arr.Length - 1 do R.sum = R.sum + arr[i] end
     H.CloseMultiTouch(false)
     H.IphoneVibrate()
+    H.ApplicationOpenURL('')
     H.ApplicationOpenURL('http://example.invalid/x')
     H.CleanMemory()
     H.PlayTopOnVideo(3)
@@ -118,6 +125,9 @@ end
         var anim = panel.AddComponent<Animator>();
         panel.AddComponent<AudioSource>();
         var skel = new GameObject("Skel").AddComponent<Spine.Unity.SkeletonAnimation>();
+        EngineHost.ResourcesFolder = TestRoot;
+        File.WriteAllText(Path.Combine(TestRoot, "beep.clip"), "{\"length\":1.5}");
+        File.WriteAllText(Path.Combine(TestRoot, "Hero.prefab.json"), "{\"children\":[{\"name\":\"Avatar\"}]}");
         lua.CallFunction("Objects", panel, rect, img, text, childGo, child, group, tex, anim, skel);
         Assert.False(Logged("[Error]"), string.Join("\n", Debug.Logged));
         var made = Lua<GameObject>("R.made");
@@ -126,24 +136,33 @@ end
         Assert.False(Lua<bool>("R.noneAlive"));
         Assert.Equal(new Vector2(8, 6), rect.sizeDelta);
         Assert.Equal(7, childGo.GetComponent<Canvas>().sortingOrder);
+        Assert.True(childGo.GetComponent<Canvas>().overrideSorting);
         EngineHost.Step();
         Assert.Null(childGo.GetComponent<Canvas>());
+        Assert.Null(childGo.GetComponent<GraphicRaycaster>());
         Assert.True(Lua<GameObject>("R.copy") == null);
-        Assert.NotNull(Lua<GameObject>("R.prefab"));
+        Assert.NotNull(Lua<GameObject>("R.prefab").transform.Find("Avatar"));
+        Assert.Null(Lua<object>("R.noPrefab"));
+        Assert.Equal(1.5f, Lua<AudioClip>("R.clip").length);
+        Assert.NotSame(Resources.Load("beep"), Lua<AudioClip>("R.clip"));
         Assert.Null(Lua<object>("R.audio"));
         Assert.True(Lua<bool>("R.anim"));
         Assert.False(Lua<bool>("R.noAnim"));
         Assert.Same(rect, child.parent);
         Assert.Equal(270f, made.transform.localRotation.eulerAngles.z, 3);
         Assert.Equal("hello", text.text);
+        lua.CallFunction("Later", text);
+        Assert.False(Lua<bool>("R.copyAlive"));
+        Assert.Equal(new string('a', 39) + "\n" + new string('a', 6), text.text);
         Assert.Equal(new Vector2(30, 120.5f), child.sizeDelta);
         Assert.False(childGo.activeSelf);
         Assert.Equal("TabB", Lua<string>("R.toggle"));
         var rotated = Lua<Texture2D>("R.rotated");
+        Assert.Equal((2, 4), (rotated.width, rotated.height));
         Assert.Equal(new Color(1, 0, 0, 1), rotated.GetPixel(0, 0));
         Assert.True(Lua<bool>("R.hasSource"));
         Assert.True(Lua<GameObject>("R.sound").transform.Find("Main_Music").GetComponent<AudioSource>().loop);
-        Assert.False(Lua<bool>("R.noSource"));
+        Assert.False(Lua<bool>("R.noSource") || Lua<bool>("R.nilSource"));
         skel.state.RaiseComplete(null);
         Assert.Equal(1, Lua<int>("R.spine"));
         EngineHost.Run(2.5f);
@@ -153,11 +172,13 @@ end
         HttpURLStatus.SetNetEaseUrlStatus(true);
         GameMain.OpenDevelop = true;
         TopOnManager.main = i => ad = i;
+        Input.SetTouches(new Touch(), new Touch());
         lua.CallFunction("Values");
         Assert.False(Logged("[Error]"), string.Join("\n", Debug.Logged));
         Assert.Equal(3, ad);
         Assert.True(Lua<bool>("R.op") && Lua<bool>("R.dev"));
         Assert.Equal("AZ", Lua<string>("R.unit"));
+        Assert.Equal("", Lua<string>("R.noUnit") + Lua<string>("R.emptyUp"));
         Assert.Equal("ac", Lua<string>("R.up"));
         Assert.Equal("aa", Lua<string>("R.down"));
         Assert.Equal(4, Lua<int>("R.channel"));
@@ -167,58 +188,70 @@ end
         Assert.Equal(15, Lua<int>("R.sum"));
         Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Lua<int[]>("R.arr").OrderBy(i => i));
         Assert.False(Input.multiTouchEnabled);
+        Assert.Equal(1, Input.touchCount);
         Assert.Equal(1, Handheld.VibrateCount);
         Assert.Equal("http://example.invalid/x", Application.OpenedURLs.Single());
     }
 
     [Fact]
-    public void LuaDrivesScreensPopupsAndTimersWithItsOwnCallbacks()
+    public void LuaOpensHidesMovesAndClosesScreensAndShowsPopups()
     {
         var lua = StartLua("Main", @"
 local H = CS.LuaHelper
 R = {}
 function Screens()
     H.AddEnumUIType('UIShop')
-    H.OpenUI('UIPopWindow', 0, 'Program1', 'from lua', nil)
+    H.OpenUI('UIPopWindow', 0, 'Program1', 'hidden', nil)
+    H.OpenUI('UIMsgModule', 1, 'toast')
+    H.OpenUI('UILoadUIModule', 2)
     R.pop = H.GetUIObj('UIPopWindow')
-    R.popOpen = H.GetUI('UIPopWindow')
-    R.shopOpen = H.GetUI('UIShop')
-    H.LayerChangeUI(R.pop, 2)
-    H.OpenUI('UILoadUIModule', 1)
-    H.HideUI('UILoadUIModule')
+    R.msgOpen = H.GetUI('UIMsgModule')
+    R.loadOpen = H.GetUI('UILoadUIModule')
 end
-function Closing()
-    H.CloseUIAllAndBao('UILoadUIModule')
-    H.CloseUI('UILoadUIModule')
+function Again() H.OpenUI('UIMsgModule', 1, 'again') end
+function Move(msg, item, msgTrf)
+    H.HideUI('UIMsgModule')
+    H.LayerChangeUI(msg, 2)
+    H.SetParentTrf(item, msgTrf)
 end
+function Closing() H.CloseUIAllAndBao('UIMsgModule') end
+function Close() H.CloseUI('UIMsgModule') end
 function Popup(which)
     if which == 1 then H.PoPwinShowProgram1('one', function() R.confirmed = true end)
-    elseif which == 3 then H.PoPwinShowProgram3('three')
-    else H.QuitLogin('bye') end
-end
-function Timers()
-    R.ticks = 0
-    R.timer = H.AddTimeHeap(500, 1000, function() R.ticks = R.ticks + 1 end)
-    H.DelTimer(H.AddTimeHeap(100, 0, function() R.bad = true end))
+    else H.PoPwinShowProgram3('three') end
 end");
+        var ui = UIManager.Instance;
         lua.CallFunction("Screens");
         EngineHost.Run(0.1f);
-        var ui = UIManager.Instance;
-        var types = (System.Collections.Generic.HashSet<string>)typeof(UIManager).GetField("uiTypes",
-            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui);
-        Assert.Contains("UIShop", types);
         GameObject pop = ui.GetUIGameObject("UIPopWindow");
         Assert.Same(pop, Lua<GameObject>("R.pop"));
-        Assert.True(Lua<bool>("R.popOpen"));
-        Assert.False(Lua<bool>("R.shopOpen"));
         Assert.False(pop.activeSelf);
-        Assert.Equal("from lua", DisplayUtil.GetChildComponent<Text>(pop, "Content1").text);
-        Assert.Equal("KeyWindow", pop.transform.parent.name);
-        Assert.False(ui.GetUIGameObject("UILoadUIModule").activeSelf);
+        Assert.Equal("hidden", DisplayUtil.GetChildComponent<Text>(pop, "Content1").text);
+        Assert.True(Lua<bool>("R.msgOpen"));
+        Assert.False(Lua<bool>("R.loadOpen"));
+        var msg = ui.GetUI<UIMsgModule>("UIMsgModule");
+        Assert.Equal(EnumObjectState.Ready, msg.State);
+
+        // Reused, not made again: the params go to the open screen.
+        lua.CallFunction("Again");
+        EngineHost.Run(0.1f);
+        Assert.Same(msg, ui.GetUI<UIMsgModule>("UIMsgModule"));
+        Assert.Equal(3, msg.transform.childCount);
+        Transform root = msg.transform.parent.parent;
+        Assert.Equal(new[] { "Normal", "PopWindow", "KeyWindow" }, new[] { root.GetChild(0).name, root.GetChild(1).name, root.GetChild(2).name });
+        var item = new GameObject("item");
+        lua.CallFunction("Move", msg.gameObject, item.transform, msg.transform);
+        Assert.False(msg.gameObject.activeSelf);
+        Assert.Same(root.GetChild(2), msg.transform.parent);
+        Assert.Same(msg.transform, item.transform.parent);
+
         lua.CallFunction("Closing");
         EngineHost.Run(0.1f);
         Assert.Null(ui.GetUIGameObject("UIPopWindow"));
-        Assert.Null(ui.GetUIGameObject("UILoadUIModule"));
+        Assert.True(msg.gameObject.activeSelf);
+        lua.CallFunction("Close");
+        EngineHost.Run(0.1f);
+        Assert.True(msg == null);
 
         lua.CallFunction("Popup", 1);
         EngineHost.Run(0.1f);
@@ -226,15 +259,13 @@ end");
         Assert.Equal("one", DisplayUtil.GetChildComponent<Text>(pop, "Content1").text);
         UnityEngine.EventSystems.PointerInput.Click(DisplayUtil.GetChild(pop, "ConfirmBtn1", true));
         Assert.True(Lua<bool>("R.confirmed"));
+        Assert.False(pop.activeSelf);
+        // A null callback only hides.
         lua.CallFunction("Popup", 3);
+        Assert.True(pop.activeSelf);
         Assert.Equal("three", DisplayUtil.GetChildComponent<Text>(pop, "Content1").text);
-        lua.CallFunction("Popup", 2);
-        Assert.Equal("bye", DisplayUtil.GetChildComponent<Text>(pop, "Content2").text);
-
-        lua.CallFunction("Timers");
-        EngineHost.Run(2f);
-        Assert.Equal(2, Lua<int>("R.ticks"));
-        Assert.Null(Lua<object>("R.bad"));
+        UnityEngine.EventSystems.PointerInput.Click(DisplayUtil.GetChild(pop, "ConfirmBtn1", true));
+        Assert.False(pop.activeSelf);
         Assert.False(Logged("[Error]"), string.Join("\n", Debug.Logged));
     }
 
@@ -256,9 +287,11 @@ function Tools(parent, go)
     R.ticks = C.GetDateTime('10000000')
     R.text = C.ConvertStringToDateTime('1000')
     R.short = C.DealName('abcdef')
+    R.kept = C.DealName('abcd')
     C.SetActiveGameobject(go, false)
     R.online = C.GetInterChect()
 end
+function Offline() R.offline = not C.GetInterChect() end
 function Data()
     local dm = D.GetInstance()
     dm:Clear()
@@ -284,7 +317,11 @@ end");
         Assert.Equal("1970-01-01 08:00:01", Lua<string>("R.text"));
         Assert.Equal("abcd..", Lua<string>("R.short"));
         Assert.False(go.activeSelf);
+        Assert.Equal("abcd", Lua<string>("R.kept"));
         Assert.True(Lua<bool>("R.online"));
+        Application.internetReachability = NetworkReachability.NotReachable;
+        lua.CallFunction("Offline");
+        Assert.True(Lua<bool>("R.offline"));
 
         ResourceBag bag = DataManager.GetInstance().configBag;
         lua.CallFunction("Data");

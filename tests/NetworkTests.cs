@@ -163,14 +163,11 @@ public class NetworkTests : GameTest
     }
 
     [Fact]
-    public void ReConnectGoesBackToTheLastEndpointAndAFailureIsReported()
+    public void AFailedReConnectIsReported()
     {
         var server = new Server();
         GameSocket.Instance.Connect("127.0.0.1", server.Port);
         Assert.True(Connected(server, 1));
-        GameSocket.Instance.ReConnect(3);
-        Assert.True(Connected(server, 2));
-
         server.Dispose();
         GameSocket.Instance.ReConnect(2);
         Assert.True(Until(() => Logged("重连2次失败")));

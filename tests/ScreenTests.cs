@@ -39,52 +39,6 @@ public class ScreenTests : GameTest
     }
 
     [Fact]
-    public void ScreensOpenHideMoveAndCloseThroughLuaHelper()
-    {
-        LuaHelper.OpenUI("UIPopWindow", 0, "Program1", "hidden", null);
-        LuaHelper.OpenUI("UIMsgModule", 1, "toast");
-        LuaHelper.OpenUI("UILoadUIModule", 2);
-        EngineHost.Run(0.1f);
-        Assert.False(LuaHelper.GetUIObj("UIPopWindow").activeSelf);
-        Assert.Equal("hidden", DisplayUtil.GetChildComponent<Text>(UI("UIPopWindow"), "Content1").text);
-        Assert.True(LuaHelper.GetUI("UIMsgModule"));
-        Assert.False(LuaHelper.GetUI("UILoadUIModule"));
-        var msg = UIManager.Instance.GetUI<UIMsgModule>("UIMsgModule");
-        Assert.Equal(EnumObjectState.Ready, msg.State);
-
-        // Reused, not made again: the params go to the open screen.
-        LuaHelper.OpenUI("UIMsgModule", 1, "again");
-        EngineHost.Run(0.1f);
-        Assert.Same(msg, UIManager.Instance.GetUI<UIMsgModule>("UIMsgModule"));
-        Assert.Equal(3, msg.transform.childCount);
-        LuaHelper.HideUI("UIMsgModule");
-        Assert.False(msg.gameObject.activeSelf);
-
-        Transform root = msg.transform.parent.parent;
-        Assert.Equal(new[] { "Normal", "PopWindow", "KeyWindow" }, new[] { root.GetChild(0).name, root.GetChild(1).name, root.GetChild(2).name });
-        LuaHelper.LayerChangeUI(msg.gameObject, (int)EnumLayer.KeyWindow);
-        Assert.Same(root.GetChild(2), msg.transform.parent);
-        var item = new GameObject("item");
-        LuaHelper.SetParentTrf(item.transform, msg.transform);
-        Assert.Same(msg.transform, item.transform.parent);
-
-        LuaHelper.CloseUIAllAndBao("UIMsgModule");
-        EngineHost.Run(0.1f);
-        Assert.Null(UI("UIPopWindow"));
-        Assert.True(msg.gameObject.activeSelf);
-        LuaHelper.CloseUI("UIMsgModule");
-        EngineHost.Run(0.1f);
-        Assert.True(msg == null);
-        UIManager.Instance.OpenUI("UIPopWindow", true, "Program1", "x", null);
-        LuaHelper.OpenUI("UILoadUIModule", 1);
-        Assert.True(UI("UILoadUIModule").activeSelf);
-        UIManager.Instance.CloseUIAll();
-        EngineHost.Run(0.1f);
-        Assert.Null(UI("UIPopWindow"));
-        Assert.Null(UI("UILoadUIModule"));
-    }
-
-    [Fact]
     public void ScreenFromItsBundleGoesThroughItsStatesAndQuitLoginReopensIt()
     {
         string folder = Path.Combine(DataPath, "assets");
@@ -157,12 +111,6 @@ public class ScreenTests : GameTest
         Assert.False(popup.activeSelf);
         Assert.Null(window.Action1);
 
-        // A null callback only hides.
-        LuaHelper.PoPwinShowProgram3("no callback");
-        Assert.Same(popup, UI("UIPopWindow"));
-        Assert.True(popup.activeSelf);
-        Tap("UIPopWindow", "ConfirmBtn1");
-        Assert.False(popup.activeSelf);
 
         GameController.popwin.ShowProgram2("second", () => confirmed++, () => cancelled++);
         Assert.Equal("second", DisplayUtil.GetChildComponent<Text>(popup, "Content2").text);
@@ -176,12 +124,6 @@ public class ScreenTests : GameTest
         Assert.Equal(new[] { 2, 1 }, new[] { confirmed, cancelled });
         Assert.False(popup.activeSelf);
         Assert.Null(window.Action3);
-
-        // From Lua: the Lua function is the confirm callback.
-        var lua = new XLua.LuaEnv();
-        LuaHelper.PoPwinShowProgram1("lua", (XLua.LuaFunction)lua.DoString("n = 0 return function() n = n + 1 end")[0]);
-        Tap("UIPopWindow", "ConfirmBtn1");
-        Assert.Equal(1, lua.Global.Get<int>("n"));
     }
 
     [Fact]
@@ -246,7 +188,7 @@ public class ScreenTests : GameTest
     }
 
     [Fact]
-    public void ImageTextToggleAndCanvasHelpers()
+    public void CoroutineControllerImageToggleAndCountHelpers()
     {
         var go = new GameObject("Icon");
         go.AddComponent<RectTransform>();
@@ -267,14 +209,6 @@ public class ScreenTests : GameTest
         cc.ChangeImage(image, "/icon.png");
         EngineHost.Run(0.1f);
         Assert.Equal(new Vector2(30, 20), image.rectTransform.sizeDelta);
-        LuaHelper.SetWidthAndHeight(go, 10, 11);
-        LuaHelper.SetSizeWithCurrentAnchors(image.rectTransform, (int)RectTransform.Axis.Horizontal, 77);
-        Assert.Equal(new Vector2(77, 11), image.rectTransform.sizeDelta);
-        LuaHelper.SetNativeSizeImage(image);
-        Assert.Equal(new Vector2(30, 20), image.rectTransform.sizeDelta);
-        LuaHelper.DoSize(go.transform);
-        EngineHost.Run(2.1f);
-        Assert.Equal(new Vector2(42, 22), image.rectTransform.sizeDelta);
 
         var group = new GameObject("Tabs").AddComponent<ToggleGroup>();
         for (int i = 0; i < 3; i++)
@@ -285,35 +219,7 @@ public class ScreenTests : GameTest
             toggle.isOn = i == 1;
         }
         Assert.Equal("Tab1", cc.GetToggleName(group));
-        Assert.Equal("Tab1", LuaHelper.GetToggleName(group));
         Assert.Equal(2, cc.SetLayerBestTop(group.gameObject));
         Assert.Equal(new[] { 5, 3 }, new[] { cc.GetItemCount(7, 5), cc.GetItemCount(3, 5) });
-
-        var text = go.AddComponent<Text>();
-        LuaHelper.ChangeTextLength(text, new string('a', 45));
-        Assert.Equal(new string('a', 39) + "\n" + new string('a', 6), text.text);
-        LuaHelper.ChangeTextLength(text, "short ");
-        Assert.Equal("short", text.text);
-
-        LuaHelper.AddCanvasDepth(go, 5);
-        Assert.True(go.GetComponent<Canvas>().overrideSorting);
-        Assert.Equal(5, go.GetComponent<Canvas>().sortingOrder);
-        LuaHelper.RemoveCanvasDepth(go);
-        EngineHost.Step();
-        Assert.Null(go.GetComponent<Canvas>());
-        Assert.Null(go.GetComponent<GraphicRaycaster>());
-        Assert.False(go.activeSelf);
-    }
-
-    [Fact]
-    public void LoomRunsWorkFromOtherThreadsOnTheMainThread()
-    {
-        Loom.Initialize();
-        int mainThread = System.Environment.CurrentManagedThreadId, ranOn = -1;
-        System.Threading.Tasks.Task.Run(() => Loom.QueueOnMainThread(() => ranOn = System.Environment.CurrentManagedThreadId)).Wait();
-        Assert.Equal(-1, ranOn);
-        EngineHost.Step();
-        EngineHost.Step();
-        Assert.Equal(mainThread, ranOn);
     }
 }

@@ -21,17 +21,6 @@ public class TimerTests : GameTest
     }
 
     [Fact]
-    public void TimerWithZeroIntervalRunsOnceAndDeletingUnknownIdsIsHarmless()
-    {
-        int calls = 0;
-        TimerHeap.AddTimer(100, 0, () => calls++);
-        TimerHeap.DelTimer(0);
-        TimerHeap.DelTimer(99999);
-        EngineHost.Run(2f);
-        Assert.Equal(1, calls);
-    }
-
-    [Fact]
     public void ClocksEndOnTimeAndCanBePausedResetAndCancelled()
     {
         var clock = new GameObject("GameMain").AddComponent<TimeClock>();

@@ -19,8 +19,7 @@ UIPeopleModule = {TriggerBtnClick = rec('hold')}
 UIElementInfuseModule = {GetElementValue = rec('eget'), ElementInfuseClick = rec('erep'), SettlementReduce = rec('eset')}
 UIParchmentModule = {GetElementValue = rec('pget'), ElementInfuseClick = rec('prep'), SettlementReduce = rec('pset')}
 GuideManager = {StepTargetName = 'Btn', StepTargetParent = 'Panel', CheckStepComplete = rec('step')}
-UIMenuBottomModule = {SetDessertTrue = rec('dessert')}
-function BindSpine(skel) CS.LuaHelper.BindSpineCallBack(rec('spine'), skel) end";
+UIMenuBottomModule = {SetDessertTrue = rec('dessert')}";
 
     protected LuaGameTest()
     {
