@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using GcHuman;
 
 /// <summary>
-/// Socket 命令的监听表与网络状态：每个命令码一个回调；
+/// Socket 命令的监听表与网络状态：OnResponse 把返回交给其命令码的回调（主线程调用）；
 /// 连接失败弹窗让玩家重连，心跳超时直接重连。
 /// </summary>
 public class SocketEventHandle : SingletonMono<SocketEventHandle>
@@ -23,6 +23,19 @@ public class SocketEventHandle : SingletonMono<SocketEventHandle>
     public void AddNetResponse(int cmdCode, Action<ClientResponse> cmd)
     {
         responses[cmdCode] = cmd;
+    }
+
+    public void OnResponse(ClientResponse response)
+    {
+        Action<ClientResponse> cmd;
+        if (responses.TryGetValue(response.headCode, out cmd))
+        {
+            cmd(response);
+        }
+        else
+        {
+            LogUtil.error("未注册的命令：" + response.headCode);
+        }
     }
 
     public void OnConnectFail(string msg)

@@ -176,16 +176,22 @@ public class NetworkTests : GameTest
     }
 
     [Fact]
-    public void ControllerRegistersACodeOnce()
+    public void ControllerRegistersACodeOnceAndItsHandlerReceivesTheResponses()
     {
+        ClientResponse got = null, gotHttp = null;
         var controller = new LoginController();
-        for (int i = 0; i < 2; i++)
-        {
-            controller.AddGateServerListener(0x1001, r => { });
-            controller.AddHttpServerListener("login", r => { });
-        }
-        Assert.Single(Debug.Logged.FindAll(l => l.Contains("命令重复注册：" + 0x1001)));
-        Assert.Single(Debug.Logged.FindAll(l => l.Contains("命令重复注册：login")));
+        controller.AddGateServerListener(0x1001, r => got = r);
+        controller.AddGateServerListener(0x1001, r => Assert.Fail("second handler registered"));
+        controller.AddHttpServerListener("login", r => gotHttp = r);
+        controller.AddHttpServerListener("login", r => Assert.Fail("second handler registered"));
+        Assert.True(Logged("命令重复注册：" + 0x1001));
+        Assert.True(Logged("命令重复注册：login"));
+
+        var response = new ClientResponse { headCode = 0x1001, message = "ok" };
+        SocketEventHandle.Instance.OnResponse(response);
+        HttpEventHandle.Instance.OnResponse("login", response);
+        Assert.Same(response, got);
+        Assert.Same(response, gotHttp);
     }
 
     [Fact]

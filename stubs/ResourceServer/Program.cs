@@ -55,7 +55,8 @@ public static class ResourceServer
             string requestLine = reader.ReadLine() ?? "";
             while (!string.IsNullOrEmpty(reader.ReadLine())) { }
             string target = requestLine.Split(' ')[1];
-            string path = Uri.UnescapeDataString(new Uri(target).AbsolutePath);
+            // Proxy form ("http://host/path", through http_proxy) or origin form ("/path", asked directly).
+            string path = Uri.UnescapeDataString(target.StartsWith("/") ? target.Split('?')[0] : new Uri(target).AbsolutePath);
             byte[] body = null;
             if (path.StartsWith(prefix))
             {

@@ -48,7 +48,7 @@ namespace UnityEngine
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
         internal string m_MethodName;
-        internal object m_Wait;        // null, WWW or WaitForEndOfFrame
+        internal object m_Wait;        // null, WWW, a nested Coroutine or WaitForEndOfFrame
         internal float m_ResumeAt;     // for WaitForSeconds
         internal int m_Frame;          // the frame it yielded in: it resumes in a later one
         internal bool m_Done;
@@ -552,6 +552,10 @@ namespace UnityEngine
             {
                 c.m_ResumeAt = Time.time + w.m_Seconds;
             }
+            else if (y is IEnumerator nested)
+            {
+                c.m_Wait = StartCoroutine(c.m_Owner, nested, null);
+            }
             else if (y is WWW || y is WaitForEndOfFrame)
             {
                 c.m_Wait = y;
@@ -572,7 +576,7 @@ namespace UnityEngine
                     continue;
                 }
                 bool ready = endOfFrame || (c.m_Frame < Time.frameCount
-                    && (c.m_Wait is WWW www ? www.isDone : Time.time >= c.m_ResumeAt));
+                    && (c.m_Wait is WWW www ? www.isDone : c.m_Wait is Coroutine inner ? inner.m_Done : Time.time >= c.m_ResumeAt));
                 if (ready)
                 {
                     Advance(c);
