@@ -11,9 +11,8 @@ public class AccountCheck : MonoBehaviour {
     /// <param name="str_handset"></param>
     /// <returns></returns>
     public static bool IsHandset(string str_handset) {
-        // Matches a leading 1 followed by ten digits, with no end anchor, so longer strings such
-        // as a 13-digit number also pass.
-        return Regex.IsMatch(str_handset, @"^[1]+\d{10}");
+        // A 1 followed by exactly ten digits.
+        return Regex.IsMatch(str_handset, @"^[1]\d{10}$");
     }
 
     /// <summary>
@@ -34,9 +33,8 @@ public class AccountCheck : MonoBehaviour {
     public static bool IsValidUserName(string userName) {
         //检查用户名  
         int length = GetStringLength(userName);
-        // Rejects only strings under 4 bytes made of CJK, letters, digits or underscores; anything
-        // else returns true, including short strings with other characters.
-        if (length < 4 && Regex.IsMatch(userName, @"^([\u4e00-\u9fa5A-Za-z_0-9]{0,})$"))
+        // At least 4 bytes, made only of CJK, letters, digits or underscores.
+        if (length < 4 || !Regex.IsMatch(userName, @"^([\u4e00-\u9fa5A-Za-z_0-9]{0,})$"))
             return false;
         return true;
     }

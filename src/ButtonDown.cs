@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Reports a held press to the script layer by this object's name. Exiting or releasing stops the
-/// reports.
+/// Reports a held press once to the script layer by this object's name. Exiting or releasing before
+/// that ends the hold.
 /// </summary>
 public class ButtonDown : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,IPointerExitHandler
 {
@@ -20,6 +20,7 @@ public class ButtonDown : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
             if (timePressStarted >= .5f)
             {
                 LuaManager.Instance.CallFunction("UIPeopleModule.TriggerBtnClick", gameObject.name);
+                longPressTriggered = true;
 
             }
         }

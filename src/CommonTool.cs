@@ -38,8 +38,7 @@ public class CommonTool
 	public static string ConvertStringToDateTime(string timeStamp)
 	{
 		DateTime dateTime = CommonTool.ConvertTimeStampToDateTime(long.Parse(timeStamp));
-		// hh is a 12-hour clock and no AM/PM marker is added.
-		return dateTime.ToString("yyyy-MM-dd hh:mm:ss");
+		return dateTime.ToString("yyyy-MM-dd HH:mm:ss");
 	}
 
 	public static string DealName(string str)

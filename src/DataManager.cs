@@ -21,7 +21,13 @@ public class DataManager
 
     public void AddConfigResource(string id)
     {
-        configBag.addResource(ResourceManager.getInfoById(id), 1);
+        ResourceInfo info = ResourceManager.getInfoById(id);
+        if (info == null)
+        {
+            LogUtil.error("config not in the registry: " + id);
+            return;
+        }
+        configBag.addResource(info, 1);
     }
 
     public void load()

@@ -470,8 +470,7 @@ public class LuaHelper
     /// <param name="close"></param>
     public static void CloseMultiTouch(bool close)
     {
-        // Passing true enables multi-touch, despite the parameter name.
-        Input.multiTouchEnabled = close;
+        Input.multiTouchEnabled = !close;
     }
 
     /// <summary>

@@ -181,9 +181,7 @@ public class SoundInfo : Instance, IPooledObjSupporter, System.IDisposable
             if (isLoop) mAudioSource.loop = true;
             else mAudioSource.loop = false;
 
-            // Playback always starts at full volume; a value set earlier through AudioVolume is
-            // overwritten here.
-            mAudioSource.volume = 1.0f;
+            mAudioSource.volume = mAudioVolume;
 
             // A delay of zero or less plays at once; for example, 0.5 waits half a second.
             if (delay <= 0)

@@ -98,7 +98,7 @@ function Values()
     R.arr = arr
     R.sum = 0
     for i = 0, arr.Length - 1 do R.sum = R.sum + arr[i] end
-    H.CloseMultiTouch(false)
+    H.CloseMultiTouch(true)
     H.IphoneVibrate()
     H.ApplicationOpenURL('')
     H.ApplicationOpenURL('http://example.invalid/x')
@@ -285,7 +285,7 @@ function Tools(parent, go)
     C.DestroyAllChilds(parent)
     R.date = C.ConvertTimeStampToDateTime(1000)
     R.ticks = C.GetDateTime('10000000')
-    R.text = C.ConvertStringToDateTime('1000')
+    R.text = C.ConvertStringToDateTime('21600000')
     R.short = C.DealName('abcdef')
     R.kept = C.DealName('abcd')
     C.SetActiveGameobject(go, false)
@@ -299,6 +299,7 @@ function Data()
     R.same = dm == D.GetInstance()
     R.bag = dm.configBag
     dm.configBag = R.own.configBag
+    dm:AddConfigResource('Q_Missing')
     dm:AddConfigResource('Q_Item')
     dm.onConfigLoadComplete = function() R.item = dm:getStringByConfigId('Q_Item') end
     local first = dm.onConfigLoadComplete
@@ -314,7 +315,7 @@ end");
         Assert.Equal(0, parent.transform.childCount);
         Assert.Equal(new DateTime(1970, 1, 1, 8, 0, 1), Lua<DateTime>("R.date"));
         Assert.Equal(TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).AddSeconds(1), Lua<DateTime>("R.ticks"));
-        Assert.Equal("1970-01-01 08:00:01", Lua<string>("R.text"));
+        Assert.Equal("1970-01-01 14:00:00", Lua<string>("R.text"));
         Assert.Equal("abcd..", Lua<string>("R.short"));
         Assert.False(go.activeSelf);
         Assert.Equal("abcd", Lua<string>("R.kept"));
@@ -333,6 +334,7 @@ end");
         Assert.True(EngineHost.RunUntil(() => Lua<object>("R.item") != null, 5f));
         Assert.Equal("{\"sword\":3}", Lua<JSONInfo>("R.item").text);
         Assert.True(Lua<bool>("R.chained"));
+        Assert.True(Logged("config not in the registry: Q_Missing"));
     }
 
     [Fact]

@@ -56,11 +56,13 @@ public class SoundTests : BundleTest
         EngineHost.Step();
         Assert.True(loaded != null);
 
+        sound.Volume = 0.4f;
         SoundInfo second = sound.CreateSoundInfo("hit", new Vector3(1, 2, 3));
         GameObject clone = second.InstanceObject;
         Assert.False(second.UsingFakeGameObject);
         Assert.Equal(new Vector3(1, 2, 3), clone.transform.position);
         second.PlayAudio();
+        Assert.Equal(0.4f, clone.GetComponent<AudioSource>().volume);
         sound.GiveBackAudioInfo(second, -1);
         EngineHost.Run(0.55f);
         Assert.True(clone.activeSelf);

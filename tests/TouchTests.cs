@@ -71,13 +71,14 @@ public class TouchTests : LuaGameTest
         Assert.Equal(0, Calls("hold"));
         EngineHost.Run(0.1f);
         Assert.Equal("Hero3", Arg<string>("hold"));
+        EngineHost.Run(0.5f);
+        Assert.Equal(1, Calls("hold"));
         PointerInput.Release(go);
-        int held = Calls("hold");
         PointerInput.Press(go);
         EngineHost.Run(0.3f);
         ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerExitHandler);
         EngineHost.Run(1f);
-        Assert.Equal(held, Calls("hold"));
+        Assert.Equal(1, Calls("hold"));
 
         var slider = new GameObject("Slider").AddComponent<UGuiButton>();
         var got = new List<string>();

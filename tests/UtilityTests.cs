@@ -18,11 +18,14 @@ public class UtilityTests : GameTest
         Assert.True(AccountCheck.IsHandset("13800138000"));
         Assert.False(AccountCheck.IsHandset("1380013800"));
         Assert.False(AccountCheck.IsHandset("23800138000"));
+        Assert.False(AccountCheck.IsHandset("13800138000123"));
         Assert.True(AccountCheck.IsPassword("abc123"));
         Assert.False(AccountCheck.IsPassword("ab"));
         Assert.False(AccountCheck.IsPassword("abc 123"));
         Assert.False(AccountCheck.IsValidUserName("ab_"));
         Assert.False(AccountCheck.IsValidUserName("张"));
+        Assert.False(AccountCheck.IsValidUserName("a!"));
+        Assert.False(AccountCheck.IsValidUserName("abcd!"));
         Assert.True(AccountCheck.IsValidUserName("张三"));
         Assert.True(AccountCheck.IsValidUserName("abcd"));
     }
