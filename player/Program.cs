@@ -1,7 +1,9 @@
 // The host example: does the engine's part for the start scene and nothing more. It sets the
-// device values, makes the scene's GameMain object with its inspector values, and runs frames.
+// device values, makes the scene's objects (GameMain with its inspector values, ShareSDK,
+// AndroidManager), and runs frames.
 using System;
 using System.IO;
+using cn.sharesdk.unity3d;
 using HotfixLoader;
 using UnityEngine;
 
@@ -37,7 +39,9 @@ public static class Player
         Screen.width = 1080;
         Screen.height = 1920;
 
-        // The scene's object: inspector values are in place before Awake, as when a scene loads.
+        // The scene's objects: inspector values are in place before Awake, as when a scene loads.
+        new GameObject("ShareSDK").AddComponent<ShareSDK>();
+        new GameObject("AndroidManager").AddComponent<AndroidManager>();
         var go = new GameObject("GameMain");
         go.SetActive(false);
         var main = go.AddComponent<GameMain>();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Keeps the open screens by name under one UI root ("UIRoot", a Canvas) that has one child per
+/// Keeps the open screens by name under one UI root ("Canvas", a Canvas) that has one child per
 /// EnumLayer, bottom to top. New screens go under the Normal layer; they move themselves with LayerChange.
 /// </summary>
 public class UIManager : Singleton<UIManager>
@@ -205,7 +205,7 @@ public class UIManager : Singleton<UIManager>
     {
         if (root == null)
         {
-            root = new GameObject("UIRoot");
+            root = new GameObject("Canvas");
             // An overlay Canvas covers the screen: its centre at the screen's centre, so taps land in screen pixels.
             root.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
             root.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);

@@ -17,9 +17,9 @@ public class DisplayTests : LuaGameTest
         tall.AddComponent<RectTransform>().sizeDelta = new Vector2(720, 1280);
         tall.AddComponent<CanvasScaler>();
         tall.AddComponent<AdaptiveScreen>();
-        var canvas = new GameObject("Canvas");
-        canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(720, 1280);
-        var mask = Child("BlackMask", canvas).AddComponent<RectTransform>();
+        // The notch fitting finds the UI root ("Canvas", 720 x 1280 here) by its name.
+        var mask = new GameObject("BlackMask").AddComponent<RectTransform>();
+        UIManager.Instance.LayerChange(mask.gameObject, EnumLayer.Normal);
         mask.anchorMin = Vector2.zero;
         mask.anchorMax = Vector2.one;
         mask.sizeDelta = Vector2.zero;

@@ -8,8 +8,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Sign-in: LoginPanel on a screen with its WeChat and QQ buttons and the scene's ShareSDK object,
-/// Lua started as GameMain starts it, with a Main.lua that records what the game hands it.
+/// Sign-in: the login screen opened by name from Resources as QuitLogin opens it, on the scene's ShareSDK
+/// object as the player makes it, Lua started as GameMain starts it, with a Main.lua that records what
+/// the game hands it.
 /// </summary>
 public class LoginTests : GameTest
 {
@@ -31,22 +32,15 @@ function GameHelper.Play(pos) CS.LuaHelper.PlayTopOnVideo(pos) end
 
     public LoginTests()
     {
+        StartServices();
         StartLua(Scripts);
         sdk = new GameObject("ShareSDK").AddComponent<ShareSDK>();
-        var screen = new GameObject("UILoginModule");
-        weChat = Button(screen, "WeChat");
-        qq = Button(screen, "QQ");
-        screen.AddComponent<LoginPanel>();
+        UIManager.Instance.OpenUI("UILoginModule", true, "Login");
+        GameObject screen = UIManager.Instance.GetUIGameObject("UILoginModule");
+        Assert.NotNull(screen.GetComponent<Game.LuaBaseUI>());
+        weChat = DisplayUtil.GetChild(screen, "WeChat", true);
+        qq = DisplayUtil.GetChild(screen, "QQ", true);
         GlobalDataScript.avatarVO = null;
-    }
-
-    static GameObject Button(GameObject screen, string name)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        go.AddComponent<Button>();
-        go.transform.SetParent(screen.transform);
-        return go;
     }
 
     [Fact]
