@@ -269,14 +269,20 @@ end");
         Assert.False(Logged("[Error]"), string.Join("\n", Debug.Logged));
     }
 
-    [Fact]
-    public void LuaUsesCommonToolAndDataManagerThroughTheirClassTablesAndObjects()
+    // The registry lists config Q_Item, served from the test folder.
+    void ServeItemConfig()
     {
         ResourceManager.init(new JSONInfo("reg", "reg", 0, "") { data = System.Text.Json.Nodes.JsonNode.Parse(
             "[{\"id\":\"Q_Item\",\"path\":\"config/Q_Item.json\",\"type\":\"json\"}]") });
         Directory.CreateDirectory(Path.Combine(TestRoot, "config"));
         File.WriteAllText(Path.Combine(TestRoot, "config", "Q_Item.json"), "{\"sword\":3}");
         LoaderManager.baseAssetURL = TestRoot + "/";
+    }
+
+    [Fact]
+    public void LuaUsesCommonToolAndDataManagerThroughTheirClassTablesAndObjects()
+    {
+        ServeItemConfig();
         var lua = StartLua("Main", @"
 local C, D = CS.CommonTool, CS.DataManager
 R = {}
@@ -335,6 +341,29 @@ end");
         Assert.Equal("{\"sword\":3}", Lua<JSONInfo>("R.item").text);
         Assert.True(Lua<bool>("R.chained"));
         Assert.True(Logged("config not in the registry: Q_Missing"));
+    }
+
+    [Fact]
+    public void LuaUsesTheMembersOfObjectsWithNoWrapAndAnUnknownOneIsAnError()
+    {
+        ServeItemConfig();
+        StartLua("Main", @"
+local H, dm = CS.LuaHelper, CS.DataManager.GetInstance()
+dm:Clear()
+dm:AddConfigResource('Q_Item')
+dm.onConfigLoadComplete = function() text = dm:getStringByConfigId('Q_Item').text end
+dm:load()
+H.OpenUI('UILoadUIModule', 1)
+H.OpenUI('UIPopWindow', 1, 'Program1', 'hi', nil)
+local load, pop = H.GetUIObj('UILoadUIModule'), H.GetUIObj('UIPopWindow')
+local moved = pop.transform:Find('Program2')
+H.SetParentTrf(moved, load.transform)
+moved.gameObject.name = 'Moved'
+err = select(2, pcall(function() return pop.nosuch end))");
+        Assert.True(EngineHost.RunUntil(() => Lua<string>("text") != null, 5f));
+        Assert.Equal("{\"sword\":3}", Lua<string>("text"));
+        Assert.Equal("Moved", UIManager.Instance.GetUIGameObject("UILoadUIModule").transform.Find("Moved").name);
+        Assert.Contains("no such member nosuch in UnityEngine.GameObject", Lua<string>("err"));
     }
 
     [Fact]

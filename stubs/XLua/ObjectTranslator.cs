@@ -1,4 +1,5 @@
-// Stand-in for xLua's ObjectTranslator: moves values between C# and Lua (C# objects travel as userdata).
+// Stand-in for xLua's ObjectTranslator: moves values between C# and Lua (C# objects travel as userdata;
+// those of types with no wrap reach their public instance members by reflection, as xLua does).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -34,6 +35,9 @@ namespace XLua
         private static readonly lua_CSFunction arrayIndexFunc = ArrayIndex;
         private static readonly lua_CSFunction delegateCallFunc = DelegateCall;
         private static readonly lua_CSFunction toStringFunc = ObjectToString;
+        private static readonly lua_CSFunction reflectIndexFunc = ReflectIndex;
+        private static readonly lua_CSFunction reflectCallFunc = ReflectCall;
+        private static readonly lua_CSFunction reflectNewIndexFunc = ReflectNewIndex;
         // Returned first by a C# function that failed; the Lua wrapper then raises the message after it.
         private static readonly IntPtr errorMark = new IntPtr(1);
 
@@ -60,6 +64,14 @@ function h.objnewindex(setters)
         s(o, v)
     end
 end
+function h.reflect(index, call, newindex)
+    h.index = function(o, k)
+        local method, v = index(o, k)
+        if method then return function(self, ...) return call(self, k, ...) end end
+        return v
+    end
+    h.newindex = newindex
+end
 CS = {}
 function h.get(t, k) return t[k] end
 function h.set(t, k, v) t[k] = v end
@@ -84,6 +96,11 @@ return h";
             s.PushLightUserData(errorMark);
             s.Call(1, 1);
             helpersRef = s.Ref(LuaRegistry.Index);
+            PushHelper(L, "reflect");
+            PushFunction(L, reflectIndexFunc);
+            PushFunction(L, reflectCallFunc);
+            PushFunction(L, reflectNewIndexFunc);
+            s.Call(3, 0);
             // userdata by object id, weak, so one object is one userdata while Lua holds it
             s.NewTable();
             s.NewTable();
@@ -135,6 +152,68 @@ return h";
                 args[i] = translator.GetObject(L, i + 2, ps[i].ParameterType);
             translator.Push(L, d.DynamicInvoke(args));
             return 1;
+        }
+
+        // A public instance field or property of that name: false and its value; a method: true, and the
+        // Lua side gives a function that calls it with ':'.
+        private static int ReflectIndex(IntPtr L)
+        {
+            ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+            object o = translator.FastGetCSObj(L, 1);
+            string name = LuaDLL.Lua.lua_tostring(L, 2);
+            MemberInfo member = FindMember(o.GetType(), name);
+            if (member == null)
+                return LuaDLL.Lua.luaL_error(L, "no such member " + name + " in " + o.GetType().FullName);
+            LuaDLL.Lua.lua_pushboolean(L, member is MethodInfo);
+            if (member is MethodInfo)
+                return 1;
+            translator.Push(L, member is FieldInfo f ? f.GetValue(o) : ((PropertyInfo)member).GetValue(o));
+            return 2;
+        }
+
+        // The object's public instance method of that name taking as many arguments as Lua gave after the name.
+        private static int ReflectCall(IntPtr L)
+        {
+            ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+            object o = translator.FastGetCSObj(L, 1);
+            string name = LuaDLL.Lua.lua_tostring(L, 2);
+            int count = LuaDLL.Lua.lua_gettop(L) - 2;
+            foreach (MethodInfo m in o.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            {
+                ParameterInfo[] ps = m.GetParameters();
+                if (m.Name != name || ps.Length != count || m.ContainsGenericParameters)
+                    continue;
+                object[] args = new object[count];
+                for (int i = 0; i < count; i++)
+                    args[i] = translator.GetObject(L, i + 3, ps[i].ParameterType);
+                translator.Push(L, m.Invoke(o, args));
+                return 1;
+            }
+            return LuaDLL.Lua.luaL_error(L, "no method " + name + " of " + count + " arguments in " + o.GetType().FullName);
+        }
+
+        // Sets a public instance field or property, the value converted to its type.
+        private static int ReflectNewIndex(IntPtr L)
+        {
+            ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+            object o = translator.FastGetCSObj(L, 1);
+            string name = LuaDLL.Lua.lua_tostring(L, 2);
+            MemberInfo member = FindMember(o.GetType(), name);
+            if (member is FieldInfo f)
+                f.SetValue(o, translator.GetObject(L, 3, f.FieldType));
+            else if (member is PropertyInfo p && p.CanWrite)
+                p.SetValue(o, translator.GetObject(L, 3, p.PropertyType));
+            else
+                return LuaDLL.Lua.luaL_error(L, "cannot set " + name + " in " + o.GetType().FullName);
+            return 0;
+        }
+
+        private static MemberInfo FindMember(Type type, string name)
+        {
+            foreach (MemberInfo m in type.GetMember(name, BindingFlags.Public | BindingFlags.Instance))
+                if (m is FieldInfo || m is MethodInfo || m is PropertyInfo p && p.GetIndexParameters().Length == 0)
+                    return m;
+            return null;
         }
 
         internal void PushHelper(IntPtr L, string name)
@@ -196,6 +275,13 @@ return h";
                 s.RawSet(-3);
                 s.PushString("__tostring");
                 PushFunction(L, toStringFunc);
+                s.RawSet(-3);
+                // Types with no wrap: members by reflection (Utils replaces both for the registered ones).
+                s.PushString("__index");
+                PushHelper(L, "index");
+                s.RawSet(-3);
+                s.PushString("__newindex");
+                PushHelper(L, "newindex");
                 s.RawSet(-3);
                 s.PushCopy(-1);
                 metaRefs[type] = s.Ref(LuaRegistry.Index);
