@@ -1,10 +1,7 @@
 using System.Collections;
-using System.IO;
 using cn.sharesdk.unity3d;
-using HotfixLoader;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
