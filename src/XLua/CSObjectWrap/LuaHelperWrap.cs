@@ -625,7 +625,6 @@ namespace XLua.CSObjectWrap
 		{
 			try
 			{
-				// The boolean is read, but CloseMultiTouch ignores its argument.
 				LuaHelper.CloseMultiTouch(LuaAPI.lua_toboolean(L, 1));
 				return 0;
 			}
