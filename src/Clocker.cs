@@ -99,10 +99,9 @@ public class Clocker
 				}
 				else if (_TotalLoopCount == 0)
 				{
-					// Pulling _RunningSecond back below the trigger sends the next frame to the
-					// first branch. _TriggerLoopSecond therefore grows only on frames that reach
-					// the trigger.
-					_RunningSecond -= _TriggerSecond;
+					// _RunningSecond stays at the trigger, so every later frame reaches this branch
+					// and _TriggerLoopSecond grows by each frame's time.
+					_RunningSecond = _TriggerSecond;
 					if (_TriggerLoopSecond >= _LoopTime)
 					{
 						_TriggerLoopSecond = 0f;
@@ -111,7 +110,7 @@ public class Clocker
 				}
 				else if (_TotalLoopCount != 0 && _NowLoopCount < _TotalLoopCount - 1)
 				{
-					_RunningSecond -= _TriggerSecond;
+					_RunningSecond = _TriggerSecond;
 					if (_TriggerLoopSecond >= _LoopTime)
 					{
 						_TriggerLoopSecond = 0f;

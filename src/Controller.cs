@@ -102,6 +102,7 @@ public class CoroutineController : SingletonMono<CoroutineController>
             img.sprite = sprite;
             img.SetNativeSize();
         }
+        www.Dispose();
     }
 
     /// <summary>

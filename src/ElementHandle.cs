@@ -44,6 +44,7 @@ public class ElementHandle : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
         // call.
         LuaManager.Instance.CallFunction("UIElementInfuseModule.GetElementValue",transform.parent.GetSiblingIndex());
         timePressStarted = 0;
+        time = 0;
         isPointerDown = true;
         longPressTriggered = false;
     }

@@ -42,6 +42,7 @@ public class ElementParchment : MonoBehaviour, IPointerDownHandler, IPointerUpHa
         ScaleStatus(new Vector3(1.5f, 1.5f, 1.5f));
         LuaManager.Instance.CallFunction("UIParchmentModule.GetElementValue",transform.parent.GetSiblingIndex());
         timePressStarted = 0;
+        time = 0;
         isPointerDown = true;
         longPressTriggered = false;
     }

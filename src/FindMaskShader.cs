@@ -15,6 +15,8 @@ using UnityEngine.UI;
             // Requires an Image on this object; if the shader cannot be found, nothing changes.
             if (img.material != null && tempShang != null)
             {
+                // The shared default UI material is copied first, so only this Image changes.
+                if (img.material == img.defaultMaterial) img.material = new Material(img.material);
                 img.material.shader = tempShang;
             }
         }

@@ -18,6 +18,8 @@ using UnityEngine.UI;
                 // The Image component has to exist, or this access throws.
                 if (img.material != null && tempShang != null)
                 {
+                    // The shared default UI material is copied first, so only this Image changes.
+                    if (img.material == img.defaultMaterial) img.material = new Material(img.material);
                     img.material.shader = tempShang;
                 }
             }

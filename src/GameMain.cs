@@ -65,8 +65,11 @@ public class GameMain : MonoBehaviour {
     {
         WWW www = new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=2");
         yield return www;
-        // On a request error, the local clock is used for the timestamp instead.
-        if (www.error != null)
+        string[] parts = www.error == null ? www.text.Split('=') : null;
+        www.Dispose();
+        // On a request error, or a body without 10 digits after its first '=', the local clock is
+        // used for the timestamp instead.
+        if (parts == null || parts.Length < 2 || parts[1].Length < 10 || !long.TryParse(parts[1].Substring(0, 10), out _))
         {
             DateUtil.nowtimeStamp = DateUtil.GetTimeStamp(true);
             Debug.LogError("无法获取服务器时间用本地时间" + DateUtil.nowtimeStamp);
@@ -74,8 +77,8 @@ public class GameMain : MonoBehaviour {
         }
 
         // Takes the first 10 characters after the first '='. This is a seconds-resolution Unix
-        // timestamp. If the text has no '=', the index throws.
-        string timeStamp = www.text.Split('=')[1].Substring(0, 10);
+        // timestamp.
+        string timeStamp = parts[1].Substring(0, 10);
         Debug.Log("网络时间" + timeStamp);
         DateUtil.nowtimeStamp = long.Parse(timeStamp);
     }

@@ -73,7 +73,7 @@ public class Gravity : MonoBehaviour
                     float moveX = diffX * meanX;
                     x = Tool(transform.localPosition.x + moveX, maxX, minX);
                     transform.localPosition = Vector3.Lerp(transform.localPosition,
-                        new Vector3(x, 0, transform.localPosition.z), Time.deltaTime * speed);
+                        new Vector3(x, transform.localPosition.y, transform.localPosition.z), Time.deltaTime * speed);
                 }
             }
 
@@ -86,7 +86,7 @@ public class Gravity : MonoBehaviour
                     float moveY = diffY * meanY;
                     y = Tool(transform.localPosition.y + moveY, maxY, minY);
                     transform.localPosition = Vector3.Lerp(transform.localPosition,
-                        new Vector3(0, y, transform.localPosition.z), Time.deltaTime * speed);
+                        new Vector3(transform.localPosition.x, y, transform.localPosition.z), Time.deltaTime * speed);
                 }
             }
 
@@ -103,7 +103,7 @@ public class Gravity : MonoBehaviour
                     float moveX = diffX * meanX;
                     x = Tool(transform.localPosition.x + moveX, maxX, minX);
                     transform.localPosition = Vector3.Lerp(transform.localPosition,
-                        new Vector3(x, 0, transform.localPosition.z), Time.deltaTime * speed);
+                        new Vector3(x, transform.localPosition.y, transform.localPosition.z), Time.deltaTime * speed);
                 }
             }
 
@@ -116,7 +116,7 @@ public class Gravity : MonoBehaviour
                     float moveY = diffY * meanY;
                     y = Tool(transform.localPosition.y + moveY, maxY, minY);
                     transform.localPosition = Vector3.Lerp(transform.localPosition,
-                        new Vector3(0, y, transform.localPosition.z), Time.deltaTime * speed);
+                        new Vector3(transform.localPosition.x, y, transform.localPosition.z), Time.deltaTime * speed);
                 }
             }
 

@@ -89,8 +89,10 @@ public class Instance
             mRigidbody = null;
             mRender = null;
             mCharacterController = null;
-            // mAnimator, m_runtimeAnimatorController, mAvatarTransform and the slot transforms are
-            // not cleared here, so values cached from a previous object can still be returned.
+            mAnimator = null;
+            m_runtimeAnimatorController = null;
+            mAvatarTransform = null;
+            m_billboardTrans = null;
             mAnimation = null;
         }
         else
@@ -466,19 +468,18 @@ public class Instance
     {
         if (obj != null)
         {
-            // Recursion stops at any object that already has the target layer, so children below
-            // such an object are left unchanged.
+            // Children are visited even below an object that already has the target layer.
             if (obj.layer != layer)
             {
                 obj.layer = layer;
+            }
 
-                for (int i = 0; i < obj.transform.childCount; ++i)
+            for (int i = 0; i < obj.transform.childCount; ++i)
+            {
+                GameObject child = obj.transform.GetChild(i).gameObject;
+                if (child != null)
                 {
-                    GameObject child = obj.transform.GetChild(i).gameObject;
-                    if (child != null)
-                    {
-                        SetLayer(child, layer);
-                    }
+                    SetLayer(child, layer);
                 }
             }
         }

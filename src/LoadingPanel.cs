@@ -126,7 +126,8 @@ public class LoadingPanel : MonoBehaviour
         File.WriteAllBytes(successPath + "/files.txt", localWWw.bytes);
         LogUtil.debug("~~~~~~~~~~main_2:对比文件的下载完成：写入本地目录中");
         //文件切割
-        string localFileTxt = localWWw.text;
+        // A list without a trailing newline gets one, so its last line is the empty one that finishes.
+        string localFileTxt = localWWw.text.TrimEnd('\n') + "\n";
         string[] lines = localFileTxt.Split('\n');//切割下载下来的files.txt
         LogUtil.error("lines.Length:" + lines.Length);
         //文件拷贝
@@ -139,7 +140,7 @@ public class LoadingPanel : MonoBehaviour
                     LogUtil.error("拷贝完成");
                     yield return new WaitForEndOfFrame();
                     LogUtil.debug("本地复制完成！");
-                    File.Create(successUrl);
+                    File.Create(successUrl).Close();
                     StartCoroutine("CheckUpdateHotData");//更新AB资源2014年9月23日14:47:50
                     StartCoroutine("queding");
                 }
@@ -185,7 +186,7 @@ public class LoadingPanel : MonoBehaviour
                     {
                         LogUtil.error("拷贝完成");
                         LogUtil.debug("本地复制完成！");
-                        File.Create(successUrl);
+                        File.Create(successUrl).Close();
                         StartCoroutine("CheckUpdateHotData");//更新AB资源2014年9月23日14:47:50
                         StartCoroutine("queding");
                     }
@@ -229,7 +230,7 @@ public class LoadingPanel : MonoBehaviour
                 {
                     LogUtil.error("拷贝完成");
                     LogUtil.debug("本地复制完成！");
-                    File.Create(successUrl);
+                    File.Create(successUrl).Close();
                     StartCoroutine("CheckUpdateHotData");//更新AB资源2014年9月23日14:47:50
                     StartCoroutine("queding");
                 }
@@ -281,6 +282,7 @@ public class LoadingPanel : MonoBehaviour
 
         if (File.Exists(successPath + "/files.txt"))
         {
+            Directory.CreateDirectory(successPath + "/config");
             FileStream localFile = File.Create(successPath + "/config" + "/files.txt");//创建列表文件
             localFile.Write(localWWw.bytes, 0, localWWw.bytes.Length);
             localFile.Flush();  
@@ -305,7 +307,8 @@ public class LoadingPanel : MonoBehaviour
         Debug.Log("----------------zm14");
 
         LogUtil.debug("~~~~~~~~~~main_2:对比文件的下载完成：写入本地目录中");
-        string localFileTxt = localWWw.text;
+        // A list without a trailing newline gets one, so its last line is the empty one that finishes.
+        string localFileTxt = localWWw.text.TrimEnd('\n') + "\n";
         string[] lines = localFileTxt.Split('\n');//切割下载下来的files.txt
         Debug.Log("lines.Length:" + lines.Length);
         for (int i = 0; i < lines.Length; i++)
@@ -347,6 +350,7 @@ public class LoadingPanel : MonoBehaviour
                 Directory.CreateDirectory(directoryName);
                 string onlineSourcePath = GameContext.baseAssetURL + fileName;
                 LogUtil.debug("~~~~~~~~~~main_33:文件下载路径：" + onlineSourcePath);
+                localWWw.Dispose();
                 localWWw = new WWW(onlineSourcePath);
                 yield return localWWw;
                 if(localWWw.error != null){
@@ -379,6 +383,7 @@ public class LoadingPanel : MonoBehaviour
             }
             File.Delete(destinationPath);
             string onlineSourcePath1 = GameContext.baseAssetURL + fileName;
+            localWWw.Dispose();
             localWWw = new WWW(onlineSourcePath1);
             LogUtil.debug("~~~~~~~~~~main_34:文件存在下载路径：" + onlineSourcePath1);
             yield return localWWw;
@@ -499,7 +504,7 @@ public class LoadingPanel : MonoBehaviour
                 LogUtil.debug("~~~~~~~~~~main:有网下载资源错误："+errorStr);
                 BarLabel.text = errorStr;
                 CancelInvoke("StopStartUpdateHotData");
-                StopStartUpdateHotData();
+                Invoke("StopStartUpdateHotData", 3);
             }
             else
             {

@@ -74,9 +74,10 @@ public class LuaHelper
     /// <param name="path">Path.</param>
     public static GameObject InstiatantPrefab(string path)
     {
-        if (path == string.Empty)
+        if (string.IsNullOrEmpty(path))
             return null;
-        var obj = GameObject.Instantiate(Resources.Load(path)) as GameObject;
+        UnityEngine.Object prefab = Resources.Load(path);
+        var obj = prefab != null ? GameObject.Instantiate(prefab) as GameObject : null;
         return obj;
     }
 

@@ -171,6 +171,9 @@ public class SoundManager : MonoBehaviour
                     // Status moves to Playing before the clip is handed over, so the next frame's
                     // isPlaying check restarts it whenever it ends.
                     audioStatus = SoundManager.AudioStatus.Playing;
+                    // The previous track's copy is released before the new one takes its place.
+                    if (mSceneAudioSource.clip != null)
+                        Destroy(mSceneAudioSource.clip);
                     mSceneAudioSource.clip = mAudioClip;
                     mAudioClip = null;
                     PlaySceneMusic();
@@ -203,8 +206,8 @@ public class SoundManager : MonoBehaviour
             return;
         }
 
-        // The name is stored before validation, so a failed lookup still blocks a retry with the
-        // same name.
+        // The name is stored before validation; a failed lookup clears it, so a retry with the
+        // same name asks again.
         CurrentMusicName = name;
 
         // Null or empty name stops music: status Null makes Update do nothing.
@@ -219,6 +222,7 @@ public class SoundManager : MonoBehaviour
         if (resourceInfo == null)
         {
             LogUtil.error("背景音乐为空");
+            CurrentMusicName = string.Empty;
             return;
         }
 

@@ -35,9 +35,11 @@ public class TopOnManager : MonoBehaviour
 
 
     public static TopOnManager.mainEvent main;
+    // The placement whose load loadVideoCallBack waits for.
+    private static string loadVideoUnitId;
     /// <summary>
     /// True while a load request for that placement is outstanding. Set before loadVideoAd and
-    /// cleared when the SDK reports the ad loaded.
+    /// cleared when the SDK reports the ad loaded or its load failed.
     /// </summary>
     bool isLoadMerit = false;
     bool isLoadSpeed = false;
@@ -157,15 +159,12 @@ public class TopOnManager : MonoBehaviour
         {
             // 1 is merit, 2 is speed, 3 is gift. Any other value does nothing.
             case 1:
-                isLoadMerit = true;
                 LoadPlacementPosVideo(mPlacementId_rewardvideo_merit);
                 break;
             case 2:
-                isLoadSpeed = true;
                 LoadPlacementPosVideo(mPlacementId_rewardvideo_speed);
                 break;
             case 3:
-                isLoadGift = true;
                 LoadPlacementPosVideo(mPlacementId_rewardvideo_gift);
                 break;
             default:
@@ -252,9 +251,10 @@ public class TopOnManager : MonoBehaviour
 
             if (!isLoad)
             {
-                // One-shot: onRewardedVideoAdLoaded calls it and then clears it, so the ad is
-                // shown once this requested load completes.
+                // One-shot: onRewardedVideoAdLoaded calls it for this placement's load and then
+                // clears it, so the ad is shown once this requested load completes.
                 loadVideoCallBack = LoadVideo;
+                loadVideoUnitId = unitId;
                 LoadPlacementPosVideo(unitId);
             }
         }
@@ -344,7 +344,7 @@ public class TopOnManager : MonoBehaviour
         {
             Debug.Log(unitId + "加载成功");
             TopOnManager.loadCompleteCallBack(unitId);
-            if (TopOnManager.loadVideoCallBack != null)
+            if (TopOnManager.loadVideoCallBack != null && unitId == TopOnManager.loadVideoUnitId)
             {
                 TopOnManager.loadVideoCallBack(unitId);
                 // Cleared after one call so that later preloads finishing don't trigger another
@@ -356,6 +356,8 @@ public class TopOnManager : MonoBehaviour
         public void onRewardedVideoAdLoadFail(string unitId,string code, string message)
         {
             Debug.Log(unitId + "加载失败" + message);
+            // The load is no longer pending, so a later load or play asks again.
+            TopOnManager.loadCompleteCallBack(unitId);
         }
 
         public void onRewardedVideoAdPlayClicked(string unitId)

@@ -68,26 +68,27 @@ public class UIPopWindow : BaseUI {
     }
     //取消
     private void OnCanCelBtn2(GameObject _listener, object _args, params object[] _params) {
-        if (Action3 != null) {
-            // The callback runs before hide, so it may open another popup or change callbacks
-            // before this one closes.
-            Action3();
-        }
+        System.Action action3 = Action3;
         hide();
         // Only the cancel callback is cleared; the confirm callback set by the same call stays
         // assigned.
         this.Action3 = null;
+        if (action3 != null) {
+            // The callback runs after hide, so another popup it opens on this window stays open.
+            action3();
+        }
     }
 
     //确定
     private void OnConfirmBtn2(GameObject _listener, object _args, params object[] _params) {
-        if (Action2 != null) {
-            Action2();
-        }
+        System.Action action2 = Action2;
         hide();
         // Only the confirm callback is cleared; the cancel callback stays until the next
         // SetContent2.
         this.Action2 = null;
+        if (action2 != null) {
+            action2();
+        }
     }
     public void SetContent2(
         string content,
@@ -105,14 +106,15 @@ public class UIPopWindow : BaseUI {
     #region  === 类型1
     //确定
     private void OnConfirmBtn1(GameObject _listener, object _args, params object[] _params) {
-        if (Action1 != null) {
-            Debug.Log("执行--------------");
-            Action1();
-            Debug.Log("执行--------------");
-        }
+        System.Action action1 = Action1;
         hide();
         // Cleared after use so a later click cannot repeat an old callback.
         this.Action1 = null;
+        if (action1 != null) {
+            Debug.Log("执行--------------");
+            action1();
+            Debug.Log("执行--------------");
+        }
     }
     public void SetContent1(string content, System.Action CallBack = null) {
         Program1.SetActive(true);

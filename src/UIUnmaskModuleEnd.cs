@@ -21,7 +21,7 @@ public class UIUnmaskModuleEnd : StateMachineBehaviour
 
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex, UnityEngine.Animations.AnimatorControllerPlayable controller)
     {
-        GameObject parentOBJ = animator.gameObject.transform.parent.gameObject;
+        GameObject parentOBJ = animator.gameObject.transform.parent != null ? animator.gameObject.transform.parent.gameObject : null;
         if (animator != null && parentOBJ != null)
         {
             // Lua gets the parent's name, then the parent becomes first sibling and is drawn

@@ -52,6 +52,12 @@ public class WaterEffect : PostEffectBase
 
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
+        // Without a material (no shader, or one the device cannot run) the frame passes through.
+        if (_Material == null)
+        {
+            Graphics.Blit(source, destination);
+            return;
+        }
         // How far the ripple has travelled. It grows linearly with time since enable, for example
         // 2 s × 0.5 = 1.0.
         float curWaveDis = (Time.time - waveStartTime) * waveSpeed;

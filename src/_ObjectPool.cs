@@ -148,7 +148,7 @@ public class _ObjectPool : MonoBehaviour, IClear, IContains, IDestroyPool, IGetO
 			_IObjectPool value = null;
 			if (dicPool.TryGetValue(t.name, out value))
 			{
-				value.RetrunObject(t);
+				return value.RetrunObject(t);
 			}
 		}
 		return false;

@@ -25,6 +25,7 @@ public class DeviceTests : GameTest
     public override void Dispose()
     {
         UpArpuRewardedVideo.closeWithReward = true;
+        UpArpuRewardedVideo.failLoads = false;
         base.Dispose();
     }
 
@@ -67,6 +68,21 @@ public class DeviceTests : GameTest
         Play(2);
         Assert.True(Logged("没有可展示广告需要加载"));
         EngineHost.Run(UpArpuRewardedVideo.AdSeconds + 0.1f);
+        Assert.Equal("2", Lua<string>("GameHelper.rewards"));
+    }
+
+    [Fact]
+    public void AFailedLoadCanBeAskedAgainAndAPlayWaitsForItsOwnPlacement()
+    {
+        UpArpuRewardedVideo.failLoads = true;
+        var ads = StartLua(LoginTests.Scripts).gameObject.AddComponent<TopOnManager>();
+        EngineHost.Run(0.1f);
+        Assert.True(Logged(Merit + "加载失败"));
+        UpArpuRewardedVideo.failLoads = false;
+        ads.LoadVideoFile(1);
+        Play(2);
+        EngineHost.Run(UpArpuRewardedVideo.AdSeconds + 0.1f);
+        Assert.True(Ready(Merit));
         Assert.Equal("2", Lua<string>("GameHelper.rewards"));
     }
 

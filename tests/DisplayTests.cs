@@ -1,3 +1,4 @@
+using System.Linq;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -64,8 +65,16 @@ public class DisplayTests : LuaGameTest
         hero.AddComponent<MeshRenderer>().materials = new[] { m[3], m[4] };
         hero.AddComponent<SkeletonGraphic>().material = m[5];
         hero.AddComponent<FindMaterialShader>().name = "Spine/Skeleton";
+        // Images with no material of their own: only the finder's own Image changes.
+        var plain = Child("Plain", root).AddComponent<Image>();
+        var gray = Child("Gray", root).AddComponent<Image>();
+        gray.gameObject.AddComponent<FindShader>().shaderName = "UI/Gray";
+        var mask = Child("Mask", root).AddComponent<Image>();
+        mask.gameObject.AddComponent<FindMaskShader>();
 
         root.SetActive(true);
+        Assert.Equal(new[] { "UI/Default", "UI/Gray", "Alpha Masked/Sprites Alpha Masked - World Coords" },
+            new[] { plain, gray, mask }.Select(i => i.material.shader.name));
         Assert.Equal("UI/Gray", m[0].shader.name);
         Assert.Equal("Alpha Masked/Sprites Alpha Masked - World Coords", m[1].shader.name);
         Assert.Equal("Particles/Additive", m[2].shader.name);
@@ -96,6 +105,11 @@ public class DisplayTests : LuaGameTest
         float last = m.GetFloat("_curWaveDis");
         EngineHost.Run(0.5f);
         Assert.Equal(last, m.GetFloat("_curWaveDis"));
+
+        // With no shader the frames pass through.
+        new GameObject("Camera2").AddComponent<WaterEffect>();
+        EngineHost.Step();
+        Assert.False(Logged("[Exception]"));
     }
 
     [Fact]

@@ -124,6 +124,17 @@ public class ScreenTests : GameTest
         Assert.Equal(new[] { 2, 1 }, new[] { confirmed, cancelled });
         Assert.False(popup.activeSelf);
         Assert.Null(window.Action3);
+
+        // A callback that opens the next popup on this window leaves that popup open.
+        GameController.popwin.ShowProgram2("fourth", null, () => GameController.popwin.ShowProgram2("fifth",
+            () => GameController.popwin.ShowProgram1("sixth", () => cancelled++)));
+        Tap("UIPopWindow", "CanCelBtn2");
+        Assert.Equal("fifth", DisplayUtil.GetChildComponent<Text>(popup, "Content2").text);
+        Tap("UIPopWindow", "ConfirmBtn2");
+        Assert.Equal("sixth", DisplayUtil.GetChildComponent<Text>(popup, "Content1").text);
+        Tap("UIPopWindow", "ConfirmBtn1");
+        Assert.Equal(2, cancelled);
+        Assert.False(popup.activeSelf);
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -63,6 +64,30 @@ public class StartTests : GameTest
         StartGame();
         Assert.True(EngineHost.RunUntil(LuaStarted, 30f));
         Assert.False(Logged("本地复制完成"));
+    }
+
+    [Fact]
+    public void ATimeAnswerWithoutATimestampFallsBackToTheLocalClock()
+    {
+        server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
+        new Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    using TcpClient client = server.AcceptTcpClient();
+                    var reader = new StreamReader(client.GetStream());
+                    while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                    client.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 4\r\nConnection: close\r\n\r\nbusy"));
+                }
+            }
+            catch (Exception) { }
+        }) { IsBackground = true }.Start();
+        StartGame();
+        Assert.True(EngineHost.RunUntil(() => Logged("无法获取服务器时间用本地时间"), 5f));
     }
 
     // --- the loading screen's rules, on folders made here ---
@@ -146,10 +171,27 @@ public class StartTests : GameTest
         online = shipped;
         File.WriteAllText(Path.Combine(DataPath, "successfiles.txt"), "");
         File.Copy(Path.Combine(shipped, "files.txt"), Path.Combine(DataPath, "files.txt"));
-        Directory.CreateDirectory(Path.Combine(DataPath, "config"));
         OpenLoadingScreen();
         Assert.True(EngineHost.RunUntil(() => configEvents == 1, 10f));
         Assert.Null(Data("config/a.txt"));
+    }
+
+    [Fact]
+    public void ListsWithoutATrailingNewlineFinishWhenTheirLastFileIsUpToDate()
+    {
+        shipped = Folder("shipped", "config/a.txt", "A");
+        online = Folder("online", "config/b.txt", "B", "config/a.txt", "A");
+        foreach (string folder in new[] { shipped, online })
+        {
+            string list = Path.Combine(folder, "files.txt");
+            File.WriteAllText(list, File.ReadAllText(list).TrimEnd('\n'));
+        }
+        Directory.CreateDirectory(Path.Combine(DataPath, "config"));
+        File.WriteAllText(Path.Combine(DataPath, "config", "a.txt"), "A");
+        OpenLoadingScreen();
+        Assert.True(EngineHost.RunUntil(() => configEvents == 1, 10f));
+        Assert.True(File.Exists(Path.Combine(DataPath, "successfiles.txt")));
+        Assert.Equal("B", Data("config/b.txt"));
     }
 
     [Fact]

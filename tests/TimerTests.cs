@@ -62,5 +62,11 @@ public class TimerTests : GameTest
         EngineHost.Run(5f);
         Assert.Equal("1,2,end", calls);
         Assert.False(clock.Contains("loop"));
+
+        // A trigger longer than the loop time: after the trigger it calls back every loop time.
+        string ticks = "";
+        clock.New("every", 3f, null, true, n => ticks += n, 0, 1f);
+        EngineHost.Run(6.5f);
+        Assert.Equal("000", ticks);
     }
 }

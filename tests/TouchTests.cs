@@ -208,5 +208,12 @@ public class TouchTests : LuaGameTest
             EngineHost.Step();
             Assert.Equal(xs[i], background.localPosition.x, 3);
         }
+        // Tilts that move one axis keep the other axis's offset.
+        Input.gyro.attitude = new Quaternion(0.47f, 0, 0, 1);
+        EngineHost.Step();
+        Assert.Equal(new Vector3(-120, 0.1f, 0), background.localPosition);
+        Input.gyro.attitude = new Quaternion(0, 0, 0, 1);
+        EngineHost.Step();
+        Assert.Equal(new Vector3(-120, 0.1f, 0), background.localPosition);
     }
 }

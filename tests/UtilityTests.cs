@@ -55,13 +55,14 @@ public class UtilityTests : GameTest
         var hand = Child("Hand", hero);
         var instance = new Instance();
         instance.Cast(hero);
+        Assert.Same(hero.AddComponent<Animator>(), instance.ObjAnimator);
         Assert.Same(head.transform, instance.GetBoneByID(1));
         Assert.Same(hand.transform, instance.GetBoneByName("Hand"));
         Assert.Null(instance.GetBoneByID(3));
         Assert.Equal(Instance.InvalidBoneID, instance.GetBoneIDByName("Tail"));
         spine.layer = 5;
         instance.SetLayer(5);
-        Assert.Equal(new[] { 5, 5, 0, 5 }, new[] { hero, spine, head, hand }.Select(g => g.layer));
+        Assert.Equal(new[] { 5, 5, 5, 5 }, new[] { hero, spine, head, hand }.Select(g => g.layer));
 
         var m = new Matrix4x4();
         m.m00 = m.m11 = m.m22 = 1;
@@ -76,7 +77,9 @@ public class UtilityTests : GameTest
         instance.Parent(world.GetTransform(), new Vector3(4, 5, 6));
         instance.scale = 2;
         var skin = new GameObject("Skin");
+        var skinAnimator = skin.AddComponent<Animator>();
         Assert.Same(hero, instance.ReplaceInstanceObject(skin));
+        Assert.Same(skinAnimator, instance.ObjAnimator);
         Assert.Same(world.GetTransform(), skin.transform.parent);
         Assert.Equal(new Vector3(4, 5, 6), skin.transform.localPosition);
         Assert.Equal(Vector3.one * 2, skin.transform.localScale);

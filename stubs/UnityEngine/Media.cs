@@ -29,6 +29,14 @@ namespace UnityEngine
 
         public Material(Shader shader) { this.shader = shader; }
 
+        // A copy with the source's shader and values.
+        public Material(Material source)
+        {
+            shader = source.shader;
+            foreach (KeyValuePair<string, float> p in source.m_Floats) m_Floats[p.Key] = p.Value;
+            foreach (KeyValuePair<string, Vector4> p in source.m_Vectors) m_Vectors[p.Key] = p.Value;
+        }
+
         public Shader shader { get; set; }
 
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
@@ -224,6 +232,7 @@ namespace UnityEngine
     {
         // Copies source into dest (the camera's frames, of one size); no shader runs here, so the material is not applied.
         public static void Blit(Texture source, RenderTexture dest, Material mat) { Array.Copy(source.m_Pixels, dest.m_Pixels, dest.m_Pixels.Length); }
+        public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null); }
     }
 
     public class Sprite : Object

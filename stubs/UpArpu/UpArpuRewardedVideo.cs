@@ -13,6 +13,7 @@ namespace UpArpuAds.Api
     public interface UpArpuRewardedVideoListener
     {
         void onRewardedVideoAdLoaded(string unitId);
+        void onRewardedVideoAdLoadFail(string unitId, string code, string message);
         void onRewardedVideoAdPlayClosed(string unitId, bool isReward);
         void onRewardedVideoAdPlayEnd(string unitId);
         void onRewardedVideoAdPlayStart(string unitId);
@@ -24,6 +25,8 @@ namespace UpArpuAds.Api
         public const float AdSeconds = 5f;
         // Stand-in only: whether a closed ad was watched to its reward.
         public static bool closeWithReward = true;
+        // Stand-in only: whether loads fail, as when no ad fills the placement.
+        public static bool failLoads = false;
 
         public static readonly UpArpuRewardedVideo Instance = new UpArpuRewardedVideo();
 
@@ -46,6 +49,11 @@ namespace UpArpuAds.Api
         {
             UpArpuCallbacks.Post(0f, () =>
             {
+                if (failLoads)
+                {
+                    listener.onRewardedVideoAdLoadFail(unitId, "4001", "no fill");
+                    return;
+                }
                 ready.Add(unitId);
                 listener.onRewardedVideoAdLoaded(unitId);
             });

@@ -13,20 +13,21 @@ namespace UnityEngine.UI
         // Shared by every graphic that has no material of its own.
         private static Material s_DefaultGraphicMaterial;
 
-        public Material material
+        public virtual Material defaultMaterial
         {
             get
             {
-                if (m_Material != null)
-                {
-                    return m_Material;
-                }
                 if (s_DefaultGraphicMaterial == null)
                 {
                     s_DefaultGraphicMaterial = new Material(Shader.Find("UI/Default"));
                 }
                 return s_DefaultGraphicMaterial;
             }
+        }
+
+        public Material material
+        {
+            get { return m_Material != null ? m_Material : defaultMaterial; }
             set { m_Material = value; }
         }
 
