@@ -44,7 +44,7 @@ public class ScreenTests : GameTest
         string folder = Path.Combine(DataPath, "assets");
         Directory.CreateDirectory(folder);
         File.WriteAllText(Path.Combine(folder, "uiloginmodule"),
-            "{\"assets\":{\"UILoginModule\":{\"prefab\":{\"rect\":{\"w\":720,\"h\":1280},\"components\":[{\"type\":\"RecordingScreen\"}]}}}}");
+            "{\"assets\":{\"UILoginModule\":{\"prefab\":{\"rect\":{\"w\":720,\"h\":1280},\"components\":[{\"type\":\"RecordingScreen\"},{\"type\":\"UnityEngine.UI.Image\",\"fields\":{\"m_Material\":{\"name\":\"IconMat\",\"shader\":{\"name\":\"UI/Default\"}}}}]}}}}");
         LoaderManager.baseAssetURL = "file://" + folder + "/";
         var registry = new JSONInfo("Q_AssetRegisterData", "Q_AssetRegisterData", 1, "");
         registry.data = System.Text.Json.Nodes.JsonNode.Parse("[{\"id\":\"uiloginmodule\",\"path\":\"uiloginmodule\",\"type\":\"assetbundle\"}]");

@@ -27,6 +27,7 @@ namespace UnityEngine
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         readonly Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
 
+        [System.Text.Json.Serialization.JsonConstructor]
         public Material(Shader shader) { this.shader = shader; }
 
         // A copy with the source's shader and values.
