@@ -64,7 +64,7 @@ public class AndroidManager : MonoBehaviour
 	{
 		// Reads the cutout flag from the Java side and passes it to the AdaptiveIphone on
 		// Canvas/BlackMask.
-		isNotchEnable = androidObject.CallStatic<bool>("hasCutout", new object[0]);
+		isNotchEnable = androidObject.CallStatic<bool>("hasCutout");
 		LogUtil.debug("isNotchEnable:" + isNotchEnable);
 		GameObject gameObject = GameObject.Find("Canvas");
 		AdaptiveIphone adaptiveIphone = DisplayUtil.GetChild(gameObject, "BlackMask", true).GetComponent<AdaptiveIphone>();
@@ -73,7 +73,7 @@ public class AndroidManager : MonoBehaviour
 
 	public void getScreenAdapation()
 	{
-		Singleton<UIManager>.Instance.isHaveLiuHaiSceen = androidObject.CallStatic<bool>("hasCutout", new object[0]);
+		Singleton<UIManager>.Instance.isHaveLiuHaiSceen = androidObject.CallStatic<bool>("hasCutout");
 		LogUtil.debug("isNotchEnable:" + isNotchEnable);
 	}
 

@@ -12,11 +12,11 @@ public class AndroidUnityTools : MonoBehaviour
 
 	private void UpdateUI()
 	{
-		AndroidJavaObject androidJavaObject = new AndroidJavaObject((string)"com.tencent.tmgp.obrotia.AndroidUnityTools");
-		int num = androidJavaObject.CallStatic<int>("BatteryLevel", new object[0]);
+		AndroidJavaObject androidJavaObject = new AndroidJavaObject("com.tencent.tmgp.obrotia.AndroidUnityTools");
+		int num = androidJavaObject.CallStatic<int>("BatteryLevel");
 		LogUtil.debug(num);
-		int num2 = androidJavaObject.CallStatic<int>("GetWIFISignalStrength", new object[0]);
+		int num2 = androidJavaObject.CallStatic<int>("GetWIFISignalStrength");
 		LogUtil.debug(num2);
-		androidJavaObject.CallStatic((string)"copyTextToClipboard", (object)"123123123123123");
+		androidJavaObject.CallStatic("copyTextToClipboard", "123123123123123");
 	}
 }

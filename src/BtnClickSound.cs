@@ -13,7 +13,7 @@ public class BtnClickSound : MonoBehaviour
 	private void Awake()
 	{
 		Button component = GetComponent<Button>();
-		if ((UnityEngine.Object)component != (UnityEngine.Object)null)
+		if (component != null)
 		{
 			component.onClick.AddListener(onPlayBtnSounds);
 		}

@@ -95,7 +95,7 @@ public class Clocker
 				_TriggerLoopSecond += Time.deltaTime;
 				if (_LoopCallback == null)
 				{
-					LogUtil.error((object)"Loop clocker 'LoopCallBack' function can not be empty!");
+					LogUtil.error("Loop clocker 'LoopCallBack' function can not be empty!");
 				}
 				else if (_TotalLoopCount == 0)
 				{

@@ -5,7 +5,7 @@ public class CommonTool
 {
 	public static void DestroyAllChilds(Transform transParent)
 	{
-		if ((UnityEngine.Object)transParent != (UnityEngine.Object)null)
+		if (transParent != null)
 		{
 			while (transParent.childCount > 0)
 			{
@@ -53,7 +53,7 @@ public class CommonTool
 
 	public static void SetActiveGameobject(GameObject obj, bool isTrueOrFalse)
 	{
-		if ((UnityEngine.Object)obj != (UnityEngine.Object)null && (UnityEngine.Object)obj.transform != (UnityEngine.Object)null)
+		if (obj != null && obj.transform != null)
 		{
 			obj.SetActive(isTrueOrFalse);
 		}

@@ -29,7 +29,7 @@ public class EffectManager
     //特效播放--注意子对象挂载
     public static void PlayParticleEffect(string resPath, GameObject parent, Vector3 pos, bool isLoop = false, System.Action callBack = null)
     {
-        string itemName = resPath.ToString().ToLower();
+        string itemName = resPath.ToLower();
         ResourceInfo resourceInfo = ResourceManager.getInfoById(itemName);
         if (resourceInfo != null)
         {
@@ -117,7 +117,7 @@ public class EffectManager
                     EffectInfo effectInfo = (EffectInfo)effectInfoList[0];
                     // The asset is loaded by the info id, which is the lowercased path.
                     GameObject gameObject = assetBundleInfo.assetBundle.LoadAsset<GameObject>(info.id);
-                    GameObject gameOb = GameObject.Instantiate(gameObject, effectInfo._parent) as GameObject;
+                    GameObject gameOb = GameObject.Instantiate(gameObject, effectInfo._parent);
 
                     gameOb.transform.localScale = Vector3.one;
                     gameOb.transform.localPosition = effectInfo._pos;

@@ -61,7 +61,7 @@ public class GuideMask : MonoBehaviour, IPointerClickHandler, IPointerUpHandler,
 			for (int i = 0; i < results.Count; i++)
 			{
 				// Only Click is forwarded. Drag and Submit leave the loop doing nothing.
-				if ((UnityEngine.Object)currentObject != (UnityEngine.Object)results[i].gameObject && _EventType == GAME_EVENT_TYPE.Click)
+				if (currentObject != results[i].gameObject && _EventType == GAME_EVENT_TYPE.Click)
 				{
 					RaycastResult raycastResult2 = results[i];
 					if (raycastResult2.gameObject.name == strVarible)

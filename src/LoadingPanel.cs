@@ -418,7 +418,7 @@ public class LoadingPanel : MonoBehaviour
     /// <param name="Length"></param>
     void ShowCopyRate(int i,int Length){
         double temp = (double)(i + 1);
-        double rate = (double)temp / Length*100f;
+        double rate = temp / Length*100f;
         string str = rate.ToString(); int index = str.IndexOf(".");
         string rateStr = string.Empty;
         if (index == -1){
@@ -438,7 +438,7 @@ public class LoadingPanel : MonoBehaviour
     /// <param name="Length">资源总数</param>
     void ShowRate(int i,int Length){
         double temp = (double)(i + 1);
-        double rate = (double)temp / Length*100f;
+        double rate = temp / Length*100f;
         string str = rate.ToString(); int index = str.IndexOf(".");
         string rateStr = string.Empty;
         if (index == -1){

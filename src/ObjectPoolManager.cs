@@ -51,7 +51,7 @@ public abstract class AbstractMonoBehaviourPool : _IObjectPool, IObjectDestroy, 
 
 	public virtual void _Instantiate(out UnityEngine.Object t)
 	{
-		if (objInfos != null && (UnityEngine.Object)objInfos.model != (UnityEngine.Object)null)
+		if (objInfos != null && objInfos.model != null)
 		{
 			t = UnityEngine.Object.Instantiate(objInfos.model);
 			// Instantiate appends "(Clone)" to the name. Restoring the model name keeps it equal

@@ -98,7 +98,7 @@ public class _ObjectPool : MonoBehaviour, IClear, IContains, IDestroyPool, IGetO
 
 	public void InstantiateObjectPool(UnityEngine.Object obj, int initCount, bool canSpawn)
 	{
-		if (dicPool != null && obj != (UnityEngine.Object)null)
+		if (dicPool != null && obj != null)
 		{
 			// The pool key is the object's name. A second pool for the same name throws.
 			string name = obj.name;
@@ -114,7 +114,7 @@ public class _ObjectPool : MonoBehaviour, IClear, IContains, IDestroyPool, IGetO
 
 	public void InstantiateObjectPool(UnityEngine.Object obj, int initCount, int limiCount)
 	{
-		if (dicPool != null && obj != (UnityEngine.Object)null)
+		if (dicPool != null && obj != null)
 		{
 			string name = obj.name;
 			if (Contains(obj.name))
@@ -143,7 +143,7 @@ public class _ObjectPool : MonoBehaviour, IClear, IContains, IDestroyPool, IGetO
 	/// </summary>
 	public bool RetrunObject(UnityEngine.Object t)
 	{
-		if (t != (UnityEngine.Object)null && dicPool != null)
+		if (t != null && dicPool != null)
 		{
 			_IObjectPool value = null;
 			if (dicPool.TryGetValue(t.name, out value))
