@@ -8,11 +8,11 @@ public class AndroidManager : MonoBehaviour
 
 	public bool isStart;
 
-	private float i1;
+	private float firstBackTime;
 
-	private float i2;
+	private float secondBackTime;
 
-	private int AnCount;
+	private int backCount;
 
 	public static bool isNotchEnable;
 
@@ -22,8 +22,8 @@ public class AndroidManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Counts "back" orders. The first stores its time in i1, and the second stores i2 and resets
-	/// the count to 0.
+	/// Counts "back" orders. The first stores its time in firstBackTime, and the second stores
+	/// secondBackTime and resets the count to 0.
 	/// </summary>
 	public void callback(string order)
 	{
@@ -31,21 +31,21 @@ public class AndroidManager : MonoBehaviour
 		if (order.Equals("back"))
 		{
 			LogUtil.debug("back");
-			AnCount++;
-			if (AnCount == 1)
+			backCount++;
+			if (backCount == 1)
 			{
-				i1 = Time.time;
+				firstBackTime = Time.time;
 			}
-			if (AnCount == 2)
+			if (backCount == 2)
 			{
-				i2 = Time.time;
-				if (i2 - i1 <= 2f)
+				secondBackTime = Time.time;
+				if (secondBackTime - firstBackTime <= 2f)
 				{
-					AnCount = 0;
+					backCount = 0;
 				}
 				else
 				{
-					AnCount = 0;
+					backCount = 0;
 				}
 			}
 		}

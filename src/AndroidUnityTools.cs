@@ -13,10 +13,8 @@ public class AndroidUnityTools : MonoBehaviour
 	private void UpdateUI()
 	{
 		AndroidJavaObject androidJavaObject = new AndroidJavaObject("com.tencent.tmgp.obrotia.AndroidUnityTools");
-		int num = androidJavaObject.CallStatic<int>("BatteryLevel");
-		LogUtil.debug(num);
-		int num2 = androidJavaObject.CallStatic<int>("GetWIFISignalStrength");
-		LogUtil.debug(num2);
+		LogUtil.debug(androidJavaObject.CallStatic<int>("BatteryLevel"));
+		LogUtil.debug(androidJavaObject.CallStatic<int>("GetWIFISignalStrength"));
 		androidJavaObject.CallStatic("copyTextToClipboard", "123123123123123");
 	}
 }

@@ -36,8 +36,7 @@ public class AssetBundlePreLoad : Singleton<AssetBundlePreLoad>
 
 	public void AssetBundleLoad(string name)
 	{
-		string text = name.ToLower();
-		ResourceInfo infoById = ResourceManager.getInfoById(text);
+		ResourceInfo infoById = ResourceManager.getInfoById(name.ToLower());
 		if (infoById != null)
 		{
 			LoaderManager.instance().loadInfo(infoById, onLoaderCompleteHandler, null, 1);

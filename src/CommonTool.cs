@@ -30,9 +30,7 @@ public class CommonTool
 	{
 		// Unlike the method above, this parses ticks: 10,000,000 is one second.
 		DateTime d = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-		long value = long.Parse(timeStamp);
-		TimeSpan value2 = new TimeSpan(value);
-		return d.Add(value2);
+		return d.Add(new TimeSpan(long.Parse(timeStamp)));
 	}
 
 	public static string ConvertStringToDateTime(string timeStamp)

@@ -11,7 +11,7 @@ public class Controller
         // A command code is registered at most once; later registrations are logged and ignored.
         if (SocketEventHandle.Instance.GetNetCommandAction(cmdCode))
         {
-            LogUtil.error((("命令重复注册：" + cmdCode) + "___") + this.GetType().Name);
+            LogUtil.error("命令重复注册：" + cmdCode + "___" + this.GetType().Name);
             return;
         }
 

@@ -54,21 +54,20 @@ public class GuideMask : MonoBehaviour, IPointerClickHandler, IPointerUpHandler,
 		EventSystem.current.RaycastAll(data, results);
 		GameObject currentObject = data.pointerCurrentRaycast.gameObject;
 		// Forwards only when the mask itself is the top hit.
-		if (currentObject == base.gameObject)
+		if (currentObject == gameObject)
 		{
-			string strVarible = LuaManager.Instance.GetLuaVariable<string>("GuideManager.StepTargetName");
-			string strVarible2 = LuaManager.Instance.GetLuaVariable<string>("GuideManager.StepTargetParent");
+			string stepTargetName = LuaManager.Instance.GetLuaVariable<string>("GuideManager.StepTargetName");
+			string stepTargetParent = LuaManager.Instance.GetLuaVariable<string>("GuideManager.StepTargetParent");
 			for (int i = 0; i < results.Count; i++)
 			{
 				// Only Click is forwarded. Drag and Submit leave the loop doing nothing.
 				if (currentObject != results[i].gameObject && _EventType == GAME_EVENT_TYPE.Click)
 				{
-					RaycastResult raycastResult2 = results[i];
-					if (raycastResult2.gameObject.name == strVarible)
+					if (results[i].gameObject.name == stepTargetName)
 					{
 						// An empty parent name matches any parent. A non-empty one requires the
 						// target to have a parent.
-						if (strVarible2 != string.Empty && strVarible2 != results[i].gameObject.transform.parent.name)
+						if (stepTargetParent != string.Empty && stepTargetParent != results[i].gameObject.transform.parent.name)
 						{
 							continue;
 						}
@@ -77,8 +76,7 @@ public class GuideMask : MonoBehaviour, IPointerClickHandler, IPointerUpHandler,
 						// this result when the check runs 0.2 s later, after the forwarded click.
 						SingletonMono<TimeClock>.Instance.New(0.2f, delegate
 						{
-							RaycastResult raycastResult3 = results[i];
-							LuaManager.Instance.CallFunction("GuideManager.CheckStepComplete", raycastResult3.gameObject);
+							LuaManager.Instance.CallFunction("GuideManager.CheckStepComplete", results[i].gameObject);
 						});
 						break;
 					}

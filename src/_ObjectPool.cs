@@ -76,11 +76,11 @@ public class _ObjectPool : MonoBehaviour, IClear, IContains, IDestroyPool, IGetO
 		UnityEngine.Object result = null;
 		if (!string.IsNullOrEmpty(modelName))
 		{
-			_IObjectPool _IObjectPool = null;
-			dicPool.TryGetValue(modelName, out _IObjectPool);
-			if (_IObjectPool != null)
+			_IObjectPool pool = null;
+			dicPool.TryGetValue(modelName, out pool);
+			if (pool != null)
 			{
-				result = _IObjectPool.GetObject(modelName);
+				result = pool.GetObject(modelName);
 			}
 		}
 		return result;
