@@ -233,7 +233,7 @@ public class SoundManager : MonoBehaviour
             AudioClip resource = GetAudioClip(name);
             if (resource != null && mSceneAudioSource != null)
             {
-                AudioClip audioClip = Instantiate(resource) as AudioClip;
+                AudioClip audioClip = Instantiate(resource);
                 audioStatus = SoundManager.AudioStatus.Ready;
                 mAudioClip = audioClip;
             }
@@ -292,7 +292,7 @@ public class SoundManager : MonoBehaviour
             AudioClip resource = assetBundleInfo.assetBundle.LoadAsset<AudioClip>(assetBundleInfo.id);
             if (resource != null && mSceneAudioSource != null)
             {
-                AudioClip audioClip = Instantiate(resource) as AudioClip;
+                AudioClip audioClip = Instantiate(resource);
                 audioStatus = SoundManager.AudioStatus.Ready;
                 mAudioClip = audioClip;
             }
@@ -554,7 +554,7 @@ public class SoundManager : MonoBehaviour
             {
                 // The template owns a copy of the clip, and its volume is fixed at the moment of
                 // loading.
-                AudioClip clonedClip = Instantiate(audioClip) as AudioClip;
+                AudioClip clonedClip = Instantiate(audioClip);
                 GameObject obj = new GameObject();
                 AudioSource source = obj.AddComponent<AudioSource>();
                 source.clip = clonedClip;
@@ -586,7 +586,7 @@ public class SoundManager : MonoBehaviour
             {
                 return null;
             }
-            newObj = GameObject.Instantiate(template) as GameObject;
+            newObj = GameObject.Instantiate(template);
             if (newObj != null)
             {
                 newObj.name = name;

@@ -78,7 +78,7 @@ public class UIManager : Singleton<UIManager>
             LogUtil.error("UI prefab not found: " + name);
             return;
         }
-        GameObject go = Object.Instantiate(prefab, GetLayer(EnumLayer.Normal)) as GameObject;
+        GameObject go = Object.Instantiate(prefab, GetLayer(EnumLayer.Normal));
         go.name = name;
         openUIs[name] = go;
         ShowUI(go, isShow, args);
